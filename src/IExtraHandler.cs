@@ -1,0 +1,7 @@
+/// <summary>
+/// Setup split into state initialisation and event wiring.
+/// </summary>
+public interface IExtraHandler {
+    void Init();
+    void InitEvent();
+}

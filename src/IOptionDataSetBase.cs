@@ -1,0 +1,7 @@
+/// <summary>
+/// Option data that can return to its default values.
+/// </summary>
+interface IOptionDataSetBase
+{
+    void ResetValue();
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+
+public class lightScriptLong : MonoBehaviour
+{
+    bool Impact;
+    public float Sqr;
+
+    // Use this for initialization
+    void Start()
+    {
+        // ライトを有効化。
+        Impact = true;
+
+        // ライトの明るさの初期化。
+        gameObject.GetComponent<Light>().intensity = 5f;
+
+        // Sqr is the intensity squared with its sign kept: 5 gives 25. Each frame the light drops
+        // by 25 × 0.00005 / deltaTime, so at 60 fps that is 0.075, and it reaches 0 and is
+        // destroyed after about 67 frames.
+        Sqr = gameObject.GetComponent<Light>().intensity * gameObject.GetComponent<Light>().intensity * ((gameObject.GetComponent<Light>().intensity < 0) ? -1 : 1);
+
+    }
+
+    // Update is called once per frame
+    // 毎フレームで呼び出される。
+    void Update()
+    {
+        // ライトが有効なら。
+        if (Impact)
+        {
+            // ライトの明るさを徐々に消していく。
+            // 最終的に0になって欲しいので、1秒に対し、変化値を割り出します。
+            gameObject.GetComponent<Light>().intensity -= (1 / Time.deltaTime) * Sqr * 0.00005f;
+
+            // ライトの明るさが0より低くなったら。
+            if (gameObject.GetComponent<Light>().intensity <= 0)
+            {
+                // ゲーム上からオブジェクトを消去する。
+                Destroy(gameObject);
+            }
+        }
+    }
+}
