@@ -192,7 +192,7 @@ public class ActWarpPointControl : MonoBehaviour {
 									dGData.posEscFlg = true;
 
 									if(seFlg == false) {
-										sounds.PlaySound(string.Empty, dCData.soundPath + acSE.name);
+										sounds.PlaySound(string.Empty, dCData.soundPath + acSE.name, 0);
 										seFlg = true;
 									}
 									

@@ -23,6 +23,7 @@ public class CharaDataSet
         Accessory,
         Food
     }
+    public enum charaState : int{ fugitive = 0, garde1 = (int)StateEnum.ギルド出勤1 }
     /// <summary>
     /// This is a snapshot for the status screen. Its status and sp are copies, so editing it does
     /// not change the character.

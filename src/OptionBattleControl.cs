@@ -237,15 +237,15 @@ public class OptionBattleControl : ComponentsControlBase {
 		m_BattleTime.value = battleOption.batttleSpeed;
 		m_BattleTimeText.text = string.Format("{0:0.00}Seconds", battleOption.batttleSpeed);
 
-		m_Cutin.SetToggleGroup(battleOption.cutIn);
-		m_EffectLevel.SetToggleGroup(battleOption.effectLevel);
-		m_AutoSkill.SetToggleGroup(battleOption.autoSkill);
+		coreToggleExpander.SetToggleGroup(m_Cutin,battleOption.cutIn);
+		coreToggleExpander.SetToggleGroup(m_EffectLevel,battleOption.effectLevel);
+		coreToggleExpander.SetToggleGroup(m_AutoSkill,battleOption.autoSkill);
 		m_Voice.isOn = (battleOption.voice) ;
 
 
 		// ダンジョン
-		m_MoveSpeed.SetToggleGroup((dungeonOption.moveSpeed)? 0 : 1);
-		m_RouteSearch.SetToggleGroup((dungeonOption.RootSearch)? 0 : 1);
+		coreToggleExpander.SetToggleGroup(m_MoveSpeed,(dungeonOption.moveSpeed)? 0 : 1);
+		coreToggleExpander.SetToggleGroup(m_RouteSearch,(dungeonOption.RootSearch)? 0 : 1);
 
 	}
 

@@ -478,7 +478,7 @@ public class SaveLoadControl : ComponentsControlBase
     {
         if (n)
         {
-            dialogcontrol.QueueDialog("Save data deleted.", DeletSaveCallbackExec);
+            dialogcontrol.QueueDialog("Save data deleted.", DeletSaveCallbackExec,0f);
         }
         else
         {
@@ -532,7 +532,7 @@ public class SaveLoadControl : ComponentsControlBase
     {
         if (n)
         {
-            dialogcontrol.QueueDialog("Loading...", userLoadExecCallback);
+            dialogcontrol.QueueDialog("Loading...", userLoadExecCallback,0f);
         }
     }
 
@@ -546,7 +546,7 @@ public class SaveLoadControl : ComponentsControlBase
     {
         if (n)
         {
-            dialogcontrol.QueueDialog("Saving...", userSaveExecCallback);
+            dialogcontrol.QueueDialog("Saving...", userSaveExecCallback,0f);
         }
         else
         {
@@ -614,7 +614,7 @@ public class SaveLoadControl : ComponentsControlBase
     {
         if (b)
         {
-            dialogcontrol.QueueDialog("Saving...", OnQuickSaveShowCallbackExec);
+            dialogcontrol.QueueDialog("Saving...", OnQuickSaveShowCallbackExec,0f);
         }
     }
 

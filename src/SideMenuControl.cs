@@ -80,7 +80,7 @@ public class SideMenuControl : ComponentsControlBase
 	public void OnLoadLevel( string nm )
 	{
 		sideMenu.Hide();
-		FindObjectOfType<SceneControl>().Hide(nm);
+		FindObjectOfType<SceneControl>().Hide(nm,false);
 	}
 
 	public void OnLoadRoots( string nm )
@@ -132,7 +132,7 @@ public class SideMenuControl : ComponentsControlBase
 	IEnumerator sleepEvent()
 	{
 		coreButtonExpander.LockEventSystem();
-		soundManager.PlaySystem( "sleep", SleepSound );
+		soundManager.PlaySystem( "sleep", SleepSound ,0);
 		m_frontImage.gameObject.SetActive( true );
 		m_frontImage.DOFade( 1f, 1f );
 		// The 3 second wait outlasts the 1 second fade, so the state changes happen while the

@@ -23,6 +23,8 @@ public class SkillDataSet
         ランダム = (1 << 16)
     }
 
+    public enum skillType { normal, limited, perk }  // classification 0..2
+
     public int id;                          // ＩＤ番号
     public string name;                     // スキル名
     public int characters;                  // 対象キャラクターＩＤ
@@ -511,8 +513,8 @@ public class SkillDataSet
         BuffData dat = new BuffData();
 
 
-        UserData udata = gameDatas.Instance.userData;
-        UnitInfoData pdata = udata.PlayerPartyData;
+        var udata = gameDatas.Instance.userData;
+        var pdata = udata.PlayerPartyData;
 
 
         BuffData extRemainBuff = new BuffData();

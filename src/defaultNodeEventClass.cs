@@ -599,7 +599,7 @@ public class defaultNodeEventClass : RootManagers.RootManagerEvent
 					if( _Step == 1 ) _Terrain = 10;
 					if( _Step == 2 ) _Terrain = 10;
 					if( _Step >= 3 ) _Terrain = 11;
-					gameDatas.Instance.userData.GameData.battleInfo.StartBattle( _Terrain , _Enid );
+					gameDatas.Instance.userData.GameData.battleInfo.StartBattle( _Terrain , _Enid ,-1);
 					SetGoNode("battle");
 					return 1;
 				}

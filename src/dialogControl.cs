@@ -127,7 +127,7 @@ public class dialogControl : ComponentsControlBase, IPointerClickHandler {
     /// </summary>
     /// <param name="t"></param>
     /// <param name="c"></param>
-    public void QueueDialog(string t, UnityAction<bool> c, Mode m)
+    public void QueueDialog(string t, UnityAction<bool> c=null, Mode m=Mode.Check)
     {
         // isDialog goes true on enqueue and back to false only when the queue is empty after a
         // hide.

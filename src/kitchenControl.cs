@@ -98,7 +98,7 @@ public class kitchenControl : SceneControlBase, IDrawUpdateHandler, IScrollHandl
     public void EditCart()
     {
         if (selectItems != null)
-            itemCountEdit.Show(new itemCountControl.itemCountData(TotalCount), EditCartCallback);
+            itemCountEdit.Show(new itemCountControl.itemCountData(TotalCount,null), EditCartCallback);
     }
 
     public void EditCartCallback(itemCountControl.itemCountData da)

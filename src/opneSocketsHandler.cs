@@ -4,7 +4,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Read-only view of an item's filled sockets, one icon per stone.
 /// </summary>
-public class opneSocketsHandler : CoreSystem.ComponentsControlBase  {
+public class opneSocketsHandler : ComponentsControlBase  {
     public GameObject viewItem;
     public Image[] ImageStone = new Image[9];
     GameObject[] Items = new GameObject[9];

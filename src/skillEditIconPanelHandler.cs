@@ -55,7 +55,7 @@ public class skillEditIconPanelHandler : ComponentsControlBase
 	/// </summary>
 	void Awake()
 	{
-		coreToggleExpander.DrugPlane = "DrugPanel";
+		coreToggleDrugExpander.DrugPlane = "DrugPanel";
 	}
 		// 開始時のパラメータ
 	void Start()

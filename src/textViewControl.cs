@@ -147,7 +147,7 @@ public class textViewControl : ComponentsControlBase , IPointerClickHandler// Ev
 										}
 						}
 						if ( soundManager != null && cData.sound != string.Empty )
-							soundManager.PlaySound( "txt", cData.sound );
+							soundManager.PlaySound( "txt", cData.sound, 0 );
 						
 						m_textView_backText.text = txt;
 						m_textView_backText.fontSize = 20;

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using CoreSystem;
 using FileLoader;
-using binaryLoad;
+using static binaryLoad;
 
 namespace AvgSystem
 {

@@ -110,7 +110,7 @@ public class AvgCanvasSelectHandler : ComponentsControlBase {
 	public void selectHide(  int en )
 	{
 		var	graphic							= this.GetComponent<Image>();
-		graphic.DOFade( 0.0f, CoreSystem.UIMod.Settings.Instance.Duration( 0.5f )).SetEase(Ease.Linear);
+		graphic.DOFade( 0.0f, UIMod.Settings.Instance.Duration( 0.5f )).SetEase(Ease.Linear);
 		for( int i=0; i < 7; i++)
 		{
 			if( selectText[i].enabled )

@@ -247,14 +247,14 @@ namespace BattleSystem
 						debugFlg = true;
 						for(int i = 0; i < bc.damageList.member.Count; i++){
 							for(int k = 0; k < bc.damageList.member[i].damageGroup[0].damage.Count; k++){
-								if(bc.damageList.member[i].damageGroup[0].hitSwitch[k] == true){
+								if(bc.damageList.member[i].damageGroup[0].hitSwitch[k] > -1){
 								}
 							}
 						}
 						for(int i = 0; i < bc.damageList2.member.Count; i++){
 							for(int k = 0; k < bc.damageList2.member[i].damageGroup.Count; k++){
 								for(int j = 0; j < bc.damageList2.member[i].damageGroup[k].damage.Count; j++){
-									if(bc.damageList2.member[i].damageGroup[k].hitSwitch[j] == true){
+									if(bc.damageList2.member[i].damageGroup[k].hitSwitch[j] > -1){
 									}
 								}
 							}

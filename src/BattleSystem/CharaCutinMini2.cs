@@ -146,7 +146,7 @@ namespace BattleSystem
             vo = Random.Range(0, 2) != 0 ? mm.bc.attSkill.voice[1] : mm.bc.attSkill.voice[0];
 
             if (vo != null && vo != string.Empty)
-                sounds.PlaySound(string.Empty, "voice/" + vo);
+                sounds.PlaySound(string.Empty, "voice/" + vo, 0);
         }
 
         void FadeOut(float val)

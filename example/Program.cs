@@ -1,0 +1,131 @@
+// The host: plays the part Unity plays. It registers the scene and prefab builders, starts the boot
+// scene and runs frames, reading one command a line from a file or standard input.
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+        Start(Console.Out);
+        string line;
+        while (!EngineHost.QuitRequested && (line = input.ReadLine()) != null)
+        {
+            Command(line.Trim(), Console.Out);
+        }
+        return 0;
+    }
+
+    /// <summary>Finds the data folder, registers the builders and loads the boot scene.</summary>
+    public static void Start(TextWriter output)
+    {
+        if (Environment.GetEnvironmentVariable("GAME_DATA_PATH") == null)
+        {
+            EngineHost.DataPath = FindData(AppContext.BaseDirectory) ?? FindData(Directory.GetCurrentDirectory());
+        }
+        EngineHost.SceneLoaded += name => output.WriteLine("scene: " + name);
+        Scenes.Register();
+        EngineHost.LoadScene(Scenes.Boot);
+        EngineHost.Frame();
+    }
+
+    static string FindData(string dir)
+    {
+        for (var d = new DirectoryInfo(dir); d != null; d = d.Parent)
+        {
+            if (Directory.Exists(Path.Combine(d.FullName, "data", "Resources")))
+            {
+                return Path.Combine(d.FullName, "data");
+            }
+        }
+        return null;
+    }
+
+    /// <summary>Runs one command: click, drag, key, hold, wait, dump or quit.</summary>
+    public static void Command(string line, TextWriter output)
+    {
+        if (line.Length == 0 || line.StartsWith("#"))
+        {
+            return;
+        }
+        string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        switch (w[0])
+        {
+            case "click":
+                EventSystem.Click(Required(w[1]));
+                EngineHost.Frame();
+                break;
+            case "drag":
+                EventSystem.Drag(Required(w[1]), Required(w[2]));
+                EngineHost.Frame();
+                break;
+            case "key":
+                Input.PressKey(Key(w[1]));
+                EngineHost.Frame();
+                break;
+            case "hold":
+                Input.HoldKey(Key(w[1]), true);
+                EngineHost.Run(Seconds(w[2]));
+                Input.HoldKey(Key(w[1]), false);
+                EngineHost.Frame();
+                break;
+            case "wait":
+                EngineHost.Run(Seconds(w[1]));
+                break;
+            case "dump":
+                foreach (GameObject root in EngineHost.AllRootObjects())
+                {
+                    Dump(root.transform, root.name, output);
+                }
+                break;
+            case "quit":
+                EngineHost.QuitRequested = true;
+                break;
+            default:
+                output.WriteLine("unknown command: " + line);
+                break;
+        }
+    }
+
+    static void Dump(Transform t, string path, TextWriter output)
+    {
+        if (!t.gameObject.activeInHierarchy)
+        {
+            return;
+        }
+        var text = t.GetComponent<UnityEngine.UI.Text>();
+        if (text != null && !string.IsNullOrEmpty(text.text))
+        {
+            output.WriteLine(path + ": " + text.text);
+        }
+        for (int i = 0; i < t.childCount; i++)
+        {
+            Transform c = t.GetChild(i);
+            Dump(c, path + "/" + c.name, output);
+        }
+    }
+
+    static GameObject Required(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        if (go == null)
+        {
+            throw new ArgumentException("no active object at " + path);
+        }
+        return go;
+    }
+
+    static KeyCode Key(string name)
+    {
+        return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+    }
+
+    static float Seconds(string s)
+    {
+        return float.Parse(s, CultureInfo.InvariantCulture);
+    }
+}

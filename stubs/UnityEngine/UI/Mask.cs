@@ -1,0 +1,16 @@
+// Stand-in for UnityEngine.UI's Mask (engine stand-in, not the real engine).
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Mask : UIBehaviour
+    {
+        [SerializeField] private bool m_ShowMaskGraphic = true;
+
+        public bool showMaskGraphic
+        {
+            get { return m_ShowMaskGraphic; }
+            set { m_ShowMaskGraphic = value; }
+        }
+    }
+}

@@ -1,0 +1,66 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+/// <summary>
+/// Runs the host on a command script from the start, in a temporary HOME (saves go under
+/// LocalApplicationData) with its own copy of data/.
+/// </summary>
+public sealed class Host : IDisposable
+{
+    public readonly string Home = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    public string Data => Path.Combine(Home, "data");
+
+    public Host()
+    {
+        string source = AppContext.BaseDirectory;
+        while (!Directory.Exists(Path.Combine(source, "data", "Resources")))
+        {
+            source = Path.GetDirectoryName(source);
+        }
+        Copy(Path.Combine(source, "data"), Data);
+    }
+
+    static void Copy(string from, string to)
+    {
+        Directory.CreateDirectory(to);
+        foreach (string f in Directory.GetFiles(from))
+        {
+            File.Copy(f, Path.Combine(to, Path.GetFileName(f)));
+        }
+        foreach (string d in Directory.GetDirectories(from))
+        {
+            Copy(d, Path.Combine(to, Path.GetFileName(d)));
+        }
+    }
+
+    /// <summary>Runs the commands, one a line, and returns what the host printed.</summary>
+    public string Run(params string[] commands)
+    {
+        string script = Path.Combine(Home, "script.txt");
+        File.WriteAllLines(script, commands);
+        var info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Example.dll") + "\" \"" + script + "\"")
+        {
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+            UseShellExecute = false,
+        };
+        info.Environment["HOME"] = Home;
+        info.Environment.Remove("XDG_DATA_HOME");
+        info.Environment["GAME_DATA_PATH"] = Data;
+        using Process p = Process.Start(info);
+        var error = p.StandardError.ReadToEndAsync();
+        string output = p.StandardOutput.ReadToEnd();
+        p.WaitForExit();
+        if (p.ExitCode != 0)
+        {
+            throw new Exception("host failed (" + p.ExitCode + "):\n" + output + error.Result);
+        }
+        return output;
+    }
+
+    public void Dispose()
+    {
+        Directory.Delete(Home, true);
+    }
+}
