@@ -27,6 +27,8 @@ public static class Program
         {
             EngineHost.DataPath = FindData(AppContext.BaseDirectory) ?? FindData(Directory.GetCurrentDirectory());
         }
+        DataBuild.Run(EngineHost.DataPath);
+        DataBuild.SeedSave(EngineHost.DataPath);
         EngineHost.SceneLoaded += name => output.WriteLine("scene: " + name);
         Scenes.Register();
         EngineHost.LoadScene(Scenes.Boot);

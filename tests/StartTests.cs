@@ -12,5 +12,7 @@ public class StartTests
         Assert.Contains("scene: title2scene", output);
         Assert.Contains("TitleCanvas/Title_Panel/UiPanel/GameText: Game Version 1.0.0", output);
         Assert.Contains("TitleCanvas/Title_Panel/UiPanel/NewGame/Text: New Game", output);
+        // The second start reads the systemdata.dat the first one wrote.
+        Assert.Contains("SystemText: System Version 1.0.0", host.Run("wait 6", "dump", "quit"));
     }
 }
