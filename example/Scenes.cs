@@ -19,7 +19,25 @@ public static partial class Scenes
         EngineHost.RegisterScene("RootManagerEnd", () => RootScene(2));
         EngineHost.RegisterScene("splash", Splash);
         EngineHost.RegisterScene("title2scene", Title);
+        RegisterStory();
+        RegisterSaveOptions();
+        RegisterExtras();
+        RegisterTown();
+        RegisterParty();
+        RegisterDungeon();
+        RegisterBattle();
+        RegisterTools();
     }
+
+    // Each group of scenes registers its builders in a file of its own.
+    static partial void RegisterStory();
+    static partial void RegisterSaveOptions();
+    static partial void RegisterExtras();
+    static partial void RegisterTown();
+    static partial void RegisterParty();
+    static partial void RegisterDungeon();
+    static partial void RegisterBattle();
+    static partial void RegisterTools();
 
     /// <summary>The scene every UI scene has: an object named EventSystem.</summary>
     static void Common(SceneKit kit)
