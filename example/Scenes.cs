@@ -39,8 +39,14 @@ public static partial class Scenes
     static partial void RegisterBattle();
     static partial void RegisterTools();
 
+    // Parts other groups add to a scene built in another file.
+    static partial void TitleMenus(SceneKit kit, GameObject canvas, TitleControl title);
+    static partial void TopParty(SceneKit kit, GameObject root);
+    static partial void TopSaveOptions(SceneKit kit, GameObject root);
+    static partial void DungeonMenus(SceneKit kit, GameObject root);
+
     /// <summary>The scene every UI scene has: an object named EventSystem.</summary>
-    static void Common(SceneKit kit)
+    public static void Common(SceneKit kit)
     {
         kit.Root("EventSystem").AddComponent<EventSystem>();
     }
@@ -60,7 +66,7 @@ public static partial class Scenes
     }
 
     /// <summary>The mixer asset "coreAudioMixer": the groups SoundManager5 finds by name.</summary>
-    static AudioMixer Mixer()
+    public static AudioMixer Mixer()
     {
         var groups = new System.Collections.Generic.List<string> { "Master", "Master/Bgm", "Master/System", "Master/Fx", "Master/Voice" };
         for (int i = 1; i < 20; i++)
@@ -90,6 +96,7 @@ public static partial class Scenes
         kit.Root("MainCamera").AddComponent<Camera>();
         GameObject canvas = kit.Root("TitleCanvas");
         TitleControl title = canvas.AddComponent<TitleControl>();
+        SceneKit.Set(title, "m_opneSound", AudioClip.Create("open", 44100, 1, 44100, false));
         SceneKit.Add<Image>(canvas, "Front");
         SceneKit.Label(canvas, "Title_Panel/UiPanel/GameText", "");
         SceneKit.Label(canvas, "Title_Panel/UiPanel/SystemText", "");
@@ -97,14 +104,17 @@ public static partial class Scenes
         SceneKit.Button(canvas, "Title_Panel/UiPanel/Extra", "Extra", title.onSceneRecollection);
         SceneKit.Button(canvas, "Title_Panel/UiPanel/Tutorial", "Tutorial", title.onSceneTutorial);
         SceneKit.Button(canvas, "Title_Panel/UiPanel/Quit", "Quit", title.onQuit);
+        TitleMenus(kit, canvas, title);
         Dialog(kit);
         kit.Done();
     }
 
     /// <summary>The yes/no dialog scenes find by the name "dialogPrefab".</summary>
-    static void Dialog(SceneKit kit)
+    public static void Dialog(SceneKit kit)
     {
         GameObject root = kit.Root("dialogPrefab");
+        root.AddComponent<Canvas>();
+        root.AddComponent<CanvasGroup>();
         dialogControl dialog = root.AddComponent<dialogControl>();
         const string panel = "dialogPanelBk/dialog_dialogPanel/";
         SceneKit.Label(root, panel + "dialog_dialogText", "");

@@ -242,6 +242,19 @@ public class inventoryControl : ComponentsControlBase, IDrawUpdateHandler
     }
 
 
+    /// <summary>
+    /// Called every frame by memberStatusControl, which keeps running while this panel is off: a
+    /// panel switched off from outside (the screen's Show, or HideEnd) or in the middle of its
+    /// hide motion is no longer shown, so the next Show opens it again.
+    /// </summary>
+    public void CheckDelayActive()
+    {
+        if (m_isShow && !gameObject.activeSelf)
+        {
+            m_isShow = false;
+        }
+    }
+
     public static int itemMaxCount(int n)
     {
         // Counts items with a nonzero count in slot n and a category below 24.

@@ -193,7 +193,7 @@ public class memberStatusControl : memberStatusControlBase
         if (inventoryPanel != null)
         {
             // inventoryPanel.CheckDelayActive is called every frame while the panel is set.
-            //inventoryPanel.CheckDelayActive();
+            inventoryPanel.CheckDelayActive();
         }
     }
 

@@ -75,13 +75,36 @@ public class userDataSet
     }
 
     /// <summary>
-    /// New-game contents from the tables: a counter per quest, the skill table and the characters.
+    /// New-game contents from the tables: a counter per quest, the skill table, the characters, the
+    /// starting party (the first entry of the PlayerPartyDataSet table) and the starting items.
     /// </summary>
     public void OnInit()
     {
         GameData.initQuestCounter();
         SkillData = gameDatas.loadDataSetDynamic<SkillDataSet>() ?? new List<SkillDataSet>();
         CharaData = gameDatas.loadDataSetDynamic<CharaDataSet>() ?? new List<CharaDataSet>();
+        List<PlayerPartyDataSet> party = gameDatas.loadDataSetDynamic<PlayerPartyDataSet>();
+        if (party != null && party.Count > 0)
+        {
+            PlayerPartyData = party[0];
+        }
+        // The guild's starting items: each StartItems entry names a master item by index and gives
+        // its counts (bag, storage).
+        List<ItemDataSet> master = gameDatas.Instance.getExtData<ItemDataSet>();
+        List<ItemDataSet> start = gameDatas.loadDataSetDynamic<ItemDataSet>("StartItems");
+        if (master != null && start != null)
+        {
+            foreach (ItemDataSet s in start)
+            {
+                ItemDataSet m = master.Find(a => a.index == s.index);
+                if (m != null)
+                {
+                    ItemDataSet it = m.CreateItem2(false);
+                    it.count = s.count;
+                    userItem.Add(it);
+                }
+            }
+        }
     }
 
     /// <summary>

@@ -19,6 +19,8 @@ public sealed class Host : IDisposable
             source = Path.GetDirectoryName(source);
         }
         Copy(Path.Combine(source, "data"), Data);
+        // .NET gives LocalApplicationData only where the folder exists.
+        Directory.CreateDirectory(Path.Combine(Home, ".local", "share"));
     }
 
     static void Copy(string from, string to)

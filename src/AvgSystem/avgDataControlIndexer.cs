@@ -8,6 +8,7 @@ namespace AvgSystem {
 	[System.Serializable]
 	public class avgDataControlIndexer {
 
+		[System.Serializable]
 		public class IndexList {
 			public string[] tag;
 			public string filename;

@@ -691,10 +691,11 @@ namespace UnityEngine
 
         // ---- scenes ----
 
-        // Inside a frame (or while another scene loads) the load happens at the end of the frame, as in the engine.
+        // The load happens at the end of the frame, as in the engine (input events too run inside a
+        // frame there); only the host's first load, with no scene loaded yet, is immediate.
         public static void LoadScene(string name)
         {
-            if (inFrame || loading)
+            if (inFrame || loading || LoadedSceneName != "")
             {
                 PendingLoad p = new PendingLoad();
                 p.name = name;

@@ -1,0 +1,106 @@
+using System.Collections.Generic;
+using Xunit;
+
+/// <summary>
+/// The battle (BattleCalcMain). The battles start from the title's Debug button through the
+/// game's own battle launcher (BattleController: dungeon entry, party, Start), which loads the
+/// battle scene with the chosen monster party; the dungeon's encounters load the same scene.
+/// Parties (MonsterPartyDataSet1): entry 0 = "00 Slimes" (0) and "00 Ogres" (1), entry 1 =
+/// "02 Training" (one slime).
+/// </summary>
+public class BattleTests
+{
+    const string Menu = "click BattleSystem/BattleMenu/Command/";
+    const string Result = "BattleSystem/resultBG/";
+
+    static List<string> Launch(int entry, int party)
+    {
+        return new List<string>
+        {
+            "wait 5", "click TitleCanvas/Title_Panel/UiPanel/Debug", "wait 3",
+            "click DebugMenu/Buttons/BattleTest", "wait 2",
+            "click TestMenu/DunList/Items/Item" + entry, "click TestMenu/Buttons/DungeonSelect", "wait 0.2",
+            "click TestMenu/MobList/Items/Item" + party, "click TestMenu/Buttons/Start", "wait 2",
+        };
+    }
+
+    static string Run(List<string> script, params string[] commands)
+    {
+        using var host = new Host();
+        script.AddRange(commands);
+        script.Add("quit");
+        return host.Run(script.ToArray());
+    }
+
+    [Fact]
+    public void MenuCommandsThenAutoDefeatTheSlimes()
+    {
+        string output = Run(Launch(0, 0),
+            Menu + "Attack", Menu + "Guard", Menu + "Attack", Menu + "Attack", "wait 9", "dump",
+            Menu + "Auto", "wait 70", "dump");
+        Assert.Contains("scene: BattleCalcMain", output);
+        // The first round's commands run: the three attackers chain up (assault chain bonus plate).
+        Assert.Matches(@"memberPanelPrefab/front0/Panel/Status/hpImage/Text: \d+/100", output);
+        Assert.Matches(@"BattleSystem/debugWindow/chainImage/Text: \+\d+%", output);
+        Assert.Contains("BattleSystem/LimitGauge/Round-Text:   1", output);
+        // Auto finishes the fight: all three slimes are down and the result screen counts them.
+        Assert.Contains(Result + "ResultText/Destroy-Text: 3", output);
+        Assert.Contains(Result + "ResultText/Gold-Text: +42", output);
+    }
+
+    [Fact]
+    public void TheResultGivesExpLevelsGoldAndDropsAndClosesOnAClick()
+    {
+        string output = Run(Launch(0, 0),
+            Menu + "Auto", "wait 80", "dump",
+            "click BattleSystem/resultBG", "wait 1", "click BattleSystem/debugWindow/Tools/Exit", "wait 2",
+            "click TestMenu/DunList/Items/Item0", "click TestMenu/Buttons/DungeonSelect", "wait 0.2",
+            "click TestMenu/Buttons/Start", "wait 2", "dump");
+        // 3 slimes x 40 exp, times the evaluation bonus: past the 100 of level 2 for the living.
+        Assert.Matches(@"Member/mem\d/EXP-Text: <color=#EAA63FFF>Exp:</color>\+1\d\d", output);
+        Assert.Matches(@"Member/mem\d/Lv: <color=#EAA63FFF>Lv:</color>2", output);
+        // Each slime drops its meat (rate 1000).
+        Assert.Contains(Result + "DropItemPanel/drp0/Panel/TextCount/Text: 1", output);
+        Assert.Contains(Result + "DropItemPanel/drp2/Panel/TextCount/Text: 1", output);
+        // The click closed the result and handed out the gold: the next battle shows it in the total.
+        int second = output.LastIndexOf("scene: BattleCalcMain");
+        Assert.Contains(Result + "ResultText/TotalGold-Text: 42", output.Substring(second));
+    }
+
+    [Fact]
+    public void WithAFullBagTheDropsGoToTheTempBox()
+    {
+        // The launcher's Weapons button adds a set of equipment each time: past the bag's 135.
+        List<string> script = Launch(0, 0);
+        script.InsertRange(5, System.Linq.Enumerable.Repeat("click TestMenu/Buttons/Weapons", 25));
+        string output = Run(script, Menu + "Auto", "wait 80", "dump",
+            "click " + Result + "TMC/ItemTempPanel/DeleteAll", "wait 1", "click BattleSystem/resultBG", "wait 2", "dump");
+        // The three meats wait in the temp box next to the (full) guild box.
+        Assert.Contains(Result + "TMC/ItemTempPanel/Cnt: 3/30", output);
+        Assert.Contains(Result + "TMC/ItemTempPanel/ItemBox/temp2/Panel/TextCount: x1", output);
+        Assert.Contains(Result + "TMC/ItemPanelGuild/Cnt: 135/135", output);
+        // Discarding them closes the box, and then the result screen closes on a click.
+        string after = output.Substring(output.LastIndexOf("BattleSystem/LimitGauge"));
+        Assert.DoesNotContain("TMC/ItemTempPanel/Cnt", after);
+    }
+
+    [Fact]
+    public void OneSlimeGivesTooLittleExpForLevelTwo()
+    {
+        string output = Run(Launch(1, 0), Menu + "Auto", "wait 40", "dump");
+        Assert.Contains(Result + "ResultText/Destroy-Text: 1", output);
+        // 40 exp (56 at the best evaluation) stays under the 100 that level 2 needs.
+        Assert.Matches(@"Member/mem\d/EXP-Text: <color=#EAA63FFF>Exp:</color>\+[45]\d\r?\n", output);
+        Assert.DoesNotMatch(@"Lv:</color>2", output);
+    }
+
+    [Fact]
+    public void TheOgresDefeatThePartyAndNoResultIsShown()
+    {
+        string output = Run(Launch(0, 1), Menu + "Auto", "wait 60", "dump");
+        string last = output.Substring(output.LastIndexOf("BattleSystem/LimitGauge"));
+        Assert.Matches(@"front0/Panel/Status/hpImage/Text: 0/\d+", last);
+        Assert.Matches(@"front3/Panel/Status/hpImage/Text: 0/\d+", last);
+        Assert.Contains(Result + "ResultText/Gold-Text: +0", last);
+    }
+}

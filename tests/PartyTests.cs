@@ -1,0 +1,190 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+/// <summary>
+/// J14 the party screen in the hub (memberStatusControl: member bar, status, swap, equip, food),
+/// J15 the skill editor and palette, J16 the bag and the guild storage.
+/// </summary>
+public class PartyTests
+{
+    const string Lock = "click avgPlayer/UiControl/CanvasUIHandler/LockPanel";
+    const string Party = "statusCanvas/";
+    const string Members = Party + "memberPanelPrefab/";
+    const string Status = Party + "unitStatusPanelPrefab/";
+    const string Bag = Party + "inventoryPanelPrefab/ItemPanel/";
+    const string Skills = Party + "SkillEditPanelPrefab/";
+
+    /// <summary>New game, the prologue read through (its choice taken), the hub, then the commands.</summary>
+    static string[] Hub(params string[] then)
+    {
+        var s = new List<string> { "wait 6", "click TitleCanvas/Title_Panel/UiPanel/NewGame", "wait 6",
+            Lock, "wait 0.2", Lock, "wait 1", Lock, "wait 1",
+            "click avgPlayer/UiControl/SelectHandler/selectButton0", "wait 2", "key Return", "wait 1", "key Return", "wait 4" };
+        s.AddRange(then);
+        s.Add("quit");
+        return s.ToArray();
+    }
+
+    static Host NewHost()
+    {
+        var host = new Host();
+        Directory.CreateDirectory(Path.Combine(host.Home, ".local", "share"));
+        return host;
+    }
+
+    static void InOrder(string output, params string[] parts)
+    {
+        int at = 0;
+        foreach (string p in parts)
+        {
+            int i = output.IndexOf(p, at);
+            Assert.True(i >= 0, "missing, or out of order: " + p + "\n" + output);
+            at = i + p.Length;
+        }
+    }
+
+    /// <summary>The output from the last occurrence of marker on.</summary>
+    static string After(string output, string marker)
+    {
+        int i = output.LastIndexOf(marker);
+        Assert.True(i >= 0, "missing: " + marker + "\n" + output);
+        return output.Substring(i);
+    }
+
+    /// <summary>For each dump, the names on the front cards by slot (front0 to front5).</summary>
+    static List<string> Fronts(string output)
+    {
+        var dumps = new List<SortedDictionary<string, string>>();
+        bool inBar = false;
+        foreach (string line in output.Split('\n'))
+        {
+            bool bar = line.StartsWith(Members);
+            if (bar && !inBar)
+            {
+                dumps.Add(new SortedDictionary<string, string>());
+            }
+            inBar = bar;
+            if (bar && line.StartsWith(Members + "front") && line.Contains("/Panel/Status/TextName: "))
+            {
+                dumps[dumps.Count - 1][line.Substring(Members.Length, 6)] = line.Substring(line.IndexOf(": ") + 2);
+            }
+        }
+        return dumps.Select(d => string.Join(" ", d.Values)).ToList();
+    }
+
+    [Fact]
+    public void PartyScreenShowsStatusEquipsFeedsAndSwaps()
+    {
+        using var host = NewHost();
+        string output = host.Run(Hub("dump",
+            "click " + Members + "front1", "wait 1.5", "dump",
+            // Sorted by item id, the bag holds: cap, armour, dress, bread, wheat.
+            "click " + Bag + "SortCh", "wait 0.2",
+            "drag " + Bag + "itemPanel/inv2 " + Status + "dropImage", "wait 0.3",
+            "drag " + Bag + "itemPanel/inv2 " + Status + "dropImage", "wait 0.3", "dump",
+            "drag " + Status + "equip3 " + Bag + "itemPanel", "wait 0.3", "dump",
+            "click " + Status + "excButton", "wait 1.5",
+            "drag " + Members + "memberStatusUp/back0 " + Members + "front4", "wait 0.5", "dump"));
+        InOrder(output, "scene: top",
+            // The new game's party from the tables: four in front, one on the bench.
+            Members + "front0/Panel/Status/TextName: Alan", Members + "front3/Panel/Status/TextName: Dora",
+            Status + "dataPanel/unitName: Berta", Status + "dataPanel/unitJob: Cleric",
+            Status + "dataPanel/hpImage: HP 105/105", Status + "dataPanel/Skp: Skill points 4", Bag + "Cnt: Bag 5/60",
+            // The dress is worn (torso, slot 3) and the bread eaten (food, slot 7): both leave the bag.
+            Status + "equip3/", Status + "equip7/", Bag + "Cnt: Bag 3/60",
+            // The dress taken off goes back to the bag.
+            Bag + "Cnt: Bag 4/60",
+            Members + "front4/Panel/Status/TextName: Elric");
+        Assert.DoesNotContain(Status + "equip3/", output.Substring(output.LastIndexOf(Bag + "Cnt: Bag 4/60")));
+        Assert.Equal("Alan Berta Cain Dora Elric", Fronts(output).Last());
+    }
+
+    [Fact]
+    public void SwapKeepsThePartySizeAndTheBenchTakesWhoIsDropped()
+    {
+        using var host = NewHost();
+        string output = host.Run(Hub("click " + Members + "front1", "wait 1.5",
+            "click " + Status + "excButton", "wait 1.5", "dump",
+            "drag " + Members + "front0 " + Members + "front2", "wait 0.3", "dump",
+            "drag " + Members + "front1 " + Members + "memberStatusUp", "wait 0.3", "dump",
+            "drag " + Members + "memberStatusUp/back0 " + Members + "front5", "wait 0.3", "dump"));
+        List<string> fronts = Fronts(output);
+        Assert.Equal(new[] { "Alan Berta Cain Dora", "Cain Berta Alan Dora", "Cain Alan Dora", "Cain Alan Dora Berta" },
+            fronts.Skip(fronts.Count - 4));
+    }
+
+    [Fact]
+    public void OnlyAMemberWithinTheItemsLimitsCanWearIt()
+    {
+        using var host = NewHost();
+        // The dress (third by id) is for women only: Alan cannot wear it, Berta can.
+        string output = host.Run(Hub("click " + Members + "front0", "wait 1.5", "click " + Bag + "SortCh", "wait 0.2",
+            "drag " + Bag + "itemPanel/inv2 " + Status + "dropImage", "wait 0.3", "dump",
+            "click " + Members + "front1", "wait 1.5",
+            "drag " + Bag + "itemPanel/inv2 " + Status + "dropImage", "wait 0.3", "dump"));
+        string alan = After(output, Status + "dataPanel/unitName: Alan");
+        alan = alan.Substring(0, alan.IndexOf(Status + "dataPanel/unitName: Berta"));
+        Assert.Contains(Bag + "Cnt: Bag 5/60", alan);
+        Assert.DoesNotContain(Status + "equip", alan);
+        InOrder(After(output, Status + "dataPanel/unitName: Berta"), Status + "equip3/", Bag + "Cnt: Bag 4/60");
+    }
+
+    [Fact]
+    public void SkillPointsRaiseASkillThatThenGoesOnThePalette()
+    {
+        using var host = NewHost();
+        string output = host.Run(Hub("click " + Members + "front1", "wait 1.5",
+            "click " + Status + "sklButton", "wait 0.5", "dump",
+            "click " + Skills + "Panel/skill2", "wait 0.2", "click " + Skills + "upButton", "click " + Skills + "applyButton",
+            "wait 0.2", "dump",
+            "drag " + Skills + "Panel/skill2 " + Skills + "SkillPanel/itemPanel/pskill0", "wait 0.2", "dump"));
+        InOrder(output, Skills + "Panel/skill2/Label: 0", Skills + "Image/SPointText: Skill points 4",
+            Skills + "DataPanel/NameText: First Aid", Skills + "ImageLevel/LevelText: Level 1/5",
+            Skills + "Image/SPointText: Skill points 3", Skills + "Panel/skill2/Label: 1",
+            Skills + "SkillPanel/itemPanel/pskill0/Text: First Aid");
+    }
+
+    [Fact]
+    public void RaisingASkillNeedsEnoughPointsAndResetRefundsThem()
+    {
+        const string dialog = "dialogPrefab/dialogPanelBk/dialog_dialogPanel/";
+        using var host = NewHost();
+        string output = host.Run(Hub("click " + Members + "front1", "wait 1.5",
+            "click " + Status + "sklButton", "wait 0.5", "click " + Skills + "Panel/skill2", "wait 0.2",
+            "click " + Skills + "upButton", "click " + Skills + "upButton", "click " + Skills + "upButton",
+            "click " + Skills + "upButton", "click " + Skills + "upButton", "click " + Skills + "upButton", "wait 0.2", "dump",
+            "click " + Skills + "applyButton", "wait 0.5", "dump", "click " + dialog + "dialog_okButton", "wait 0.5",
+            "click " + Skills + "downButton", "click " + Skills + "applyButton", "wait 0.2", "dump",
+            "click " + Skills + "resetButton", "wait 0.5", "click " + dialog + "dialog_yesButton", "wait 0.5", "dump"));
+        InOrder(output,
+            // Five levels (the skill's maximum) cost five points; the member has four.
+            Skills + "ImageLevel/LevelText: Level 5/5", Skills + "Image/CPointText: Cost 5",
+            dialog + "dialog_dialogText: Insufficient skill points.", Skills + "Panel/skill2/Label: 0",
+            // Four levels fit.
+            Skills + "Panel/skill2/Label: 4", Skills + "Image/SPointText: Skill points 0",
+            // A reset gives back every level of the member's tree: 4 + Attack 1 + Guard 1.
+            Skills + "Panel/skill2/Label: 0", Skills + "Image/SPointText: Skill points 6");
+    }
+
+    [Fact]
+    public void BagSortsDiscardsAndMovesItemsToStorage()
+    {
+        const string Box = "StorageCanvas/ItemPanelGuild/";
+        const string Store = "StorageCanvas/ItembakPanelGuild/";
+        using var host = NewHost();
+        string output = host.Run(Hub("click " + Members + "front1", "wait 1.5", "dump",
+            "click " + Bag + "SortCh", "wait 0.2",
+            "drag " + Bag + "itemPanel/inv4 " + Bag + "Delete", "wait 0.2", "dump",
+            "click TopCanvas/SideMenuPanel/ButtonPanel/Town/storage_Button", "wait 2",
+            "click " + Box + "bakButton", "wait 1", "dump",
+            "drag " + Box + "ItemBox/item0 " + Store + "ItemBoxOut", "wait 0.3", "dump"));
+        InOrder(output, Bag + "Cnt: Bag 5/60", Bag + "SortCh/Text: Obtained",
+            // Sorted by id the wheat (x3) comes last; in the bin it is gone.
+            Bag + "Cnt: Bag 4/60", Bag + "SortCh/Text: Item ID #   ↓",
+            "scene: storage", Box + "Cnt: 4/60", Store + "Cnt: Storage 1/120", Store + "ItemBoxOut/out0/Panel/TextCount: x2",
+            Box + "Cnt: 3/60", Store + "Cnt: Storage 2/120");
+        Assert.DoesNotContain("TextCount: x3", output.Substring(output.IndexOf(Bag + "SortCh/Text: Item ID")));
+    }
+}

@@ -1,0 +1,136 @@
+using System.IO;
+using Xunit;
+
+public class SaveLoadTests
+{
+    public const string Title = "TitleCanvas/Title_Panel/UiPanel/";
+    const string StoryButtons = "avgPlayer/UiControl/CanvasUIHandler/SystemButton/";
+    public const string Next = "click avgPlayer/UiControl/CanvasUIHandler/LockPanel";
+    const string Slots = "SaveLoad/saveload_backPanel/saveload_defPanel/";
+    const string Pages = "SaveLoad/saveload_backPanel/ButtonPanel/Tab/";
+    const string Yes = "click dialogPrefab/dialogPanelBk/dialog_dialogPanel/dialog_yesButton";
+    const string Cut1 = "windowImage/Text: Welcome to Guildhaven, traveller.";
+    const string Cut2 = "windowImage/Text: The guild sends its adventurers into the old labyrinth under the town.";
+    const string Cut3 = "windowImage/Text: Will you join the guild?";
+
+    /// <summary>
+    /// The game's save folder under the test's HOME (LocalApplicationData). .NET names that folder
+    /// only when it exists, so a fresh HOME needs it made first.
+    /// </summary>
+    public static string SaveDir(Host host)
+    {
+        return Path.Combine(host.Home, ".local", "share", UnityEngine.Application.companyName, "Gears of Dragoon - Fragments of a New Era", "SaveDatas");
+    }
+
+    public static void MakeSaveHome(Host host)
+    {
+        Directory.CreateDirectory(Path.Combine(host.Home, ".local", "share"));
+    }
+
+    /// <summary>Boot, new game, and the story's second cut, fully typed.</summary>
+    static readonly string[] ToCut2 = { "wait 6", "click " + Title + "NewGame", "wait 6", Next, "wait 6" };
+
+    static string[] Then(params string[] more)
+    {
+        var all = new System.Collections.Generic.List<string>(ToCut2);
+        all.AddRange(more);
+        all.Add("quit");
+        return all.ToArray();
+    }
+
+    [Fact]
+    public void SaveInTheStoryThenContinueFromTheTitleResumesAtTheSavedCut()
+    {
+        using var host = new Host();
+        MakeSaveHome(host);
+        string output = host.Run(Then("click " + StoryButtons + "SaveButton", "wait 1", "click " + Slots + "save1", "wait 0.5", "dump",
+            Yes, "wait 1", "dump", "click SaveLoad/saveload_backPanel/ButtonPanel/saveload_ButtonR", "wait 1", Next, "wait 6", "dump"));
+        Assert.Contains("dialog_dialogText: Save in this slot?", output);
+        // The slot shows the save's summary (userSavedataAttach): the node's save name and the values.
+        Assert.Contains(Slots + "save1/TextIndex: No. 1", output);
+        Assert.Contains(Slots + "save1/Text: Prologue", output);
+        Assert.Contains(Slots + "save1/Text1: Difficulty: ", output);
+        Assert.True(File.Exists(Path.Combine(SaveDir(host), "userdata1.dat")));
+        Assert.Contains(Cut3, output);
+
+        output = host.Run("wait 6", "click " + Title + "Continue", "wait 1", "dump", "click " + Slots + "save1", "wait 0.5", Yes, "wait 6", "dump", "quit");
+        Assert.Contains(Slots + "save1/Text: Prologue", output);
+        string resumed = output.Substring(output.LastIndexOf("scene: RootManagerStart"));
+        Assert.Contains("scene: avgScene", resumed);
+        Assert.Contains(Cut2, resumed);
+        Assert.DoesNotContain(Cut1, resumed);
+    }
+
+    /// <summary>New game, the prologue (choice "Join"), and the hub "top".</summary>
+    public static readonly string[] ToHub = { "wait 6", "click " + Title + "NewGame", "wait 6", Next, "wait 0.2", Next, "wait 1", Next, "wait 1",
+        "click avgPlayer/UiControl/SelectHandler/selectButton0", "wait 2", "key Return", "wait 1", "key Return", "wait 4" };
+
+    [Fact]
+    public void SaveInTheHubByF3ThenContinueFromTheTitleResumesAtTheHubNode()
+    {
+        using var host = new Host();
+        MakeSaveHome(host);
+        var commands = new System.Collections.Generic.List<string>(ToHub);
+        commands.AddRange(new[] { "key F3", "wait 1", "click " + Slots + "save2", "wait 0.5", Yes, "wait 1", "dump", "quit" });
+        string output = host.Run(commands.ToArray());
+        Assert.Contains("scene: top", output);
+        Assert.Contains(Slots + "save2/Text: Guildhaven", output);
+        Assert.True(File.Exists(Path.Combine(SaveDir(host), "userdata2.dat")));
+
+        output = host.Run("wait 6", "click " + Title + "Continue", "wait 1", "click " + Slots + "save2", "wait 0.5", Yes, "wait 4", "dump", "quit");
+        string resumed = output.Substring(output.IndexOf("scene: title2scene"));
+        Assert.Contains("scene: RootManagerStart\nscene: top", resumed);
+        Assert.DoesNotContain("scene: avgScene", resumed);
+        Assert.Contains("TopCanvas/SideMenuPanel/Datas/SaveTitle: Guildhaven", resumed);
+    }
+
+    [Fact]
+    public void QuickSaveAndQuickLoadByF1AndF2()
+    {
+        using var host = new Host();
+        MakeSaveHome(host);
+        // On the first cut F1 quick-saves; on the second F2 loads it back (the keys work while a cut waits for a click).
+        string output = host.Run("wait 6", "click " + Title + "NewGame", "wait 6", "key F1", "wait 1", "dump", Yes, "wait 1",
+            Next, "wait 6", "key F2", "wait 1", "dump", Yes, "wait 6", "dump", "quit");
+        Assert.Contains("dialog_dialogText: Would you like to quicksave?", output);
+        Assert.True(File.Exists(Path.Combine(SaveDir(host), "userdata0.dat")));
+        Assert.Contains(Cut2, output);
+        Assert.Contains("dialog_dialogText: Would you like to quickload?", output);
+        string resumed = output.Substring(output.LastIndexOf("scene: RootManagerStart"));
+        Assert.Contains("scene: avgScene", resumed);
+        Assert.Contains(Cut1, resumed);
+        Assert.DoesNotContain(Cut2, resumed);
+    }
+
+    [Fact]
+    public void DeleteEmptiesTheSlotAndRemovesItsFile()
+    {
+        using var host = new Host();
+        MakeSaveHome(host);
+        string file = Path.Combine(SaveDir(host), "userdata1.dat");
+        string output = host.Run(Then("click " + StoryButtons + "SaveButton", "wait 1", "click " + Slots + "save1", "wait 0.5", Yes, "wait 1",
+            "click " + Slots + "save1/DeleteButton", "wait 0.5", "dump", Yes, "wait 1", "dump"));
+        Assert.Contains("dialog_dialogText: Delete save data?", output);
+        Assert.False(File.Exists(file));
+        string after = output.Substring(output.LastIndexOf("dialog_dialogText: Delete save data?"));
+        Assert.Contains(Slots + "save1/Text: No save data found.", after.Substring(after.IndexOf(Slots + "save0")));
+    }
+
+    [Fact]
+    public void PagesNumberTheSlotsAndTheAutosavePageCannotBeSavedTo()
+    {
+        using var host = new Host();
+        MakeSaveHome(host);
+        string output = host.Run(Then("click " + StoryButtons + "SaveButton", "wait 1", "click " + Pages + "Page1", "wait 0.5",
+            "click " + Slots + "save1", "wait 0.5", Yes, "wait 1", "dump",
+            "click " + Pages + "Page10", "wait 0.5", "click " + Slots + "save2", "wait 0.5", "dump"));
+        // Page 2's first slot is save number 11.
+        Assert.Contains(Slots + "save1/TextIndex: No. 11", output);
+        Assert.True(File.Exists(Path.Combine(SaveDir(host), "userdata11.dat")));
+        // Page 10 holds the autosaves 101-110: its slots take no click.
+        string auto = output.Substring(output.LastIndexOf(Slots + "save0"));
+        Assert.Contains(Slots + "save2/TextIndex: No. 102", auto);
+        Assert.DoesNotContain("dialog_dialogText", auto);
+        Assert.False(File.Exists(Path.Combine(SaveDir(host), "userdata102.dat")));
+    }
+}

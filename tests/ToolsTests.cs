@@ -1,0 +1,81 @@
+using Xunit;
+
+/// <summary>
+/// The developers' test tools, reached from the title's Debug button (node "debug", scene
+/// "debugMenu").
+/// </summary>
+public class ToolsTests
+{
+    static string Run(params string[] commands)
+    {
+        using var host = new Host();
+        var script = new System.Collections.Generic.List<string>
+        {
+            "wait 5", "click TitleCanvas/Title_Panel/UiPanel/Debug", "wait 3",
+        };
+        script.AddRange(commands);
+        script.Add("quit");
+        return host.Run(script.ToArray());
+    }
+
+    [Fact]
+    public void BattleLauncherStartsTheChosenPartyAndTheDebugWindowExitsToIt()
+    {
+        string output = Run(
+            "click DebugMenu/Buttons/BattleTest", "wait 2", "click TestMenu/Buttons/Level", "dump",
+            "click TestMenu/DunList/Items/Item1", "click TestMenu/Buttons/DungeonSelect", "wait 0.2", "dump",
+            "click TestMenu/Buttons/Start", "wait 2",
+            // A hidden debug window takes no clicks; it comes back after 30 seconds.
+            "click BattleSystem/debugWindow/Tools/Hide", "click BattleSystem/debugWindow/Tools/Exit", "wait 1", "dump",
+            "wait 30", "click BattleSystem/debugWindow/Tools/Exit", "wait 1");
+        Assert.Contains("scene: debugMenu", output);
+        Assert.Contains("TestMenu/Message: キャラクターレベルを 1 に変更", output);
+        Assert.Contains("TestMenu/DunList/Items/Item1: 1:02 Training", output);
+        Assert.Contains("TestMenu/MobList/Selected: (2)02 Training", output);
+        Assert.Contains("0. [ID.000] Slime × 1", output);
+        int battle = output.IndexOf("scene: BattleCalcMain");
+        Assert.True(battle > 0, output);
+        // DebugWindow.exit goes back to the launcher, once the window shows again.
+        int hidden = output.IndexOf("BattleSystem/debugWindow/Tools/Exit/Text: Exit", battle);
+        Assert.True(hidden > 0, output);
+        Assert.Contains("scene: testMenu", output.Substring(hidden));
+    }
+
+    [Fact]
+    public void CutinMiniSlidesInAndOut()
+    {
+        // The panel shows a random skill's name (blank slots of the skill table show none).
+        string output = Run(
+            "click DebugMenu/Buttons/BattleTest", "wait 1",
+            "click TestMenu/Buttons/Cutin", "wait 0.5", "click TestMenu/Buttons/Cutin", "wait 0.5", "dump");
+        Assert.Contains("TestMenu/Buttons/Cutin/Text: Cut-in", output);
+    }
+
+    [Fact]
+    public void DungeonMenuPicksAQuestAndEntersTheDungeon()
+    {
+        string output = Run(
+            "click DebugMenu/Buttons/DungeonTest", "wait 1", "dump",
+            "click DungeonMenu/QuestList/Items/Item0", "dump", "click DungeonMenu/Start", "wait 2");
+        Assert.Contains("DungeonMenu/Title/Text1: Test Dungeon", output);
+        Assert.Contains("DungeonMenu/Title/Text2: Steps Taken: ", output);
+        // Only quests with floors are listed, as "row:(quest index) name".
+        Assert.Matches(@"DungeonMenu/QuestList/Selected: 0:\(\d+\) \S", output);
+        Assert.DoesNotContain("(unused 1)", output);
+        Assert.Contains("scene: DungeonMain", output);
+    }
+
+    [Fact]
+    public void TextViewTestShowsBuiltAndFilePages()
+    {
+        string output = Run(
+            "click DebugMenu/Buttons/TextTest", "wait 1",
+            "click TextViewTest/Test1", "dump",
+            "click TextViewTest/textView", "click TextViewTest/textView", "click TextViewTest/Test2", "dump",
+            "click TextViewTest/textView", "dump");
+        const string text = "TextViewTest/textView/textView_backPanel/textView_backText: ";
+        Assert.Contains(text + "Test message;Looks something like this;", output);
+        Assert.Contains(text + "Text view test page 1", output);
+        Assert.Contains(text + "Text view test page 2", output);
+    }
+}
