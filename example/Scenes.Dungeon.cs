@@ -26,6 +26,7 @@ public static partial class Scenes
     static partial void RegisterDungeon()
     {
         EngineHost.RegisterScene("DungeonMain", DungeonMain);
+        EngineHost.RegisterPrefab("moveMark", () => new GameObject("moveMark"));
         EngineHost.RegisterScene("dgn01", () => Floor("dgn01", Floor1));
         EngineHost.RegisterScene("dgn02", () => Floor("dgn02", Floor2));
     }
@@ -57,8 +58,11 @@ public static partial class Scenes
 
         GameObject camera = kit.Root("Main Camera");
         Camera cam = camera.AddComponent<Camera>();
+        // Above the player looking down (screen up is the way the player faces), where the mouse
+        // picks the floor's cells.
         camera.transform.SetParent(player.transform, false);
-        camera.transform.localPosition = new Vector3(0f, 2f, -1f);
+        camera.transform.localPosition = new Vector3(0f, 20f, 0f);
+        camera.transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
 
         GameObject eff = kit.Root("EffPanel");
         eff.AddComponent<MeshRenderer>();
@@ -122,6 +126,14 @@ public static partial class Scenes
         NTAStar nta = astar.AddComponent<NTAStar>();
         nta.player = player;
         nta.dGD = dgd;
+
+        // The marks on the cells of the route the mouse points out.
+        GameObject marks = kit.Root("MoveMarks");
+        MVMarkOnOff2 mv = marks.AddComponent<MVMarkOnOff2>();
+        mv.player = player;
+        mv.dGD = dgd;
+        mv.moveMarkListObj = SceneKit.Child(marks, "List");
+        mv.moveMark = EngineHost.Prefab("moveMark");
 
         motor.dGD = dgd;
         motor.dCD = dcd;
@@ -436,5 +448,9 @@ public static partial class Scenes
         Ground(root);
         Act(root, list, "PlayerInit", 900, 1, 1).AddComponent<ActPlayerInitControl>();
         Warp(root, list, "Portal", 1, 3);
+
+        GameObject ev = Act(root, list, "Event", 4, 2, 1);
+        Trigger(ev, new Vector3(0f, 1f, 0f));
+        ev.AddComponent<ActEventControl>();
     }
 }

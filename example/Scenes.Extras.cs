@@ -177,14 +177,13 @@ public static partial class Scenes
         {
             bgm.trakData.Add(new ExtraBgmControl.TrackDatas(BgmTracks[i][0], BgmTracks[i][1]));
             int n = i;
-            Toggle t = Tab(tracks, "Toggle" + (i + 1), BgmTracks[i][1], on =>
+            Tab(tracks, "Toggle" + (i + 1), BgmTracks[i][1], on =>
             {
                 if (on)
                 {
                     bgm.SelectTrack(n);
                 }
             });
-            t.interactable = false;
         }
         ToggleGroup play = SceneKit.Add<ToggleGroup>(page, "Pages");
         Tab(play, "TogglePlay", "Play", on => { if (on) { bgm.BgmPlay(); } });

@@ -21,6 +21,7 @@ public static partial class Scenes
         EngineHost.RegisterPrefab("ItemLPrefab", ItemLPrefab);
         EngineHost.RegisterPrefab("ItemToggleLPrefab", ItemToggleLPrefab);
         EngineHost.RegisterPrefab("InformationLogLine", InformationLogLine);
+        EngineHost.RegisterPrefab("StoneTogglePrefab", StoneTogglePrefab);
     }
 
     static void Top()
@@ -298,6 +299,7 @@ public static partial class Scenes
         GameObject row = SceneKit.Child(panel, "List/row");
         row.AddComponent<Toggle>();
         coreToggleExpander select = row.AddComponent<coreToggleExpander>();
+        select.ResetControlComponents();
         select.AddClick(quest.OnSelectQuest);
         SceneKit.Label(row, "Labels", "");
         SceneKit.Label(row, "Label", "");
@@ -333,10 +335,130 @@ public static partial class Scenes
     static void Workshop()
     {
         var kit = new SceneKit();
-        GameObject root = TownScene(kit, "WorkshopCanvas", out _);
-        root.AddComponent<shop2Control>();
+        GameObject root = TownScene(kit, "WorkshopCanvas", out SceneControl scene);
+        shop2Control shop2 = root.AddComponent<shop2Control>();
+        GameObject panel = SceneKit.Child(root, "Panel");
+        itemInfoViewBase info = ItemInfo(panel, "ItemInfo");
+        Image drop = SceneKit.Add<Image>(panel, "ImageDrop");
+        SceneKit.Set(shop2, "m_itemInfo", info);
+        SceneKit.Set(shop2, "m_ImageDrop", drop);
+        SceneKit.Set(shop2, "m_goldText", Value(panel, "goldText", "Gold {0}"));
+
+        // Upgrade: the number of prefix points to add, its material and price.
+        GameObject prefixPanel = SceneKit.Child(panel, "AddPrefix");
+        AddPrefixControl prefix = prefixPanel.AddComponent<AddPrefixControl>();
+        SceneKit.Set(prefix, "priceTotal", Value(prefixPanel, "priceText", "Cost {0}G"));
+        SceneKit.Set(prefix, "m_itemInfo", info);
+        SceneKit.Set(prefix, "m_ImageDrop", drop);
+        GameObject count = SceneKit.Child(prefixPanel, "AddCount");
+        AddCountHandler add = count.AddComponent<AddCountHandler>();
+        Value(count, "TextUp", "+{0}");
+        add.OnClick = new UnityEngine.Events.UnityEvent();
+        add.OnClick.AddListener(prefix.drawItems);
+        SceneKit.Button(count, "up", "+", () => add.AddCount(1));
+        SceneKit.Button(count, "down", "-", () => add.AddCount(-1));
+        Value(prefixPanel, "countText", "Upgrade points {0}");
+        Value(prefixPanel, "costText", "x{0}");
+        SceneKit.Label(prefixPanel, "costName", "");
+        ItemPrefabParts(SceneKit.Child(prefixPanel, "ItemSmallPrefab"));
+        SceneKit.Button(prefixPanel, "executeButton", "Upgrade", prefix.ExecuteCart);
+
+        // Magic stones: stones put in the cart (drag or double click from the bag) go into free
+        // sockets for gold; a Stone Extractor takes them all out again.
+        GameObject stonePanel = SceneKit.Child(panel, "AddStone");
+        AddStoneControl stone = stonePanel.AddComponent<AddStoneControl>();
+        SceneKit.Set(stone, "priceTotal", Value(stonePanel, "priceText", "Cost {0}G"));
+        SceneKit.Set(stone, "m_itemInfo", info);
+        SceneKit.Set(stone, "m_ImageDrop", drop);
+        Value(stonePanel, "BreakText", "Extractors {0}");
+        StoneBoxHandler stones = SceneKit.Add<StoneBoxHandler>(stonePanel, "StoneBox");
+        stones.EndDrag = new coreButtonEvent();
+        stones.EndDrag.AddListener(stone.DropBaseItem);
+        for (int i = 0; i < 9; i++)
+        {
+            SceneKit.Add<Image>(stonePanel, "StonePanel/soket" + i);
+        }
+        SceneKit.Button(stonePanel, "executeButton", "Install", stone.ExecuteCart);
+        SceneKit.Button(stonePanel, "removeButton", "Remove stones", stone.OnDropItem);
+
+        // Break down: the materials the item gives (BreakerDataSet) for gold.
+        GameObject breakPanel = SceneKit.Child(panel, "BreakItem");
+        BreakItemControl breaker = breakPanel.AddComponent<BreakItemControl>();
+        SceneKit.Set(breaker, "priceTotal", Value(breakPanel, "priceText", "Cost {0}G"));
+        SceneKit.Set(breaker, "m_itemInfo", info);
+        SceneKit.Set(breaker, "m_ImageDrop", drop);
+        SceneKit.Set(SceneKit.Add<ToggleViewPanelHandler>(breakPanel, "CartPanel"), "Item", EngineHost.Prefab("ItemPrefab"));
+        Value(breakPanel, "BreakText", "Extractors {0}");
+        SceneKit.Button(breakPanel, "executeButton", "Break down", breaker.ExecuteCart);
+        SceneKit.Button(breakPanel, "removeButton", "Remove stones", breaker.OnDropItem);
+
+        // Open sockets: two upgrade points and a material per socket, for gold.
+        GameObject socketPanel = SceneKit.Child(panel, "opneSockets");
+        opneSocketsControl sockets = socketPanel.AddComponent<opneSocketsControl>();
+        SceneKit.Set(sockets, "priceTotal", Value(socketPanel, "priceText", "Cost {0}G"));
+        SceneKit.Set(sockets, "m_itemInfo", info);
+        SceneKit.Set(sockets, "m_ImageDrop", drop);
+        GameObject socketCount = SceneKit.Child(socketPanel, "AddCount");
+        AddCountHandler addSocket = socketCount.AddComponent<AddCountHandler>();
+        Value(socketCount, "TextUp", "+{0}");
+        addSocket.OnClick = new UnityEngine.Events.UnityEvent();
+        addSocket.OnClick.AddListener(sockets.drawItems);
+        SceneKit.Button(socketCount, "up", "+", () => addSocket.AddCount(1));
+        SceneKit.Button(socketCount, "down", "-", () => addSocket.AddCount(-1));
+        SceneKit.Set(sockets, "m_costText", Value(socketPanel, "costText", "x{0}"));
+        Value(socketPanel, "countText", "Sockets {0}");
+        SceneKit.Label(socketPanel, "costName", "");
+        ItemPrefabParts(SceneKit.Child(socketPanel, "ItemSmallPrefab"));
+        for (int i = 0; i < 9; i++)
+        {
+            SceneKit.Add<Image>(socketPanel, "StonePanel/soket" + i);
+        }
+        SceneKit.Button(socketPanel, "executeButton", "Open", sockets.ExecuteCart);
+
+        // Synthesize stones: pick a recipe from the stone list, set the number, pay gold and materials.
+        GameObject exPanel = SceneKit.Child(panel, "ExStone");
+        ExStoneControl ex = exPanel.AddComponent<ExStoneControl>();
+        SceneKit.Set(ex, "priceTotal", Value(exPanel, "priceText", "Cost {0}G"));
+        SceneKit.Set(ex, "m_itemInfo", info);
+        SceneKit.Set(SceneKit.Add<ToggleViewPanelHandler>(exPanel, "CartPanel"), "Item", EngineHost.Prefab("ItemPrefab"));
+        GameObject exList = SceneKit.Child(exPanel, "ItemPanel");
+        exList.AddComponent<ToggleGroup>();
+        ToggleViewStonePanelHandler exStones = exList.AddComponent<ToggleViewStonePanelHandler>();
+        SceneKit.Set(exStones, "Item", EngineHost.Prefab("StoneTogglePrefab"));
+        exStones.OnClick = new coreButtonEvent();
+        exStones.OnClick.AddListener(ex.SetSelectItem);
+        Value(exPanel, "CountText", "x{0}");
+        SceneKit.Button(exPanel, "countButton", "Count", ex.EditCart);
+        SceneKit.Button(exPanel, "executeButton", "Synthesize", ex.ExecuteCart);
+        ex.itemCountEdit = CountDialog(root);
+
+        GameObject menu = SceneKit.Add<ToggleGroup>(panel, "Menu").gameObject;
+        SceneKit.Set(Tab(menu, "upgradeTab", "Upgrade", prefix.SetActiveMenu), "m_IsOn", true);
+        Tab(menu, "stoneTab", "Magic stones", stone.SetActiveMenu);
+        Tab(menu, "breakTab", "Break down", breaker.SetActiveMenu);
+        Tab(menu, "socketTab", "Sockets", sockets.SetActiveMenu);
+        Tab(menu, "synthTab", "Synthesize", ex.SetActiveMenu);
+
+        ItemPanelHandlerGuild box = GuildBox(root);
+        box.EndDrag.AddListener(shop2.SetBaseItem);
+        box.EndDrag.AddListener(stone.SetBaseItem);
+        SceneKit.Set(scene, "m_ItemPanel", box.gameObject);
         SideMenu(kit, root, false);
         kit.Done();
+    }
+
+    /// <summary>The item detail view (itemInfoViewBase): name, slot, rank, price, upgrade, stones.</summary>
+    static itemInfoViewBase ItemInfo(GameObject parent, string path)
+    {
+        GameObject go = SceneKit.Child(parent, path);
+        itemInfoViewBase info = go.AddComponent<itemInfoViewBase>();
+        foreach (string t in new[] { "TextName", "TextEquip", "TextRank", "TextPrice", "TextEnchant", "TextStatus", "TextSocket", "TextComment" })
+        {
+            SceneKit.Label(go, "Panel/" + t, "");
+        }
+        SceneKit.Add<Image>(go, "Panel/ImageItem");
+        SceneKit.Add<Image>(go, "Panel/ImageRank");
+        return info;
     }
 
     // ---------------------------------------------------------------- prefabs
@@ -404,8 +526,28 @@ public static partial class Scenes
         var go = new GameObject("ItemToggleLPrefab", typeof(RectTransform));
         go.AddComponent<Image>();
         go.AddComponent<Toggle>();
-        go.AddComponent<coreToggleExpander>().SetControlComponents();
+        coreToggleExpander toggle = go.AddComponent<coreToggleExpander>();
+        toggle.ResetControlComponents();
+        toggle.SetControlComponents();
         ItemLParts(go);
+        return go;
+    }
+
+    /// <summary>A stone of the synthesis list: a toggle (coreToggleExpander) drawing an itemCView.</summary>
+    static GameObject StoneTogglePrefab()
+    {
+        var go = new GameObject("StoneTogglePrefab", typeof(RectTransform));
+        go.AddComponent<Image>();
+        go.AddComponent<Toggle>();
+        coreToggleExpander toggle = go.AddComponent<coreToggleExpander>();
+        toggle.ResetControlComponents();
+        toggle.SetControlComponents();
+        itemCView view = go.AddComponent<itemCView>();
+        Value(go, "Panel/TextCount", "x{0}");
+        Value(go, "Panel/TextRank", "R{0}");
+        SceneKit.Add<Image>(go, "Panel/ImageItem");
+        SceneKit.Add<Image>(go, "Panel/ImageRank");
+        view.SetControlComponents();
         return go;
     }
 

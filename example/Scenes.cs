@@ -105,6 +105,7 @@ public static partial class Scenes
         SceneKit.Button(canvas, "Title_Panel/UiPanel/Tutorial", "Tutorial", title.onSceneTutorial);
         SceneKit.Button(canvas, "Title_Panel/UiPanel/Quit", "Quit", title.onQuit);
         TitleMenus(kit, canvas, title);
+        TitleDebug(canvas);
         Dialog(kit);
         kit.Done();
     }

@@ -2,9 +2,11 @@ using System.Collections.Generic;
 using Xunit;
 
 /// <summary>
-/// The battle (BattleCalcMain). The battles start from the title's Debug button through the
-/// game's own battle launcher (BattleController: dungeon entry, party, Start), which loads the
-/// battle scene with the chosen monster party; the dungeon's encounters load the same scene.
+/// J20-J22, the battle (BattleCalcMain). The encounters: new game, the prologue, the hub's quest
+/// screen, the accepted quest's floor dgn01, where the cells beside the entrance (2,1) hold the
+/// random encounters of the floor (east: list 0, the slimes; west: list 1, the ogres); BTLControl
+/// loads the battle over the floor. The other battles start from the title's Debug button
+/// through the game's own battle launcher (BattleController: dungeon entry, party, Start).
 /// Parties (MonsterPartyDataSet1): entry 0 = "00 Slimes" (0) and "00 Ogres" (1), entry 1 =
 /// "02 Training" (one slime).
 /// </summary>
@@ -24,6 +26,53 @@ public class BattleTests
         };
     }
 
+    /// <summary>New game to the first floor of the accepted quest, then a turn and a step (key).</summary>
+    static List<string> Encounter(string key)
+    {
+        const string Lock = "click avgPlayer/UiControl/CanvasUIHandler/LockPanel";
+        return new List<string>
+        {
+            "wait 6", "click TitleCanvas/Title_Panel/UiPanel/NewGame", "wait 6",
+            Lock, "wait 0.2", Lock, "wait 1", Lock, "wait 1",
+            "click avgPlayer/UiControl/SelectHandler/selectButton0", "wait 2", "key Return", "wait 1", "key Return", "wait 4",
+            "click TopCanvas/SideMenuPanel/ButtonPanel/Town/quest_Button", "wait 3",
+            "click QuestCanvas/Panel/GButton/applyButton", "wait 1",
+            "click dialogPrefab/dialogPanelBk/dialog_dialogPanel/dialog_yesButton", "wait 8",
+            "hold " + key + " 0.3", "wait 1.5", "hold " + key + " 0.3", "wait 6",
+        };
+    }
+
+    static string After(string output, string marker)
+    {
+        int i = output.IndexOf(marker);
+        Assert.True(i >= 0, "missing: " + marker + "\n" + output);
+        return output.Substring(i + marker.Length);
+    }
+
+    [Fact]
+    public void AnEncounterOnTheFloorIsFoughtAndTheWinReturnsToTheFloor()
+    {
+        // The arrow keys are turned by the game's ui-mod.ini: Down walks east.
+        string output = Run(Encounter("DownArrow"), Menu + "Auto", "wait 120", "dump",
+            "click BattleSystem/resultBG", "wait 8", "dump");
+        string battle = After(After(output, "scene: dgn01"), "scene: BattleCalcMain");
+        string result = After(battle, Result + "ResultText/Destroy-Text: 3");
+        Assert.Contains(Result + "ResultText/Gold-Text: +42", result);
+        // Closing the result ends the battle: the floor again, the battle gone, the levels won.
+        string back = After(result, "scene: dgn01");
+        Assert.DoesNotContain("BattleSystem/", back);
+        Assert.Contains("DungeonCanvas/statusCanvasDungeon/memberPanelSelecterPrefab/front0/Panel/Status/TextLevel: 2", back);
+    }
+
+    [Fact]
+    public void LosingAnEncounterEndsTheGameAtTheTitle()
+    {
+        // Up walks west, to the ogres.
+        string output = Run(Encounter("UpArrow"), Menu + "Auto", "wait 60");
+        string battle = After(After(output, "scene: dgn01"), "scene: BattleCalcMain");
+        Assert.Contains("scene: title2scene", After(battle, "scene: RootManagerEnd"));
+    }
+
     static string Run(List<string> script, params string[] commands)
     {
         using var host = new Host();
@@ -37,7 +86,7 @@ public class BattleTests
     {
         string output = Run(Launch(0, 0),
             Menu + "Attack", Menu + "Guard", Menu + "Attack", Menu + "Attack", "wait 9", "dump",
-            Menu + "Auto", "wait 70", "dump");
+            Menu + "Auto", "wait 110", "dump");
         Assert.Contains("scene: BattleCalcMain", output);
         // The first round's commands run: the three attackers chain up (assault chain bonus plate).
         Assert.Matches(@"memberPanelPrefab/front0/Panel/Status/hpImage/Text: \d+/100", output);
@@ -52,7 +101,7 @@ public class BattleTests
     public void TheResultGivesExpLevelsGoldAndDropsAndClosesOnAClick()
     {
         string output = Run(Launch(0, 0),
-            Menu + "Auto", "wait 80", "dump",
+            Menu + "Auto", "wait 120", "dump",
             "click BattleSystem/resultBG", "wait 1", "click BattleSystem/debugWindow/Tools/Exit", "wait 2",
             "click TestMenu/DunList/Items/Item0", "click TestMenu/Buttons/DungeonSelect", "wait 0.2",
             "click TestMenu/Buttons/Start", "wait 2", "dump");
@@ -73,7 +122,7 @@ public class BattleTests
         // The launcher's Weapons button adds a set of equipment each time: past the bag's 135.
         List<string> script = Launch(0, 0);
         script.InsertRange(5, System.Linq.Enumerable.Repeat("click TestMenu/Buttons/Weapons", 25));
-        string output = Run(script, Menu + "Auto", "wait 80", "dump",
+        string output = Run(script, Menu + "Auto", "wait 120", "dump",
             "click " + Result + "TMC/ItemTempPanel/DeleteAll", "wait 1", "click BattleSystem/resultBG", "wait 2", "dump");
         // The three meats wait in the temp box next to the (full) guild box.
         Assert.Contains(Result + "TMC/ItemTempPanel/Cnt: 3/30", output);
@@ -87,7 +136,7 @@ public class BattleTests
     [Fact]
     public void OneSlimeGivesTooLittleExpForLevelTwo()
     {
-        string output = Run(Launch(1, 0), Menu + "Auto", "wait 40", "dump");
+        string output = Run(Launch(1, 0), Menu + "Auto", "wait 50", "dump");
         Assert.Contains(Result + "ResultText/Destroy-Text: 1", output);
         // 40 exp (56 at the best evaluation) stays under the 100 that level 2 needs.
         Assert.Matches(@"Member/mem\d/EXP-Text: <color=#EAA63FFF>Exp:</color>\+[45]\d\r?\n", output);

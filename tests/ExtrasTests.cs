@@ -72,7 +72,7 @@ public class ExtrasTests
         // its scene tag S_prologue.
         host.Run("wait 6", "click TitleCanvas/Title_Panel/UiPanel/NewGame", "wait 6", Lock, "wait 0.2", Lock, "wait 1",
             Lock, "wait 1", "click avgPlayer/UiControl/SelectHandler/selectButton0", "wait 2", "key Return", "wait 1",
-            "key Return", "wait 0.2", "quit");
+            "key Return", "wait 4", "quit");
         string output = host.Run(Extras("dump",
             "click " + Main + "Cg/Page1/ev01", "wait 1", "dump",
             "click ImageViewerCanvas", "wait 1.5",

@@ -64,9 +64,8 @@ public class OptionTests
         SaveLoadTests.MakeSaveHome(host);
         var commands = new System.Collections.Generic.List<string>(SaveLoadTests.ToHub);
         commands.AddRange(new[] { "click TopCanvas/SideMenuPanel/ButtonPanel/Systems/Option", "wait 1",
-            "click " + Panel + "TitleButton", "wait 0.5", "dump", Yes, "wait 1", "quit" });
+            "click " + Panel + "TitleButton", "wait 0.5", "dump", "click " + Yes, "wait 1", "quit" });
         string output = host.Run(commands.ToArray());
-        File.WriteAllText("/tmp/save-dbg.txt", output);
         Assert.Contains("dialog_dialogText: Return to the title screen?", output);
         Assert.Contains("scene: top", output);
         Assert.Contains("scene: title2scene", output.Substring(output.IndexOf("Return to the title screen?")));

@@ -55,6 +55,8 @@ public class SaveLoadTests
 
         output = host.Run("wait 6", "click " + Title + "Continue", "wait 1", "dump", "click " + Slots + "save1", "wait 0.5", Yes, "wait 6", "dump", "quit");
         Assert.Contains(Slots + "save1/Text: Prologue", output);
+        // The load screen hides the empty slots.
+        Assert.DoesNotContain(Slots + "save2/", output);
         string resumed = output.Substring(output.LastIndexOf("scene: RootManagerStart"));
         Assert.Contains("scene: avgScene", resumed);
         Assert.Contains(Cut2, resumed);
@@ -103,17 +105,19 @@ public class SaveLoadTests
     }
 
     [Fact]
-    public void DeleteEmptiesTheSlotAndRemovesItsFile()
+    public void AnOccupiedSlotAsksToOverwriteAndDeleteEmptiesIt()
     {
         using var host = new Host();
         MakeSaveHome(host);
         string file = Path.Combine(SaveDir(host), "userdata1.dat");
         string output = host.Run(Then("click " + StoryButtons + "SaveButton", "wait 1", "click " + Slots + "save1", "wait 0.5", Yes, "wait 1",
+            "click " + Slots + "save1", "wait 0.5", "dump", "click dialogPrefab/dialogPanelBk/dialog_dialogPanel/dialog_noButton", "wait 0.5",
             "click " + Slots + "save1/DeleteButton", "wait 0.5", "dump", Yes, "wait 1", "dump"));
+        Assert.Contains("dialog_dialogText: Overwrite this save file?", output);
         Assert.Contains("dialog_dialogText: Delete save data?", output);
         Assert.False(File.Exists(file));
-        string after = output.Substring(output.LastIndexOf("dialog_dialogText: Delete save data?"));
-        Assert.Contains(Slots + "save1/Text: No save data found.", after.Substring(after.IndexOf(Slots + "save0")));
+        // The last dump: the slot drawn empty again.
+        Assert.Contains(Slots + "save1/Text: No save data found.", output.Substring(output.LastIndexOf(Slots + "save0")));
     }
 
     [Fact]
@@ -121,16 +125,16 @@ public class SaveLoadTests
     {
         using var host = new Host();
         MakeSaveHome(host);
-        string output = host.Run(Then("click " + StoryButtons + "SaveButton", "wait 1", "click " + Pages + "Page1", "wait 0.5",
-            "click " + Slots + "save1", "wait 0.5", Yes, "wait 1", "dump",
+        string output = host.Run(Then("click " + StoryButtons + "SaveButton", "wait 1", "click " + Slots + "save0", "wait 0.5", "dump",
+            "click " + Pages + "Page1", "wait 0.5", "click " + Slots + "save1", "wait 0.5", Yes, "wait 1", "dump",
             "click " + Pages + "Page10", "wait 0.5", "click " + Slots + "save2", "wait 0.5", "dump"));
         // Page 2's first slot is save number 11.
         Assert.Contains(Slots + "save1/TextIndex: No. 11", output);
         Assert.True(File.Exists(Path.Combine(SaveDir(host), "userdata11.dat")));
-        // Page 10 holds the autosaves 101-110: its slots take no click.
-        string auto = output.Substring(output.LastIndexOf(Slots + "save0"));
-        Assert.Contains(Slots + "save2/TextIndex: No. 102", auto);
-        Assert.DoesNotContain("dialog_dialogText", auto);
+        // Page 10 holds the autosaves 101-110 and slot 0 the quick save: saving there asks nothing and writes nothing.
+        Assert.Contains(Slots + "save2/TextIndex: No. 102", output.Substring(output.LastIndexOf(Slots + "save0")));
+        Assert.DoesNotContain("dialog_dialogText", output);
         Assert.False(File.Exists(Path.Combine(SaveDir(host), "userdata102.dat")));
+        Assert.False(File.Exists(Path.Combine(SaveDir(host), "userdata0.dat")));
     }
 }

@@ -66,6 +66,24 @@ public class ToolsTests
     }
 
     [Fact]
+    public void DungeonMenusDebugLevelMakesTheEncounterThePlaceholderBattle()
+    {
+        // The quest picker sets debug level 4: the floor's random encounter (quest "The Monster
+        // Den", its first step) loads BTLScene, whose DmyBtl wins after a second.
+        string output = Run(
+            "click DebugMenu/Buttons/DungeonTest", "wait 1",
+            "click DungeonMenu/QuestList/Items/Item1", "click DungeonMenu/Start", "wait 4",
+            "hold RightArrow 0.3", "wait 5", "dump");
+        int battle = output.IndexOf("scene: BTLScene");
+        Assert.True(battle > 0, output);
+        Assert.DoesNotContain("scene: BattleCalcMain", output);
+        // Back on the floor, with the party shown again.
+        string after = output.Substring(battle);
+        Assert.Contains("scene: dgnB1", after);
+        Assert.Contains("memberPanelSelecterPrefab/front0/Panel/Status/TextName: ", after);
+    }
+
+    [Fact]
     public void TextViewTestShowsBuiltAndFilePages()
     {
         string output = Run(

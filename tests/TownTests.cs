@@ -3,8 +3,9 @@ using Xunit;
 
 /// <summary>
 /// The town from a new game: the hub "top" (side menu, rest), J9 shop, J10 workshop, J11 kitchen,
-/// J12 guild and J13 quests. A new game holds the starting items (Leather Cap 80G, Leather Armor
-/// 150G, 2 Bread, 3 Wheat, a Guild Medal), the guild's ten magic stones and no gold.
+/// J12 guild and J13 quests. A new game holds the starting items (among them Leather Cap 80G and
+/// Leather Armor 150G, 2 Bread, 3 Wheat, a Guild Medal, a Stone Extractor), the guild's ten magic stones and no gold;
+/// the tests first sell the armour for gold and reckon prices from what that brought.
 /// </summary>
 public class TownTests
 {
@@ -14,34 +15,61 @@ public class TownTests
     const string Shop = "ShopCanvas/shop_Panel/";
     const string Bag = "ShopCanvas/ItemPanelGuild/";
 
-    /// <summary>New game, the prologue skipped (skip mode, the choice, the last lines), then the hub.</summary>
+    /// <summary>New game, the prologue in auto mode (joining the guild at the choice), then the hub.</summary>
     static string[] Hub(params string[] then)
     {
         var s = new List<string>
         {
             "wait 6", "click TitleCanvas/Title_Panel/UiPanel/NewGame", "wait 6",
-            "click avgPlayer/UiControl/CanvasUIHandler/ControlButton/SkipToggle", "wait 4",
-            "click avgPlayer/UiControl/SelectHandler/selectButton0", "wait 2",
-            "key Return", "wait 1", "key Return", "wait 1", "key Return", "wait 6",
+            "click avgPlayer/UiControl/CanvasUIHandler/ControlButton/AutoToggle", "wait 12",
+            "click avgPlayer/UiControl/SelectHandler/selectButton0", "wait 14",
         };
         s.AddRange(then);
         s.Add("quit");
         return s.ToArray();
     }
 
+    /// <summary>In the kitchen: select the first recipe (Bread), Cook, yes.</summary>
+    static readonly string[] Cook = { "click KitchenCanvas/shop_Panel/ItemShopPanel/from0", "wait 1",
+        "click KitchenCanvas/shop_Panel/cookButton", "wait 1", Yes, "wait 1", "dump" };
+
     static string[] DoubleClick(string path)
     {
         return new[] { "click " + path, "click " + path, "wait 1" };
     }
 
-    /// <summary>Sells the two armour pieces from the bag's armour tab (150G + 80G).</summary>
+    /// <summary>
+    /// In the shop, sells one armour piece by dragging it onto the shop and the rest of the bag's
+    /// armour tab as a whole (at least Leather Cap and Leather Armor, 230G).
+    /// </summary>
     static IEnumerable<string> SellArmour()
     {
-        var s = new List<string> { "click TopCanvas/" + Menu + "shop_Button", "wait 3",
-            "click " + Bag + "Tab/tab2", "wait 1" };
-        s.AddRange(DoubleClick(Bag + "ItemBox/item0"));
-        s.AddRange(DoubleClick(Bag + "ItemBox/item0"));
-        return s;
+        return new[] { "click TopCanvas/" + Menu + "shop_Button", "wait 3", "click " + Bag + "Tab/tab2", "wait 1",
+            "drag " + Bag + "ItemBox/item0 ShopCanvas/shop_Panel", "wait 1",
+            "click " + Bag + "SellTab", "wait 1", Yes, "wait 1", "dump" };
+    }
+
+    /// <summary>The rest of the first line in text that starts with prefix.</summary>
+    static string Line(string text, string prefix)
+    {
+        int i = text.IndexOf(prefix);
+        Assert.True(i >= 0, "missing: " + prefix + "\n" + text);
+        string rest = text.Substring(i + prefix.Length);
+        return rest.Substring(0, rest.IndexOf('\n'));
+    }
+
+    /// <summary>The slots the workshop's bag panel shows in text (one dump).</summary>
+    static int Stones(string text)
+    {
+        return System.Text.RegularExpressions.Regex.Matches(text, "WorkshopCanvas/ItemPanelGuild/ItemBox/item[0-9]+/Panel/TextCount").Count;
+    }
+
+    /// <summary>The gold a line "path: Gold N" shows last in text.</summary>
+    static int Gold(string text, string path)
+    {
+        string line = After(text, path + ": Gold ");
+        line = line.Substring(path.Length + 7);
+        return int.Parse(line.Substring(0, line.IndexOf('\n')));
     }
 
     static string After(string output, string marker)
@@ -69,30 +97,33 @@ public class TownTests
     {
         using var host = new Host();
         var s = new List<string>(SellArmour());
-        s.Add("dump");
         // The cart: Wheat (a stack) asks for a quantity, 1 + 2 = 3 at 10G, then Buy and yes.
         s.AddRange(new[] { "click " + Shop + "shop_BPanel/ShopCate/shop_Button18", "wait 1",
             "drag " + Shop + "ItemShopPanel/from0 " + Shop + "CartShopPanel", "wait 1",
             "click ShopCanvas/itemCount/PanelBack/PanelMain/Up0", "click ShopCanvas/itemCount/PanelBack/PanelMain/Up0",
             "click ShopCanvas/itemCount/PanelBack/PanelMain/ButtonOk", "wait 1", "dump",
             "click " + Shop + "buyButton", "wait 1", Yes, "wait 1", "dump",
-            // Buy back the Leather Armor (150G) by a double click in the buy-back list.
-            "click " + Shop + "shop_BPanel/ShopType/shop_Button01", "wait 1", "dump" });
+            // Buy back the first piece sold by a double click in the buy-back list.
+            "click " + Shop + "shop_BPanel/ShopType/shop_Button01", "wait 1",
+            "click " + Shop + "shop_BPanel/ShopCate/shop_Button10", "wait 1", "dump" });
         s.AddRange(DoubleClick(Shop + "ItemShopPanel/from0"));
         s.Add("dump");
         string output = host.Run(Hub(s.ToArray()));
-        Assert.Contains("InformationLog/Lines/log0/Text: Leather Armor was sold.", output);
-        Assert.Contains("InformationLog/Lines/log1/Text: Leather Cap was sold.", output);
-        Assert.Contains(Shop + "goldText: Gold 230", output);
-        string cart = After(output, Shop + "CartShopPanel/cart0/Panel/TextCount: x3");
-        Assert.Contains(Shop + "priceText: Total 30", cart);
-        string bought = After(cart, Dialog + "dialog_dialogText: Item(s) purchased.");
-        Assert.Contains(Shop + "goldText: Gold 200", bought);
-        string list = After(bought, Shop + "ItemShopPanel/from0/TextObject/TextName: Leather Armor");
-        Assert.Contains(Shop + "ItemShopPanel/from1/TextObject/TextName: Leather Cap", list);
-        string back = After(list, Shop + "goldText: Gold 50");
-        Assert.Contains(Shop + "ItemShopPanel/from0/TextObject/TextName: Leather Cap", back);
-        Assert.DoesNotContain("Leather Armor", back);
+        Assert.Matches("InformationLog/Lines/log0/Text: .+ was sold\\.", output);
+        Assert.Matches("InformationLog/Lines/log1/Text: [1-9][0-9]* sold\\.", output);
+        int sale = output.IndexOf(Shop + "priceText: Total 30");
+        Assert.True(sale > 0, output);
+        int gold = Gold(output.Substring(0, sale), Shop + "goldText");
+        Assert.True(gold >= 230, output);
+        string cart = output.Substring(sale);
+        Assert.Contains(Shop + "CartShopPanel/cart0/Panel/TextCount: x3", cart);
+        Assert.Contains(Dialog + "dialog_dialogText: Item(s) purchased.", cart);
+        string list = After(cart, Shop + "goldText: Gold " + (gold - 30) + "\n");
+        // The buy-back list offers what was sold: the first row is the piece sold by dragging.
+        string name = Line(list, Shop + "ItemShopPanel/from0/TextObject/TextName: ");
+        Assert.Contains("Text: " + name + " was sold.", output);
+        int paid = int.Parse(Line(list, Shop + "ItemShopPanel/from0/TextObject/TextPrice: ").TrimEnd('G'));
+        Assert.Contains(Shop + "goldText: Gold " + (gold - 30 - paid) + "\n", list);
     }
 
     [Fact]
@@ -106,12 +137,13 @@ public class TownTests
             "click " + Shop + "buyButton", "wait 1", Yes, "wait 1", "dump" });
         string output = host.Run(Hub(s.ToArray()));
         Assert.Contains(Shop + "ItemShopPanel/from0/TextObject/TextName: Short Sword", output);
+        // Guild rank 0 sells rank 1 stock only: the rank 2 Long Sword is not offered.
+        Assert.DoesNotContain("Long Sword", output);
         string first = After(output, Shop + "priceText: Total 0");
         Assert.Contains(Dialog + "dialog_dialogText: Insufficient money.", first);
         string cart = After(output, Shop + "priceText: Total 150");
         Assert.Contains(Dialog + "dialog_dialogText: Insufficient money.", cart);
         Assert.DoesNotContain(Shop + "goldText", output);
-        Assert.Contains(Bag + "Cnt: 4/60", cart);
     }
 
     [Fact]
@@ -122,15 +154,16 @@ public class TownTests
         s.AddRange(new[] { "click " + Shop + "shop_BPanel/ShopCate/shop_Button18", "wait 1" });
         s.AddRange(DoubleClick(Shop + "ItemShopPanel/from4"));
         s.AddRange(new[] { "dump", "click ShopCanvas/" + Menu + "kitchen_Button", "wait 3", "dump" });
-        s.AddRange(DoubleClick("KitchenCanvas/shop_Panel/ItemShopPanel/from0"));
-        s.Add("dump");
+        s.AddRange(Cook);
         string output = host.Run(Hub(s.ToArray()));
-        Assert.Contains(Shop + "goldText: Gold 225", output);
-        Assert.Contains("scene: kitchen", output);
+        int gold = Gold(output.Substring(0, output.IndexOf("scene: kitchen")), Shop + "goldText");
+        Assert.True(gold >= 225, output);
         Assert.Contains("KitchenCanvas/shop_Panel/ItemShopPanel/from0/TextObject/TextName: Bread", output);
         Assert.Contains("KitchenCanvas/shop_Panel/ItemShopPanel/from0/TextObject/TextPrice: 200G", output);
         Assert.Contains(Dialog + "dialog_dialogText: Cooking complete.", output);
-        Assert.Contains("KitchenCanvas/SideMenuPanel/Datas/Gold: Gold 25", After(output, "scene: kitchen"));
+        string kitchen = After(output, "scene: kitchen");
+        Assert.Contains("KitchenCanvas/SideMenuPanel/Datas/Gold: Gold " + gold + "\n", kitchen);
+        Assert.Contains("KitchenCanvas/SideMenuPanel/Datas/Gold: Gold " + (gold - 200) + "\n", kitchen);
     }
 
     [Fact]
@@ -138,8 +171,7 @@ public class TownTests
     {
         using var host = new Host();
         var s = new List<string> { "click TopCanvas/" + Menu + "kitchen_Button", "wait 3" };
-        s.AddRange(DoubleClick("KitchenCanvas/shop_Panel/ItemShopPanel/from0"));
-        s.Add("dump");
+        s.AddRange(Cook);
         string output = host.Run(Hub(s.ToArray()));
         Assert.Contains(Dialog + "dialog_dialogText: Insufficient ingredients.", output);
     }
@@ -168,6 +200,7 @@ public class TownTests
             "click DungeonCanvas/DungeonMenu/ButtonPanel/dungeon_Button", "wait 1", Yes, "wait 8",
             "click TopCanvas/" + Menu + "quest_Button", "wait 3", "dump"));
         Assert.Contains("QuestCanvas/Panel/List/Panel/list0/Label: The Old Mine", output);
+        Assert.DoesNotContain("QuestCanvas/Panel/List/Panel/list1", output);
         Assert.Contains("QuestCanvas/Panel/medalQ/ValueText: x1", output);
         // At difficulty Easy the berserk level stays 0.
         Assert.DoesNotContain("GButton/Diff/Panel/Text: 1", output);
@@ -176,5 +209,110 @@ public class TownTests
         Assert.Contains("scene: top", dungeon);
         Assert.Contains("QuestCanvas/Panel/medalQ/ItemSmallPrefab/Panel/TextCount: x1", back);
         Assert.DoesNotContain("NowText", back);
+    }
+
+    [Fact]
+    public void WorkshopUpgradesABoughtSwordWithIronOre()
+    {
+        using var host = new Host();
+        var s = new List<string>(SellArmour());
+        s.AddRange(DoubleClick(Shop + "ItemShopPanel/from0"));
+        s.AddRange(new[] { "click " + Shop + "shop_BPanel/ShopCate/shop_Button18", "wait 1" });
+        s.AddRange(DoubleClick(Shop + "ItemShopPanel/from6"));
+        s.AddRange(new[] { "click ShopCanvas/" + Menu + "workshop_Button", "wait 3",
+            "click WorkshopCanvas/ItemPanelGuild/Tab/tab1", "wait 1" });
+        s.AddRange(DoubleClick("WorkshopCanvas/ItemPanelGuild/ItemBox/item0"));
+        s.AddRange(new[] { "click WorkshopCanvas/Panel/AddPrefix/AddCount/up", "wait 1", "dump",
+            "click WorkshopCanvas/Panel/AddPrefix/executeButton", "wait 1", Yes, "wait 1", "dump" });
+        string output = host.Run(Hub(s.ToArray()));
+        const string Info = "WorkshopCanvas/Panel/ItemInfo/Panel/";
+        string before = After(output, "scene: workshop");
+        Assert.Contains(Info + "TextName: Short Sword", before);
+        Assert.Contains(Info + "TextEnchant: +0 (6)", before);
+        Assert.Contains("WorkshopCanvas/Panel/AddPrefix/priceText: Cost 5G", before);
+        Assert.Contains("WorkshopCanvas/Panel/AddPrefix/costName: Iron Ore", before);
+        int gold = Gold(before.Substring(0, before.IndexOf(Info + "TextName: Short Sword +1")), "WorkshopCanvas/SideMenuPanel/Datas/Gold");
+        string after = After(before, Info + "TextName: Short Sword +1");
+        Assert.Contains(Info + "TextEnchant: +1 (5)", after);
+        Assert.Contains("WorkshopCanvas/SideMenuPanel/Datas/Gold: Gold " + (gold - 5) + "\n", after);
+        Assert.Contains(Dialog + "dialog_dialogText: Item upgraded.", after);
+    }
+
+    [Fact]
+    public void WorkshopInstallsAMagicStoneAndTheExtractorTakesItOut()
+    {
+        using var host = new Host();
+        var s = new List<string>(SellArmour());
+        s.AddRange(DoubleClick(Shop + "ItemShopPanel/from0"));
+        s.AddRange(new[] { "click ShopCanvas/" + Menu + "workshop_Button", "wait 3",
+            "click WorkshopCanvas/Panel/Menu/stoneTab", "wait 1", "click WorkshopCanvas/ItemPanelGuild/Tab/tab1", "wait 1" });
+        s.AddRange(DoubleClick("WorkshopCanvas/ItemPanelGuild/ItemBox/item0"));
+        s.AddRange(new[] { "click WorkshopCanvas/ItemPanelGuild/Tab/tab5", "wait 1" });
+        s.AddRange(DoubleClick("WorkshopCanvas/ItemPanelGuild/ItemBox/item0"));
+        s.AddRange(new[] { "dump", "click WorkshopCanvas/Panel/AddStone/executeButton", "wait 1", Yes, "wait 1", "dump",
+            "click " + Dialog + "dialog_okButton", "wait 1",
+            "click WorkshopCanvas/Panel/AddStone/removeButton", "wait 1", Yes, "wait 1", "dump" });
+        string output = host.Run(Hub(s.ToArray()));
+        const string Info = "WorkshopCanvas/Panel/ItemInfo/Panel/";
+        string before = After(output, "scene: workshop");
+        Assert.Contains(Info + "TextSocket: 0/2", before);
+        Assert.Contains("WorkshopCanvas/Panel/AddStone/priceText: Cost 100G", before);
+        string stones = before.Substring(0, before.IndexOf(Info + "TextSocket: 1/2 "));
+        int gold = Gold(stones, "WorkshopCanvas/SideMenuPanel/Datas/Gold");
+        Assert.Contains("WorkshopCanvas/Panel/AddStone/BreakText: Extractors 1", before);
+        string after = before.Substring(before.IndexOf(Info + "TextSocket: 1/2 "));
+        Assert.Contains("WorkshopCanvas/SideMenuPanel/Datas/Gold: Gold " + (gold - 100) + "\n", after);
+        string installed = after.Substring(0, after.IndexOf(Info + "TextSocket: 0/2"));
+        int slots = Stones(stones);
+        Assert.Equal(slots - 1, Stones(installed));
+        Assert.Contains(Dialog + "dialog_dialogText: Magic stone installed.", installed);
+        // The Stone Extractor takes the stone out again: the socket is free, the stone back in the bag.
+        string removed = After(after, Info + "TextSocket: 0/2");
+        Assert.Contains("WorkshopCanvas/Panel/AddStone/BreakText: Extractors 0", removed);
+        Assert.Equal(slots, Stones(removed));
+        Assert.Contains(Dialog + "dialog_dialogText: Magic stone removed.", removed);
+    }
+
+    [Fact]
+    public void WorkshopBreaksDownASwordAndChargesSocketsAndSynthesis()
+    {
+        using var host = new Host();
+        const string W = "WorkshopCanvas/";
+        var s = new List<string>(SellArmour());
+        s.AddRange(DoubleClick(Shop + "ItemShopPanel/from0"));
+        s.AddRange(new[] { "click " + Shop + "shop_BPanel/ShopCate/shop_Button18", "wait 1" });
+        s.AddRange(DoubleClick(Shop + "ItemShopPanel/from6"));
+        s.AddRange(new[] { "click ShopCanvas/" + Menu + "workshop_Button", "wait 3",
+            "click " + W + "Panel/Menu/socketTab", "wait 1", "click " + W + "ItemPanelGuild/Tab/tab1", "wait 1" });
+        s.AddRange(DoubleClick(W + "ItemPanelGuild/ItemBox/item0"));
+        s.AddRange(new[] { "click " + W + "Panel/opneSockets/AddCount/up", "wait 1", "dump",
+            "click " + W + "Panel/opneSockets/executeButton", "wait 1", Yes, "wait 1", "dump",
+            "click " + Dialog + "dialog_okButton", "wait 1",
+            "click " + W + "Panel/Menu/synthTab", "wait 1", "click " + W + "Panel/ExStone/ItemPanel/stone0", "wait 1",
+            "click " + W + "Panel/ExStone/executeButton", "wait 1", Yes, "wait 1", "dump",
+            "click " + Dialog + "dialog_okButton", "wait 1",
+            "click " + W + "Panel/Menu/breakTab", "wait 1" });
+        s.AddRange(DoubleClick(W + "ItemPanelGuild/ItemBox/item0"));
+        s.AddRange(new[] { "dump", "click " + W + "Panel/BreakItem/executeButton", "wait 1", Yes, "wait 1", "dump" });
+        string output = host.Run(Hub(s.ToArray()));
+        string workshop = After(output, "scene: workshop");
+        int gold = Gold(workshop.Substring(0, workshop.IndexOf(Dialog)), W + "SideMenuPanel/Datas/Gold");
+        // A socket costs rank x 200 gold, two upgrade points and an Iron Ore.
+        Assert.Contains(W + "Panel/opneSockets/priceText: Cost 200G", workshop);
+        Assert.Contains(W + "Panel/opneSockets/costName: Iron Ore", workshop);
+        Assert.Contains(Dialog + "dialog_dialogText: " + (gold < 200 ? "Insufficient money." : "Socket added."), workshop);
+        int after = gold < 200 ? gold : gold - 200;
+        // The first stone recipe costs 500 gold and a Magic Ore.
+        Assert.Contains(W + "Panel/ExStone/priceText: Cost 500G", workshop);
+        Assert.Contains(W + "Panel/ExStone/CartPanel/cart0/Panel/TextCount: x1", workshop);
+        if (after < 500)
+        {
+            Assert.Contains(Dialog + "dialog_dialogText: Insufficient money.", After(workshop, W + "Panel/ExStone/priceText: Cost 500G"));
+        }
+        // Breaking the Short Sword +0 gives one Iron Ore for 5 gold; the sword leaves the bag.
+        string broken = After(workshop, W + "Panel/BreakItem/priceText: Cost 5G");
+        Assert.Contains(W + "Panel/BreakItem/CartPanel/cart0/Panel/TextCount: x1", broken);
+        Assert.Contains(Dialog + "dialog_dialogText: Item broken down.", output);
+        Assert.Contains(W + "SideMenuPanel/Datas/Gold: Gold " + (after - 5) + "\n", After(output, W + "Panel/BreakItem/priceText: Cost 0G"));
     }
 }

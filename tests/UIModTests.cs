@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Xunit;
 
 /// <summary>
@@ -18,6 +19,26 @@ public class UIModTests
             "wait 2", "key Return", "wait 1", "key Return", "wait 4" };
         s.AddRange(then);
         s.Add("quit");
+        return s.ToArray();
+    }
+
+    /// <summary>The hub's quest screen: the quest is accepted, which leads into its dungeon.</summary>
+    static string[] Dungeon(params string[] then)
+    {
+        var s = new System.Collections.Generic.List<string> { "click TopCanvas/SideMenuPanel/ButtonPanel/Town/quest_Button",
+            "wait 3", "click QuestCanvas/Panel/GButton/applyButton", "wait 1",
+            "click dialogPrefab/dialogPanelBk/dialog_dialogPanel/dialog_yesButton", "wait 8" };
+        s.AddRange(then);
+        return Hub(s.ToArray());
+    }
+
+    static string[] Keys(string key, int n)
+    {
+        var s = new System.Collections.Generic.List<string>();
+        for (int i = 0; i < n; i++)
+        {
+            s.AddRange(new[] { "key " + key, "wait 0.1" });
+        }
         return s.ToArray();
     }
 
@@ -116,5 +137,31 @@ public class UIModTests
         ExtrasTests.InOrder(output, Bag + "SortCh/Text: Obtained", Bag + "SortCh/Text: Item ID #   ↓",
             Bag + "SortCh/Text: Upgrade Points ↑", Bag + "SortCh/Text: Obtained");
         Assert.Equal("inv0", slots[11]);
+    }
+
+    [Fact]
+    public void MiniMapTransparencyKeysStayWithinTheirRangeAndAreSavedToTheIni()
+    {
+        using var host = new Host();
+        host.Run(Dungeon(Keys("RightBracket", 3).Concat(Keys("LeftBracket", 1)).ToArray()));
+        string[] ini = File.ReadAllLines(Path.Combine(host.Home, "ui-mod.ini"));
+        // 0.75 up three times stops at 1, then one down
+        Assert.Contains("MiniMapTransparency = 0.9", ini);
+        Assert.Equal(17, ini.Length);
+    }
+
+    [Fact]
+    public void SpeedKeysQuickenTheDungeonUpToFourTimes()
+    {
+        // Each step is five minutes; the same 0.4 s walk goes farther at a higher speed.
+        const string Walk = "hold RightArrow 0.4";
+        const string Time = "DungeonCanvas/miniImage/TimeText: ";
+        using var host = new Host();
+        string four = host.Run(Dungeon(Keys("KeypadPlus", 6).Concat(new[] { Walk, "wait 0.05", "dump" }).ToArray()));
+        // Twelve presses stop at 4: two down leave 3, not 5.
+        string three = host.Run(Dungeon(Keys("KeypadPlus", 12).Concat(Keys("KeypadMinus", 2))
+            .Concat(new[] { Walk, "wait 0.05", "dump" }).ToArray()));
+        Assert.Contains(Time + "06:20", four);
+        Assert.Contains(Time + "06:10", three);
     }
 }

@@ -395,7 +395,8 @@ namespace BattleSystem
 
 		/// <summary>
 		/// After a win the result screen is shown until it is closed (endBattleView); then the
-		/// battle reports its end to battleInfo so the dungeon takes over again.
+		/// battle reports its end to battleInfo (and the dungeon's random encounters start
+		/// counting again) so the dungeon takes over again.
 		/// </summary>
 		private IEnumerator BattleEnd()
 		{
@@ -420,6 +421,12 @@ namespace BattleSystem
 			}
 			gd.battleInfo.BattleEndPlayer();
 			gd.battleInfo.BattleEndMonster();
+			// ダンジョンのランダムエンカウントを次の遭遇に戻す
+			RndEncControl rnd = FindObjectOfType<RndEncControl>();
+			if (rnd != null)
+			{
+				rnd.CheckEnd(0);
+			}
 			gd.battleInfo.SceneEnd();
 		}
 		#endregion

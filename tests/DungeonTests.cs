@@ -1,0 +1,246 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+/// <summary>
+/// J17-J19, the dungeon of the quest "The Old Mine" (data/json/DGNMap, DGNAct). Floor dgn01 is a
+/// corridor from the entrance (2,1) north to the stairs (2,9): a trap (2,2), a door (2,3), a
+/// recovery point (2,4), a chest east of (2,5) holding the Cellar Key, the door the key opens
+/// (2,6), a text event (2,7) and a door whose switch is worked from (2,8). Floor dgn02: the
+/// stairs' landing (1,1) and a portal back to town (1,3). The game's ui-mod.ini turns the arrow
+/// keys (RotateMovementKeys): Right walks north (+Z), Down east (+X), Up west, Left south.
+/// </summary>
+public class DungeonTests
+{
+    const string Yes = "click dialogPrefab/dialogPanelBk/dialog_dialogPanel/dialog_yesButton";
+    const string Dialog = "dialogPrefab/dialogPanelBk/dialog_dialogPanel/dialog_dialogText: ";
+    const string Hp = "memberPanelSelecterPrefab/front0/Panel/Status/hpImage: HP ";
+    const string Time = "DungeonCanvas/miniImage/TimeText: ";
+    const string Log = "DungeonCanvas/informationLogLinePrefab/Lines/log0/Text: ";
+    const string North = "hold RightArrow 0.3";
+    const string East = "hold DownArrow 0.3";
+    const string West = "hold UpArrow 0.3";
+    const string South = "hold LeftArrow 0.3";
+
+    /// <summary>
+    /// New game, the prologue, the hub's quest screen: the quest is accepted, which leads into
+    /// its dungeon; then the commands.
+    /// </summary>
+    static string[] Dungeon(params string[] then)
+    {
+        const string Lock = "click avgPlayer/UiControl/CanvasUIHandler/LockPanel";
+        var s = new List<string>
+        {
+            "wait 6", "click TitleCanvas/Title_Panel/UiPanel/NewGame", "wait 6",
+            Lock, "wait 0.2", Lock, "wait 1", Lock, "wait 1",
+            "click avgPlayer/UiControl/SelectHandler/selectButton0", "wait 2", "key Return", "wait 1", "key Return", "wait 4",
+            "click TopCanvas/SideMenuPanel/ButtonPanel/Town/quest_Button", "wait 3",
+            "click QuestCanvas/Panel/GButton/applyButton", "wait 1", Yes, "wait 8",
+        };
+        s.AddRange(then);
+        s.Add("quit");
+        return s.ToArray();
+    }
+
+    /// <summary>One step (or a turn, where the way is shut) and the pause after it.</summary>
+    static string[] Step(string key, int n = 1)
+    {
+        return Enumerable.Repeat(new[] { key, "wait 1.5" }, n).SelectMany(x => x).ToArray();
+    }
+
+    /// <summary>
+    /// F1 (read by the input check on the physics step, so pressed twice: a frame may pass
+    /// without one), the quick save question, and the save in slot 0.
+    /// </summary>
+    static readonly string[] QuickSave = { "key F1", "wait 0.05", "key F1", "wait 2", Yes, "wait 2" };
+
+    /// <summary>A host whose HOME has .local/share, where the saves go.</summary>
+    static Host NewHost()
+    {
+        var host = new Host();
+        Directory.CreateDirectory(Path.Combine(host.Home, ".local", "share"));
+        return host;
+    }
+
+    /// <summary>The user data of save slot n, read as the game reads it.</summary>
+    static userDataSet Saved(Host host, int n)
+    {
+        string file = Directory.GetFiles(Path.Combine(host.Home, ".local", "share"), "userdata" + n + ".dat", SearchOption.AllDirectories).Single();
+        var data = new gameDatasData();
+        data.loadData(file);
+        return data.GetPack<userDataSet>();
+    }
+
+    static string After(string output, string marker)
+    {
+        int i = output.IndexOf(marker);
+        Assert.True(i >= 0, "missing: " + marker + "\n" + output);
+        return output.Substring(i + marker.Length);
+    }
+
+    [Fact]
+    public void AcceptedQuestEntersTheFloorWhereKeysTurnAndWalkTheGrid()
+    {
+        using var host = NewHost();
+        string[] walk = new[] { "dump" }.Concat(Step(South)).Concat(new[] { "dump" }).Concat(Step(North, 2))
+            .Concat(new[] { "dump" }).Concat(QuickSave).ToArray();
+        string output = host.Run(Dungeon(walk));
+        string dungeon = After(output, "scene: DungeonMain");
+        Assert.Contains("scene: dgn01", dungeon);
+        // South is shut at the entrance: a turn only, no step, no time passes.
+        string turned = After(After(dungeon, Time + "06:00"), Time);
+        Assert.StartsWith("06:00", turned);
+        // Each step is a turn of five minutes.
+        Assert.StartsWith("06:10", After(turned, Time));
+
+        userDataSet save = Saved(host, 0);
+        DungeonSaveLoad dungeonSave = save.dungeonSaveLoad;
+        NTActPlayerInit at = dungeonSave.dc.actPlayerInit[0].l[0];
+        Assert.Equal((2, 3), (at.data.startPosition.xz.x, at.data.startPosition.xz.z));
+        Assert.Equal(1, at.data.startDir);
+        // The minimap marks the cells walked, not the ones ahead.
+        bool[] seen = dungeonSave.dc.allMiniMap[0].f;
+        Assert.True(seen[2 * 50 + 1] && seen[2 * 50 + 2] && seen[2 * 50 + 3]);
+        Assert.False(seen[2 * 50 + 4]);
+        // The floor is lit by the time of day (light level 100 and up follows the turn count).
+        Assert.Equal(100, dungeonSave.dc.CurrentDirLight);
+        Assert.Equal(2, save.GameData.turn.count);
+    }
+
+    /// <summary>The walk from the entrance to the stairs, through every action of the first floor.</summary>
+    static string[] FirstFloor(params string[] then)
+    {
+        var s = new List<string> { "dump" };
+        s.AddRange(Step(North));                    // the trap
+        s.Add("dump");
+        s.AddRange(Step(North, 2));                 // the door opens; the recovery point
+        s.Add("dump");
+        s.AddRange(Step(North));
+        s.AddRange(new[] { East, "wait 6", "dump" }); // the chest: the key
+        s.AddRange(Step(West));
+        s.AddRange(Step(North, 2));                 // the key opens the locked door; the text event
+        s.AddRange(new[] { "wait 1", "dump", "key Return", "wait 1" });
+        s.AddRange(Step(North));
+        s.AddRange(new[] { "hold Space 1", "wait 2" }); // the switch opens the last door
+        s.AddRange(new[] { North, "wait 5" });      // the stairs
+        s.AddRange(then);
+        return s.ToArray();
+    }
+
+    [Fact]
+    public void FloorActionsTrapDoorsRecoveryChestKeyEventSwitchAndStairs()
+    {
+        using var host = NewHost();
+        string output = After(host.Run(Dungeon(FirstFloor("dump"))), "scene: dgn01");
+        string trapped = After(After(output, Hp + "100/100"), Hp);
+        Assert.StartsWith("90/100", trapped);
+        string healed = After(trapped, Hp);
+        Assert.StartsWith("100/100", healed);
+        string chest = After(healed, Log + "Obtained 1 Cellar Key");
+        Assert.Contains(Log + "Used 1 Cellar Key", chest);
+        string text = After(chest, "textView_backText: Scratched on the wall: the stairs lie beyond the switch door.");
+        Assert.Contains("scene: dgn02", text);
+    }
+
+    [Fact]
+    public void PortalReturnsToTownAndTheFloorKeepsItsStateForTheNextVisit()
+    {
+        using var host = NewHost();
+        var then = new List<string>();
+        then.AddRange(Step(North, 2));              // to the portal of the second floor
+        then.AddRange(new[] { "wait 1", "dump", Yes, "wait 8", "dump" });
+        then.AddRange(new[] { "click TopCanvas/SideMenuPanel/ButtonPanel/Top/dungeon_Button", "wait 8", "dump" });
+        then.AddRange(Step(North));
+        then.Add("dump");
+        string output = host.Run(Dungeon(FirstFloor(then.ToArray())));
+        string town = After(After(output, "scene: dgn02"), Dialog + "Return to town?");
+        string again = After(After(town, "scene: top"), "scene: DungeonMain");
+        // Back at the entrance (town healed the party); the spent trap stays spent.
+        Assert.StartsWith("100/100", After(again, Hp));
+        string stepped = After(After(again, Time + "07:00"), Time);
+        Assert.StartsWith("07:05", stepped);
+        Assert.DoesNotContain("90/100", again);
+    }
+
+    /// <summary>The (HP of the first member, time) pairs the dungeon's dumps show, in order.</summary>
+    static List<(string hp, string time)> Status(string output)
+    {
+        var list = new List<(string, string)>();
+        string hp = null;
+        foreach (string line in output.Split('\n'))
+        {
+            if (line.Contains(Hp))
+            {
+                hp = line.Substring(line.IndexOf(Hp) + Hp.Length);
+            }
+            else if (line.StartsWith(Time))
+            {
+                list.Add((hp, line.Substring(Time.Length)));
+            }
+        }
+        return list;
+    }
+
+    [Fact]
+    public void QuickLoadBringsBackTheSavedFloor()
+    {
+        using var host = NewHost();
+        var then = new List<string>();
+        then.AddRange(Step(North, 2));              // the trap; the door opens
+        then.AddRange(QuickSave);
+        then.AddRange(Step(North));                 // the recovery point
+        then.AddRange(new[] { "dump", "key F2", "wait 0.05", "key F2", "wait 2", Yes, "wait 10", "dump" });
+        then.AddRange(Step(North));                 // through the open door
+        then.Add("dump");
+        string output = host.Run(Dungeon(then.ToArray()));
+        Assert.Contains("scene: DungeonMain", After(output, "scene: DungeonMain"));
+        Assert.Equal(new[] { ("100/100", "06:15"), ("90/100", "06:10"), ("100/100", "06:15") }, Status(output));
+    }
+
+    [Fact]
+    public void LockedDoorWithoutTheKeyStaysShut()
+    {
+        using var host = NewHost();
+        var then = new List<string>();
+        then.AddRange(Step(North, 5));              // past the chest, up to the locked door
+        then.Add("dump");
+        then.AddRange(Step(North, 2));
+        then.Add("dump");
+        string output = host.Run(Dungeon(then.ToArray()));
+        var status = Status(output);
+        Assert.Equal(("100/100", "06:25"), status[status.Count - 2]);
+        Assert.Equal(("100/100", "06:25"), status[status.Count - 1]);
+        Assert.DoesNotContain("Cellar Key", output);
+    }
+
+    [Fact]
+    public void ClickedCellIsReachedByTheRouteAroundTheWall()
+    {
+        // The camera looks down on the player from 20 units (60 degree view, 1280x720): a cell
+        // ahead and to the right is 93.5 pixels off the centre each way. From (2,4) the chest's
+        // cell (3,5) is one east and one north, with no way through (3,4): the route the mouse
+        // points out turns at (2,5).
+        using var host = NewHost();
+        var then = new List<string>();
+        then.AddRange(Step(North, 3));
+        then.AddRange(new[] { "mouse 733.5 453.5", "wait 1", "press 0.3", "wait 6", "dump" });
+        string output = host.Run(Dungeon(then.ToArray()));
+        var status = Status(output);
+        Assert.Equal("06:25", status[status.Count - 1].time);
+        Assert.Contains(Log + "Obtained 1 Cellar Key", output);
+    }
+
+    [Fact]
+    public void StorySceneOfAMapEventReturnsToTheSameFloor()
+    {
+        using var host = NewHost();
+        string output = host.Run(Dungeon(FirstFloor(East, "wait 6", "dump",
+            "click avgPlayer/UiControl/CanvasUIHandler/LockPanel", "wait 1", "key Return", "wait 8", "dump")));
+        string story = After(After(output, "scene: dgn02"), "scene: avgScene");
+        string back = After(After(story, "A cold wind rises from the shaft."), "scene: DungeonMain");
+        // The floor and the time the party left the floor with, not the quest's entrance.
+        Assert.StartsWith("\nscene: dgn02", back);
+        Assert.Equal("06:55", Status(back).Single().time);
+    }
+}
