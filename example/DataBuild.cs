@@ -10,12 +10,14 @@ using LitJson;
 
 public static class DataBuild
 {
-    public static void Run(string dataPath)
+    /// <summary>Returns whether any table was made anew.</summary>
+    public static bool Run(string dataPath)
     {
+        bool made = false;
         string source = Path.Combine(dataPath, "json");
         if (!Directory.Exists(source))
         {
-            return;
+            return made;
         }
         foreach (string json in Directory.GetFiles(source, "*.json", SearchOption.AllDirectories))
         {
@@ -30,13 +32,18 @@ public static class DataBuild
             object value = typeof(JsonMapper).GetMethod("ToObject").MakeGenericMethod(type).Invoke(null, new object[] { doc["data"].ToJson() });
             Directory.CreateDirectory(Path.GetDirectoryName(target));
             binaryLoad.SaveToBinaryFile(value, target);
+            made = true;
         }
+        return made;
     }
 
-    /// <summary>The seed save of a new game, written as the title's OnInitSaveSave writes it.</summary>
-    public static void SeedSave(string dataPath)
+    /// <summary>
+    /// The seed save of a new game, written as the title's OnInitSaveSave writes it, when it is
+    /// missing or the tables it comes from were made anew.
+    /// </summary>
+    public static void SeedSave(string dataPath, bool tablesMade)
     {
-        if (!File.Exists(Path.Combine(dataPath, "StreamingAssets", "userdata888.dat")))
+        if (tablesMade || !File.Exists(Path.Combine(dataPath, "StreamingAssets", "userdata888.dat")))
         {
             gameDatas.Instance.userData.OnDataReset();
             gameDatas.Instance.saveInitUserDatas(888);

@@ -27,8 +27,7 @@ public static class Program
         {
             EngineHost.DataPath = FindData(AppContext.BaseDirectory) ?? FindData(Directory.GetCurrentDirectory());
         }
-        DataBuild.Run(EngineHost.DataPath);
-        DataBuild.SeedSave(EngineHost.DataPath);
+        DataBuild.SeedSave(EngineHost.DataPath, DataBuild.Run(EngineHost.DataPath));
         EngineHost.SceneLoaded += name => output.WriteLine("scene: " + name);
         Scenes.Register();
         EngineHost.LoadScene(Scenes.Boot);

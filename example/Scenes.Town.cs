@@ -30,6 +30,13 @@ public static partial class Scenes
         GameObject root = TownScene(kit, "TopCanvas", out _);
         root.AddComponent<topMainControl>();
         SideMenu(kit, root, true);
+        // The enchant list of the selected member (the party screen finds it by this name and
+        // opens it); it hides itself once awake.
+        GameObject enchant = kit.Root("EnchantPanelPrefab");
+        EnchantControl enchants = enchant.AddComponent<EnchantControl>();
+        SceneKit.Label(enchant, "LeftText", "");
+        SceneKit.Label(enchant, "RightText", "");
+        SceneKit.Button(enchant, "CloseButton", "Close", enchants.Hide);
         TopParty(kit, root);
         TopSaveOptions(kit, root);
         kit.Done();

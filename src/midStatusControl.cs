@@ -814,7 +814,7 @@ public class midStatusControl : ComponentsControlBase, IDrawUpdateHandler
 			var item = gameDatas.Instance.userData.userItem.FirstOrDefault(eitems => eitems.id == uid);
 			if (item != null)
 			{
-				selectChar.equip[item_pos] = null;
+				selectChar.equip[item_pos].Clear();
 				item.count[1] = 1;
 			}
 

@@ -124,8 +124,9 @@ public class BattleTests
         script.InsertRange(5, System.Linq.Enumerable.Repeat("click TestMenu/Buttons/Weapons", 25));
         string output = Run(script, Menu + "Auto", "wait 120", "dump",
             "click " + Result + "TMC/ItemTempPanel/DeleteAll", "wait 1", "click BattleSystem/resultBG", "wait 2", "dump");
-        // The three meats wait in the temp box next to the (full) guild box.
-        Assert.Contains(Result + "TMC/ItemTempPanel/Cnt: 3/30", output);
+        // The three meats (and the floor's drop, when its roll comes up) wait in the temp box
+        // next to the (full) guild box.
+        Assert.Matches("TMC/ItemTempPanel/Cnt: [34]/30", output);
         Assert.Contains(Result + "TMC/ItemTempPanel/ItemBox/temp2/Panel/TextCount: x1", output);
         Assert.Contains(Result + "TMC/ItemPanelGuild/Cnt: 135/135", output);
         // Discarding them closes the box, and then the result screen closes on a click.

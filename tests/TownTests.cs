@@ -266,10 +266,11 @@ public class TownTests
         int slots = Stones(stones);
         Assert.Equal(slots - 1, Stones(installed));
         Assert.Contains(Dialog + "dialog_dialogText: Magic stone installed.", installed);
-        // The Stone Extractor takes the stone out again: the socket is free, the stone back in the bag.
+        // The Stone Extractor takes the stone out again: the socket is free, the stone is back in the
+        // bag and the extractor is used up (one slot each way).
         string removed = After(after, Info + "TextSocket: 0/2");
         Assert.Contains("WorkshopCanvas/Panel/AddStone/BreakText: Extractors 0", removed);
-        Assert.Equal(slots, Stones(removed));
+        Assert.Equal(slots - 1, Stones(removed));
         Assert.Contains(Dialog + "dialog_dialogText: Magic stone removed.", removed);
     }
 
