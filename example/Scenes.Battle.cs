@@ -24,8 +24,7 @@ public static partial class Scenes
 
     static GameObject BattlePrefab(string name, params System.Type[] components)
     {
-        var go = new GameObject(name, components);
-        return go;
+        return new GameObject(name, components);
     }
 
     /// <summary>One drop of the result screen: an item view with its count and rank.</summary>

@@ -73,6 +73,7 @@ public static partial class Scenes
         rnd.AddComponent<RndEncControl>().dc = dcd;
 
         GameObject ui = kit.Root("DungeonCanvas");
+        DungeonMainControl main = ui.AddComponent<DungeonMainControl>();
         GameObject inputMenu = SceneKit.Child(ui, "InputDGMNControl");
         InputDGMNControl idm = inputMenu.AddComponent<InputDGMNControl>();
 
@@ -152,6 +153,8 @@ public static partial class Scenes
         dc.loadGuage = gauge;
 
         DungeonUI(kit, ui, idm, dcd, dgd, input);
+        SceneKit.Set(main, "m_memberView", idm.statusCanvasDungeon);
+        DungeonParty(kit, ui, idm);
         DungeonMenus(kit, ui);
         kit.Done();
     }
@@ -411,18 +414,7 @@ public static partial class Scenes
         tc.itemSE = "SE_item";
         tc.treasureBoxObj = SceneKit.Child(chest, "Box");
         Animated(tc.treasureBoxObj, ("Closed", "Open", On("open")), ("Open", "Clear", On("clear")));
-        easyItemChange item = SceneKit.Add<easyItemChange>(tc.treasureBoxObj, "Item");
-        GameObject[] shown = new GameObject[5];
-        for (int i = 0; i < 5; i++)
-        {
-            shown[i] = SceneKit.Child(item.gameObject, "Item" + i);
-            shown[i].SetActive(false);
-        }
-        item.Item0 = shown[0];
-        item.Item1 = shown[1];
-        item.Item2 = shown[2];
-        item.Item3 = shown[3];
-        item.Item4 = shown[4];
+        ItemShown(tc.treasureBoxObj);
 
         Door(root, list, "LockedDoor", 2, 6, false, true);
 
@@ -452,5 +444,43 @@ public static partial class Scenes
         GameObject ev = Act(root, list, "Event", 4, 2, 1);
         Trigger(ev, new Vector3(0f, 1f, 0f));
         ev.AddComponent<ActEventControl>();
+
+        // The floor's map, found with the action key.
+        GameObject search = Act(root, list, "MapSearch", 5, 0, 1);
+        Trigger(search, new Vector3(0f, 1f, 0f));
+        search.AddComponent<AudioSource>();
+        search.AddComponent<ActSearchControl>();
+        ItemShown(search);
+
+        // A torch that lights as the party passes and stays lit.
+        GameObject torch = Act(root, list, "Torch", 3, 1, 2);
+        Trigger(torch, new Vector3(0f, 1f, 0f));
+        ActLightControl light = torch.AddComponent<ActLightControl>();
+        light.fireObj = SceneKit.Child(torch, "Fire");
+        light.lightObj = SceneKit.Child(torch, "Light");
+        light.lightObj.AddComponent<Light>();
+
+        // From the torch's cell, with the action key, over the portal to the cell beyond it.
+        GameObject jump = Act(root, list, "Jump", 7, 1, 2);
+        Trigger(jump, new Vector3(0f, 1f, 0f));
+        jump.AddComponent<ActJumpControl>();
+    }
+
+    /// <summary>The child "Item" whose five models easyItemChange shows by icon number.</summary>
+    static easyItemChange ItemShown(GameObject parent)
+    {
+        easyItemChange item = SceneKit.Add<easyItemChange>(parent, "Item");
+        GameObject[] shown = new GameObject[5];
+        for (int i = 0; i < 5; i++)
+        {
+            shown[i] = SceneKit.Child(item.gameObject, "Item" + i);
+            shown[i].SetActive(false);
+        }
+        item.Item0 = shown[0];
+        item.Item1 = shown[1];
+        item.Item2 = shown[2];
+        item.Item3 = shown[3];
+        item.Item4 = shown[4];
+        return item;
     }
 }

@@ -44,6 +44,7 @@ public static partial class Scenes
     static partial void TopParty(SceneKit kit, GameObject root);
     static partial void TopSaveOptions(SceneKit kit, GameObject root);
     static partial void DungeonMenus(SceneKit kit, GameObject root);
+    static partial void DungeonParty(SceneKit kit, GameObject ui, InputDGMNControl menu);
 
     /// <summary>The scene every UI scene has: an object named EventSystem.</summary>
     public static void Common(SceneKit kit)

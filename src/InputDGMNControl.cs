@@ -135,6 +135,7 @@ public class InputDGMNControl : MonoBehaviour
         itph = itemTempPanel.GetComponent<ItemTempPanelHandler>();
         tsc = tempBox.GetComponent<TempSceneControl>();
         ntic = nTInput.GetComponent<NTInputCheck>();
+        tsc.HideMenu = n => ntic.DungeonInputOnInv();
 
         mscvFront0 = memberPanelSelecterPrefab.transform.FindChild("front0").gameObject;
         mscvFront1 = memberPanelSelecterPrefab.transform.FindChild("front1").gameObject;

@@ -243,4 +243,41 @@ public class DungeonTests
         Assert.StartsWith("\nscene: dgn02", back);
         Assert.Equal("06:55", Status(back).Single().time);
     }
+
+    [Fact]
+    public void SecondFloorSearchFindsTheFloorMapAndTheTorchStaysLit()
+    {
+        using var host = NewHost();
+        var then = new List<string>();
+        then.AddRange(Step(West));                  // the search point beside the landing
+        then.AddRange(new[] { "hold Space 1", "wait 4", "dump" });
+        then.AddRange(Step(East));
+        then.AddRange(Step(North));                 // past the torch
+        then.AddRange(QuickSave);
+        string output = host.Run(Dungeon(FirstFloor(then.ToArray())));
+        Assert.Contains(Log + "Obtained floor map", After(output, "scene: dgn02"));
+
+        DungeonSaveLoad save = Saved(host, 0).dungeonSaveLoad;
+        Assert.Equal(1, save.dc.currentMapNo);
+        Assert.True(save.dc.actLight[1].l[0].data.lightingFlg);
+        Assert.True(save.dc.actSearch[1].l[0].data.endFlg);
+        // The second floor has a fixed light level (under 100: not the time of day).
+        Assert.Equal(20, save.dc.CurrentDirLight);
+    }
+
+    [Fact]
+    public void JumpCarriesThePartyOverThePortal()
+    {
+        // From (1,2) the action key jumps two cells north to (1,4), two turns; the portal (1,3)
+        // is then behind: one step south reaches it.
+        using var host = NewHost();
+        var then = new List<string>();
+        then.AddRange(Step(North));
+        then.AddRange(new[] { "dump", "hold Space 1", "wait 3", "dump" });
+        then.AddRange(Step(South));
+        then.Add("dump");
+        string output = After(host.Run(Dungeon(FirstFloor(then.ToArray()))), "scene: dgn02");
+        Assert.Equal(new[] { "06:55", "07:05", "07:10" }, Status(output).Select(x => x.time));
+        Assert.Contains(Dialog + "Return to town?", output);
+    }
 }

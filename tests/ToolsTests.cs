@@ -68,18 +68,20 @@ public class ToolsTests
     [Fact]
     public void DungeonMenusDebugLevelMakesTheEncounterThePlaceholderBattle()
     {
-        // The quest picker sets debug level 4: the floor's random encounter (quest "The Monster
-        // Den", its first step) loads BTLScene, whose DmyBtl wins after a second.
+        // The quest picker sets debug level 4: a random encounter of the floor (The Old Mine's
+        // dgn01, east of the entrance: a turn and a step) loads BTLScene, whose DmyBtl wins after
+        // a second.
         string output = Run(
-            "click DebugMenu/Buttons/DungeonTest", "wait 1",
-            "click DungeonMenu/QuestList/Items/Item1", "click DungeonMenu/Start", "wait 4",
-            "hold RightArrow 0.3", "wait 5", "dump");
+            "click DebugMenu/Buttons/DungeonTest", "wait 1", "click DungeonMenu/QuestList/Items/Item1", "dump",
+            "click DungeonMenu/Start", "wait 4",
+            "hold DownArrow 0.3", "wait 1.5", "hold DownArrow 0.3", "wait 6", "dump");
+        Assert.Matches(@"DungeonMenu/QuestList/Selected: 1:\(\d+\) The Old Mine", output);
         int battle = output.IndexOf("scene: BTLScene");
         Assert.True(battle > 0, output);
         Assert.DoesNotContain("scene: BattleCalcMain", output);
         // Back on the floor, with the party shown again.
         string after = output.Substring(battle);
-        Assert.Contains("scene: dgnB1", after);
+        Assert.Contains("scene: dgn01", after);
         Assert.Contains("memberPanelSelecterPrefab/front0/Panel/Status/TextName: ", after);
     }
 

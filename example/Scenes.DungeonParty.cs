@@ -1,0 +1,84 @@
+// The dungeon's party screen and temp box: "statusCanvasMain" (the party screen, opened from a
+// member of the dungeon's member bar, with the targets of items and skills used on members,
+// memberSelectControl2) and what the temp box "tempBox" needs beside its drops (the guild box and
+// the buttons to move or discard them).
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    static partial void DungeonParty(SceneKit kit, GameObject ui, InputDGMNControl menu)
+    {
+        GameObject go = menu.statusCanvasMain;
+        go.AddComponent<Canvas>();
+        go.AddComponent<CanvasGroup>();
+        memberStatusControl party = go.AddComponent<memberStatusControl>();
+        party.enableDungeonUI = true;
+        GameObject members = SceneKit.Child(go, "memberPanelPrefab");
+        membersView view = members.AddComponent<membersView>();
+        SceneKit.Child(members, "memberStatusUp");
+        SkillEditControl skills = SkillEditPanel(go);
+        midStatusControl status = StatusPanel(go, party, skills);
+        status.enableDungeonUI = true;
+        InventoryPanel(go, status);
+        memberSelectControl2 use = MemberTargets(go);
+        SceneKit.Set(use, "m_membersview", view);
+        ItemPanelHandler bag = go.transform.Find("inventoryPanelPrefab/ItemPanel").GetComponent<ItemPanelHandler>();
+        bag.BeginDrag.AddListener(use.OnBeginDrag);
+        bag.EndDrag.AddListener(use.OnEndDragUse);
+        SkillViewPanelHandler palette = go.transform.Find("inventoryPanelPrefab/SkillPanel/itemPanel").GetComponent<SkillViewPanelHandler>();
+        palette.BeginDrag.AddListener(use.OnBeginDrag);
+        // The palette's skills are named "pskill0".. like the empty slots under them, which would
+        // hide them from a look-up by name; here the skills are dragged out to be used, so the
+        // slots go.
+        for (int i = 0; i < 9; i++)
+        {
+            Object.DestroyImmediate(palette.transform.Find("pskill" + i).gameObject);
+        }
+        palette.EndDrag.AddListener(use.OnEndDragUse);
+
+        // A member clicked on the dungeon's member bar closes the bar and opens the party screen on them.
+        membersViewSelecter bar = menu.memberPanelSelecterPrefab.GetComponent<membersViewSelecter>();
+        // The bar makes its cards "front0".."front5" on waking; empty objects of those names made
+        // before would take their clicks (and the keys 1-6, which click the first of each name).
+        for (int i = 0; i < 6; i++)
+        {
+            Transform stale = bar.transform.Find("front" + i);
+            if (stale != null)
+            {
+                Object.DestroyImmediate(stale.gameObject);
+            }
+        }
+        bar.PointerClick.AddListener(menu.statusCanvasDungeon.GetComponent<memberStatusControlView>().OnDungeonHide);
+        bar.PointerClick.AddListener(e => party.ShowDungeon());
+
+        GameObject temp = menu.itemTempPanel;
+        TempSceneControl box = menu.tempBox.GetComponent<TempSceneControl>();
+        temp.GetComponent<ItemTempPanelHandler>().EndDrag.AddListener(box.OnEndDragGetbox);
+        SceneKit.Button(temp, "MoveAll", "Move all", box.OnAllMove);
+        SceneKit.Button(temp, "DeleteAll", "Discard all", box.OnAllDelet);
+        GuildBox(menu.tempBox);
+    }
+
+    /// <summary>
+    /// The targets an item or skill dragged from the bag or palette is dropped on, by its scope:
+    /// a member ("unit0".."unit5"), a row, the party, everyone; and the effect shown on each member.
+    /// </summary>
+    static memberSelectControl2 MemberTargets(GameObject parent)
+    {
+        GameObject go = SceneKit.Child(parent, "memberSelectPanel");
+        go.AddComponent<CanvasGroup>();
+        SceneKit.Add<Image>(go, "allunit");
+        SceneKit.Add<Image>(go, "allunit2");
+        SceneKit.Add<Image>(go, "selectFrontBack/frontunit");
+        SceneKit.Add<Image>(go, "selectFrontBack/backunit");
+        for (int i = 0; i < 6; i++)
+        {
+            SceneKit.Add<Image>(go, "selectUnits/unit" + i);
+            SceneKit.Add<RawImage>(go, "efx/RawImage" + i);
+        }
+        memberSelectControl2 use = go.AddComponent<memberSelectControl2>();
+        use.movies = new[] { new MovieTexture { duration = 1f }, new MovieTexture { duration = 1f }, new MovieTexture { duration = 1f } };
+        return use;
+    }
+}
