@@ -46,7 +46,7 @@ public static class Program
         return null;
     }
 
-    /// <summary>Runs one command: click, drag, key, hold, wait, dump or quit.</summary>
+    /// <summary>Runs one command: click, drag, key, hold, mouse, press, wait, dump or quit.</summary>
     public static void Command(string line, TextWriter output)
     {
         if (line.Length == 0 || line.StartsWith("#"))
@@ -72,6 +72,16 @@ public static class Program
                 Input.HoldKey(Key(w[1]), true);
                 EngineHost.Run(Seconds(w[2]));
                 Input.HoldKey(Key(w[1]), false);
+                EngineHost.Frame();
+                break;
+            case "mouse":
+                Input.SetMousePosition(new Vector3(Seconds(w[1]), Seconds(w[2]), 0f));
+                EngineHost.Frame();
+                break;
+            case "press":
+                Input.SetMouseButton(0, true);
+                EngineHost.Run(Seconds(w[1]));
+                Input.SetMouseButton(0, false);
                 EngineHost.Frame();
                 break;
             case "wait":

@@ -187,11 +187,8 @@ public static partial class Scenes
         GameObject selecter = SceneKit.Child(view, "memberPanelSelecterPrefab");
         selecter.AddComponent<CanvasGroup>();
         selecter.AddComponent<membersViewSelecter>();
+        // The member cards "front0".."front5" are the bar's own, made when it wakes.
         SceneKit.Child(selecter, "memberStatusUp");
-        for (int i = 0; i < 6; i++)
-        {
-            SceneKit.Child(selecter, "front" + i);
-        }
         GameObject map = SceneKit.Child(view, "MapView");
         map.AddComponent<MapViewControl>();
         SceneKit.Add<RawImage>(map, "MapImage/PointImage");
@@ -228,7 +225,7 @@ public static partial class Scenes
         idm.itemTempPanel = tempPanel;
     }
 
-    /// <summary>The dungeon side menu: give up the quest, rest.</summary>
+    /// <summary>The dungeon's side menu (DungeonMenuControl on SideMenuHandler): the party's data, the clock and "give up the quest".</summary>
     static partial void DungeonMenus(SceneKit kit, GameObject root)
     {
         GameObject menu = SceneKit.Child(root, "DungeonMenu");

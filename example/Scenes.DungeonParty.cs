@@ -39,16 +39,6 @@ public static partial class Scenes
 
         // A member clicked on the dungeon's member bar closes the bar and opens the party screen on them.
         membersViewSelecter bar = menu.memberPanelSelecterPrefab.GetComponent<membersViewSelecter>();
-        // The bar makes its cards "front0".."front5" on waking; empty objects of those names made
-        // before would take their clicks (and the keys 1-6, which click the first of each name).
-        for (int i = 0; i < 6; i++)
-        {
-            Transform stale = bar.transform.Find("front" + i);
-            if (stale != null)
-            {
-                Object.DestroyImmediate(stale.gameObject);
-            }
-        }
         bar.PointerClick.AddListener(menu.statusCanvasDungeon.GetComponent<memberStatusControlView>().OnDungeonHide);
         bar.PointerClick.AddListener(e => party.ShowDungeon());
 
@@ -57,7 +47,8 @@ public static partial class Scenes
         temp.GetComponent<ItemTempPanelHandler>().EndDrag.AddListener(box.OnEndDragGetbox);
         SceneKit.Button(temp, "MoveAll", "Move all", box.OnAllMove);
         SceneKit.Button(temp, "DeleteAll", "Discard all", box.OnAllDelet);
-        GuildBox(menu.tempBox);
+        // Shown (and drawn) with the drops when the box opens.
+        GuildBox(menu.tempBox).gameObject.SetActive(false);
     }
 
     /// <summary>

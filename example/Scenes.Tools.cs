@@ -21,7 +21,8 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// The title's debug entry: a fade (SceneEasyControl) whose node jump opens the debug node.
+    /// The title's debug entry (Title calls it): a fade (SceneEasyControl) whose node jump opens
+    /// the debug node. TitleControl.onDebugStart cannot lead there: any start save enters node 1.
     /// </summary>
     public static void TitleDebug(GameObject canvas)
     {

@@ -8,8 +8,10 @@ using Xunit;
 /// corridor from the entrance (2,1) north to the stairs (2,9): a trap (2,2), a door (2,3), a
 /// recovery point (2,4), a chest east of (2,5) holding the Cellar Key, the door the key opens
 /// (2,6), a text event (2,7) and a door whose switch is worked from (2,8). Floor dgn02: the
-/// stairs' landing (1,1) and a portal back to town (1,3). The game's ui-mod.ini turns the arrow
-/// keys (RotateMovementKeys): Right walks north (+Z), Down east (+X), Up west, Left south.
+/// stairs' landing (1,1), a story event east of it (2,1), the floor map west of it (0,1), a
+/// torch and a jump pad (1,2), a portal back to town (1,3) and the jump's landing (1,4). The
+/// game's ui-mod.ini turns the arrow keys (RotateMovementKeys): Right walks north (+Z), Down east
+/// (+X), Up west, Left south.
 /// </summary>
 public class DungeonTests
 {

@@ -25,8 +25,9 @@ public class ToolsTests
             "click DebugMenu/Buttons/BattleTest", "wait 2", "click TestMenu/Buttons/Level", "dump",
             "click TestMenu/DunList/Items/Item1", "click TestMenu/Buttons/DungeonSelect", "wait 0.2", "dump",
             "click TestMenu/Buttons/Start", "wait 2",
-            // A hidden debug window takes no clicks; it comes back after 30 seconds.
-            "click BattleSystem/debugWindow/Tools/Hide", "click BattleSystem/debugWindow/Tools/Exit", "wait 1", "dump",
+            // A display test (monsters heal, the party's first member takes damage) hides the
+            // debug window: it takes no clicks until it comes back after 30 seconds.
+            "click BattleSystem/debugWindow/Tools/EnemyHeal", "click BattleSystem/debugWindow/Tools/Exit", "wait 1", "dump",
             "wait 30", "click BattleSystem/debugWindow/Tools/Exit", "wait 1");
         Assert.Contains("scene: debugMenu", output);
         Assert.Contains("TestMenu/Message: キャラクターレベルを 1 に変更", output);
@@ -35,9 +36,10 @@ public class ToolsTests
         Assert.Contains("0. [ID.000] Slime × 1", output);
         int battle = output.IndexOf("scene: BattleCalcMain");
         Assert.True(battle > 0, output);
-        // DebugWindow.exit goes back to the launcher, once the window shows again.
         int hidden = output.IndexOf("BattleSystem/debugWindow/Tools/Exit/Text: Exit", battle);
         Assert.True(hidden > 0, output);
+        Assert.Matches(@"status/memberPanelPrefab/front0/Panel/Status/hpImage/Text: [1-9]\d?/100", output.Substring(hidden));
+        // DebugWindow.exit goes back to the launcher, once the window shows again.
         Assert.Contains("scene: testMenu", output.Substring(hidden));
     }
 

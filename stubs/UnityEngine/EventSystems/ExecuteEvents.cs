@@ -16,13 +16,21 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IScrollHandler> scrollHandler { get; } = (h, d) => h.OnScroll((PointerEventData)d);
 
         // Like Unity: every component of the object that implements T and is enabled (behaviours
-        // must be active and enabled) gets the call. True when at least one did.
+        // must be active and enabled) gets the call; an exception a handler throws is logged and
+        // the others still run. True when at least one did.
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
             List<T> handlers = GetHandlers<T>(target);
             foreach (T h in handlers)
             {
-                functor(h, eventData);
+                try
+                {
+                    functor(h, eventData);
+                }
+                catch (System.Exception e)
+                {
+                    Debug.LogException(e);
+                }
             }
             return handlers.Count > 0;
         }
