@@ -422,6 +422,26 @@ public static partial class Scenes
         Door(root, list, "SwitchDoor", 2, 8, true, false);
 
         Warp(root, list, "Stairs", 2, 9);
+
+        Symbol(root, list, "Slime", 1, 2);
+    }
+
+    /// <summary>
+    /// A symbol enemy on its cell: the controller it walks with, its animator and footsteps, the
+    /// A* that steers it, and its map copy, which the editor stores filled.
+    /// </summary>
+    static void Symbol(GameObject root, ActionList list, string name, int x, int z)
+    {
+        GameObject go = Act(root, list, name, 100, x, z);
+        go.AddComponent<CharacterController>();
+        go.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController();
+        go.AddComponent<AudioSource>();
+        go.AddComponent<NTAStarSE2>();
+        ActSymbolEncountControl sym = go.AddComponent<ActSymbolEncountControl>();
+        for (int i = 0; i < sym.mapDataSym.Length; i++)
+        {
+            sym.mapDataSym[i] = new NTMapDataSym();
+        }
     }
 
     static void Warp(GameObject root, ActionList list, string name, int x, int z)

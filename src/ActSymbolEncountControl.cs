@@ -945,10 +945,10 @@ public class ActSymbolEncountControl : MonoBehaviour {
                         {
                             if (myTransform.position.x + moveDir.x <= moveEndXZ.XZ2UnityX() + (dGData.blockSizeX - turnDist[turnDistCount]))
                             {
-                                // This increments dGData.turnDistCount, not the local
-                                // turnDistCount used by the other three directions. The local
-                                // index therefore does not advance when moving left.
-                                dGData.turnDistCount++;
+                                // This increments the local turnDistCount, as the other
+                                // three directions do, leaving the player's
+                                // dGData.turnDistCount alone.
+                                turnDistCount++;
                             }
                         }
                         else

@@ -1010,13 +1010,13 @@ public class CharaDataSet
     }
     public void AddEquipstatus3(ItemDataSet it){
         try{
-            EquipIndex eiTmp = (EquipIndex)(int)Enum.Parse(typeof(EquipIndex), it.equipment);
+            EquipIndex eiTmp = (EquipIndex)(int)Enum.Parse(typeof(EquipIndex), it.equipment.Replace("Main Weapon","bgr"));
             ItemDataSet t_it;
             if((t_it = uidat.Find(x => x.id == equip[(int)eiTmp].id)) != null){
                 t_it.hangar = -1;
                 t_it.count[1] = 1;
             }
-            EquipIndex eiTmp2 = (EquipIndex)(int)Enum.Parse(typeof(EquipIndex), it.equipment);
+            EquipIndex eiTmp2 = (EquipIndex)(int)Enum.Parse(typeof(EquipIndex), it.equipment.Replace("Main Weapon","bgr"));
             equip[(int)eiTmp2].SetEquip(it);
             it.hangar = id;
             it.count[1] = 0;

@@ -1835,7 +1835,7 @@ public class DCData : MonoBehaviour
 	
 	private void ObjSet(){
 		actData = binaryLoad.LoadFromBinaryFile<List<NTActionData>>(Application.streamingAssetsPath + actionPath
-			+ qd.floors[wkMapCount].actionFileName + mapExtension);
+			+ qd.floors[wkMapCount].actionFileName + actionExtension);
 
 		// No action file leaves the floor's lists unchanged, since AddSet is skipped.
 		if(actData == null){

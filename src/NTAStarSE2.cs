@@ -304,7 +304,7 @@ public class NTAStarSE2 : MonoBehaviour {
 			} else if (dnno == nnno - 51 || dnno == nnno - 1 || dnno == nnno + 49) {
 				if (dnno == drno - 50 || dnno == drno + 50) {
 					if (actSE.nextPosition.xz.z - 1 >= 0 && mapDataSym [nnno - 1].cost > 0) {
-						nTASE.data.searchMoveDir [moveNo] = 1;
+						nTASE.data.searchMoveDir [moveNo] = 4;
 						fl = true;
 					}
 				} else {

@@ -121,7 +121,7 @@ public class NTTurnCount
 		if(count + ad > 143)
 		{
 			ChangeDayNight();
-			count = count + ad - 143;
+			count = count + ad - 144;
 		}
 		else
 		{

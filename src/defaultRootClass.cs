@@ -17,9 +17,8 @@ public class defaultRootClass : RootManagerEvent
         else
             avgDat.filename = m_node.sceneOptions[0];
 
-        // Guards on options but indexes sceneOptions, so sceneOptions needs at least two entries
-        // whenever options has more than one.
-        if (m_node.options.Count > 1)
+        // A second scene option is the label to start the script at.
+        if (m_node.sceneOptions.Count > 1)
             avgDat.jumplabel = m_node.sceneOptions[1];
 
         avgDat.onLoaded = gameDatas.Instance.onLoaded;

@@ -48,7 +48,7 @@ public class gameDatas {
 
 	public bool onLoaded = false;
 
-	private int m_SaveDataAuto;
+	private int m_SaveDataAuto = 100;
 	public DateTime startPlayTimes = DateTime.Now;
 	public long gamePlayTimes = 0;
 	public string gameVersion;

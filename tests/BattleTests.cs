@@ -65,6 +65,30 @@ public class BattleTests
     }
 
     [Fact]
+    public void TheSymbolOnTheFloorIsFoughtAndTheWinRemovesIt()
+    {
+        // North onto the trap (2,2), a turn west and a step into the slime standing on (1,2).
+        List<string> script = Encounter("UpArrow");
+        script.InsertRange(script.Count - 4, new[] { "hold RightArrow 0.3", "wait 1.5" });
+        script.AddRange(new[] { Menu + "Auto", "wait 60", "dump", "click BattleSystem/resultBG", "wait 8",
+            "key F1", "wait 0.05", "key F1", "wait 2", "click dialogPrefab/dialogPanelBk/dialog_dialogPanel/dialog_yesButton", "wait 2", "quit" });
+        using var host = new Host();
+        string output = host.Run(script.ToArray());
+        string battle = After(After(output, "scene: dgn01"), "scene: BattleCalcMain");
+        Assert.Contains(Result + "ResultText/Destroy-Text: 1", battle);
+        Assert.Contains("scene: dgn01", battle);
+        // The quick save on the floor after the win: the symbol's action is over.
+        string file = System.IO.Directory.GetFiles(System.IO.Path.Combine(host.Home, ".local", "share"), "userdata0.dat", System.IO.SearchOption.AllDirectories)[0];
+        var data = new gameDatasData();
+        data.loadData(file);
+        DungeonSaveLoad saved = data.GetPack<userDataSet>().dungeonSaveLoad;
+        Assert.True(saved.dc.actSymbolEncount[0].l[0].data.endFlg);
+        // The party stands on the symbol's cell (an escape would have stepped back).
+        NTPosition at = saved.dc.actPlayerInit[0].l[0].data.startPosition;
+        Assert.Equal((1, 2), (at.xz.x, at.xz.z));
+    }
+
+    [Fact]
     public void LosingAnEncounterEndsTheGameAtTheTitle()
     {
         // Up walks west, to the ogres.

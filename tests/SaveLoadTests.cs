@@ -105,6 +105,18 @@ public class SaveLoadTests
     }
 
     [Fact]
+    public void ASaveInAUserSlotBecomesTheNewestSave()
+    {
+        using var host = new Host();
+        MakeSaveHome(host);
+        host.Run(Then("click " + StoryButtons + "SaveButton", "wait 1", "click " + Slots + "save1", "wait 0.5", Yes, "wait 1"));
+        // systemdata.dat's newUserNo is what the save screen marks NEW.
+        var d = new gameDatasData();
+        d.loadData(Path.Combine(SaveDir(host), "systemdata.dat"));
+        Assert.Equal(1, d.GetPack<systemDataSet>().newUserNo);
+    }
+
+    [Fact]
     public void AnOccupiedSlotAsksToOverwriteAndDeleteEmptiesIt()
     {
         using var host = new Host();

@@ -1253,7 +1253,7 @@ namespace AvgSystem
         // オートロード
         public void quickLoad()
         {
-            gameDatas.Instance.loadProcess(999);
+            gameDatas.Instance.loadProcess(0);
         }
 
         // リソース展開して読み込む　エディタで展開に成功している前提で

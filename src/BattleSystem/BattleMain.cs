@@ -382,8 +382,8 @@ namespace BattleSystem
 
 				lwk = bc.monsterParty.CheckDotDamage();
 				// The monster table is 6 groups of 5 slots with 2 values each (indices 0-59), and
-				// effects are read from 59 + i*5 + j. For example group 1, slot 2 reads HP at 14,
-				// MP at 15 and its effect at 66.
+				// effects are read from 60 + i*5 + j. For example group 1, slot 2 reads HP at 14,
+				// MP at 15 and its effect at 67.
 				for(int i = 0; i < 6; i ++)
 				{
 					for(int j = 0; j < 5; j ++)
@@ -400,9 +400,7 @@ namespace BattleSystem
 							blist.mpRE.Set(2, lwk[i*10 + j*2 + 1]);
 						}
 						wkdl2.SetDamage(i, j, blist, false, false, false, false);
-						// The monster effect is written into wkdl, the list that holds player
-						// entries, while the monster damage goes to wkdl2.
-						wkdl.SetSpEffect(i, j, lwk[59 + i*5 + j]);
+						wkdl2.SetSpEffect(i, j, lwk[60 + i*5 + j]);
 					}
 				}
 				bc.damageList.member.Add(wkdl);
