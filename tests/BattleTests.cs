@@ -29,17 +29,10 @@ public class BattleTests
     /// <summary>New game to the first floor of the accepted quest, then a turn and a step (key).</summary>
     static List<string> Encounter(string key)
     {
-        const string Lock = "click avgPlayer/UiControl/CanvasUIHandler/LockPanel";
-        return new List<string>
-        {
-            "wait 6", "click TitleCanvas/Title_Panel/UiPanel/NewGame", "wait 6",
-            Lock, "wait 0.2", Lock, "wait 1", Lock, "wait 1",
-            "click avgPlayer/UiControl/SelectHandler/selectButton0", "wait 2", "key Return", "wait 1", "key Return", "wait 4",
-            "click TopCanvas/SideMenuPanel/ButtonPanel/Town/quest_Button", "wait 3",
-            "click QuestCanvas/Panel/GButton/applyButton", "wait 1",
-            "click dialogPrefab/dialogPanelBk/dialog_dialogPanel/dialog_yesButton", "wait 8",
-            "hold " + key + " 0.3", "wait 1.5", "hold " + key + " 0.3", "wait 6",
-        };
+        var s = new List<string>(Host.ToHub);
+        s.AddRange(Host.ToDungeon);
+        s.AddRange(new[] { "hold " + key + " 0.3", "wait 1.5", "hold " + key + " 0.3", "wait 6" });
+        return s;
     }
 
     static string After(string output, string marker)
@@ -71,12 +64,18 @@ public class BattleTests
         List<string> script = Encounter("UpArrow");
         script.InsertRange(script.Count - 4, new[] { "hold RightArrow 0.3", "wait 1.5" });
         script.AddRange(new[] { Menu + "Auto", "wait 60", "dump", "click BattleSystem/resultBG", "wait 8",
-            "key F1", "wait 0.05", "key F1", "wait 2", "click dialogPrefab/dialogPanelBk/dialog_dialogPanel/dialog_yesButton", "wait 2", "quit" });
+            "key F1", "wait 0.05", "key F1", "wait 2", "click dialogPrefab/dialogPanelBk/dialog_dialogPanel/dialog_yesButton", "wait 2",
+            "hold DownArrow 0.3", "wait 1.5", "hold DownArrow 0.3", "wait 3", "dump", "quit" });
         using var host = new Host();
         string output = host.Run(script.ToArray());
         string battle = After(After(output, "scene: dgn01"), "scene: BattleCalcMain");
         Assert.Contains(Result + "ResultText/Destroy-Text: 1", battle);
-        Assert.Contains("scene: dgn01", battle);
+        // Back on the floor, the party walks off the cell: no battle again (the played trap's
+        // cell keeps no random encounters).
+        string back = After(battle, "scene: dgn01");
+        Assert.DoesNotContain("scene: BattleCalcMain", back);
+        const string Clock = "DungeonCanvas/miniImage/TimeText: ";
+        Assert.NotEqual(After(battle, Clock).Substring(0, 5), After(back, Clock).Substring(0, 5));
         // The quick save on the floor after the win: the symbol's action is over.
         string file = System.IO.Directory.GetFiles(System.IO.Path.Combine(host.Home, ".local", "share"), "userdata0.dat", System.IO.SearchOption.AllDirectories)[0];
         var data = new gameDatasData();

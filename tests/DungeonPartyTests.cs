@@ -20,20 +20,6 @@ public class DungeonPartyTests
     const string East = "hold DownArrow 0.3";
     const string West = "hold UpArrow 0.3";
 
-    static readonly string[] ToHub = { "wait 6", "click TitleCanvas/Title_Panel/UiPanel/NewGame", "wait 6",
-        Lock, "wait 0.2", Lock, "wait 1", Lock, "wait 1",
-        "click avgPlayer/UiControl/SelectHandler/selectButton0", "wait 2", "key Return", "wait 1", "key Return", "wait 4" };
-
-    static readonly string[] ToDungeon = { "click TopCanvas/SideMenuPanel/ButtonPanel/Town/quest_Button", "wait 3",
-        "click QuestCanvas/Panel/GButton/applyButton", "wait 1", Yes, "wait 8" };
-
-    static Host NewHost()
-    {
-        var host = new Host();
-        Directory.CreateDirectory(Path.Combine(host.Home, ".local", "share"));
-        return host;
-    }
-
     static string[] Script(params string[][] parts)
     {
         return parts.SelectMany(p => p).Concat(new[] { "quit" }).ToArray();
@@ -50,13 +36,13 @@ public class DungeonPartyTests
     public void FirstAidFromTheDungeonsPartyScreenHealsTheMemberTheTrapHurt()
     {
         const string Skills = "statusCanvas/SkillEditPanelPrefab/";
-        using var host = NewHost();
-        string output = host.Run(Script(ToHub,
+        using var host = new Host();
+        string output = host.Run(Script(Host.ToHub,
             // In the hub Berta learns First Aid (level 1) and sets it on her palette.
             new[] { "click statusCanvas/memberPanelPrefab/front1", "wait 1.5", "click statusCanvas/unitStatusPanelPrefab/sklButton", "wait 0.5",
                 "click " + Skills + "Panel/skill2", "wait 0.2", "click " + Skills + "upButton", "click " + Skills + "applyButton", "wait 0.2",
                 "drag " + Skills + "Panel/skill2 " + Skills + "SkillPanel/itemPanel/pskill0", "wait 0.2" },
-            ToDungeon,
+            Host.ToDungeon,
             // The trap hurts Alan; key 2 opens the party screen on Berta, whose palette's First
             // Aid is dropped on Alan (slot 0).
             new[] { North, "wait 1.5", "key Alpha2", "wait 2", "click " + Main + "inventoryPanelPrefab/SkillPanel/Tab/skillA", "wait 0.5", "dump",
@@ -76,9 +62,9 @@ public class DungeonPartyTests
     {
         string[] quickSave = { "key F1", "wait 0.05", "key F1", "wait 2", Yes, "wait 2" };
         string[] quickLoad = { "key F2", "wait 0.05", "key F2", "wait 2", Yes, "wait 10" };
-        using var host = NewHost();
+        using var host = new Host();
         // Quick-saved on the recovery point (2,4), short of the chest.
-        host.Run(Script(ToHub, ToDungeon, new[] { North, "wait 1.5", North, "wait 1.5", North, "wait 1.5" }, quickSave));
+        host.Run(Script(Host.ToHub, Host.ToDungeon, new[] { North, "wait 1.5", North, "wait 1.5", North, "wait 1.5" }, quickSave));
         // In the save the bag is filled to its 60 (the guild box counts items below category 24)
         // and the chest's find is armour instead of the key (which, as a key, would always fit).
         string file = Directory.GetFiles(Path.Combine(host.Home, ".local", "share"), "userdata0.dat", SearchOption.AllDirectories).Single();
@@ -98,7 +84,7 @@ public class DungeonPartyTests
         data.SetPack(user);
         data.saveData(file);
 
-        string output = host.Run(Script(ToHub, ToDungeon, quickLoad,
+        string output = host.Run(Script(Host.ToHub, Host.ToDungeon, quickLoad,
             new[] { North, "wait 1.5", East, "wait 6", "dump",
                 "click " + Temp + "ItemTempPanel/DeleteAll", "wait 1", "dump", West, "wait 1.5", "dump" }));
         // The quick load brings the floor back: from there, two steps (five minutes each) to the chest.

@@ -31,15 +31,8 @@ public class DungeonTests
     /// </summary>
     static string[] Dungeon(params string[] then)
     {
-        const string Lock = "click avgPlayer/UiControl/CanvasUIHandler/LockPanel";
-        var s = new List<string>
-        {
-            "wait 6", "click TitleCanvas/Title_Panel/UiPanel/NewGame", "wait 6",
-            Lock, "wait 0.2", Lock, "wait 1", Lock, "wait 1",
-            "click avgPlayer/UiControl/SelectHandler/selectButton0", "wait 2", "key Return", "wait 1", "key Return", "wait 4",
-            "click TopCanvas/SideMenuPanel/ButtonPanel/Town/quest_Button", "wait 3",
-            "click QuestCanvas/Panel/GButton/applyButton", "wait 1", Yes, "wait 8",
-        };
+        var s = new List<string>(Host.ToHub);
+        s.AddRange(Host.ToDungeon);
         s.AddRange(then);
         s.Add("quit");
         return s.ToArray();
@@ -58,12 +51,6 @@ public class DungeonTests
     static readonly string[] QuickSave = { "key F1", "wait 0.05", "key F1", "wait 2", Yes, "wait 2" };
 
     /// <summary>A host whose HOME has .local/share, where the saves go.</summary>
-    static Host NewHost()
-    {
-        var host = new Host();
-        Directory.CreateDirectory(Path.Combine(host.Home, ".local", "share"));
-        return host;
-    }
 
     /// <summary>The user data of save slot n, read as the game reads it.</summary>
     static userDataSet Saved(Host host, int n)
@@ -84,7 +71,7 @@ public class DungeonTests
     [Fact]
     public void AcceptedQuestEntersTheFloorWhereKeysTurnAndWalkTheGrid()
     {
-        using var host = NewHost();
+        using var host = new Host();
         string[] walk = new[] { "dump" }.Concat(Step(South)).Concat(new[] { "dump" }).Concat(Step(North, 2))
             .Concat(new[] { "dump" }).Concat(QuickSave).ToArray();
         string output = host.Run(Dungeon(walk));
@@ -133,7 +120,7 @@ public class DungeonTests
     [Fact]
     public void FloorActionsTrapDoorsRecoveryChestKeyEventSwitchAndStairs()
     {
-        using var host = NewHost();
+        using var host = new Host();
         string output = After(host.Run(Dungeon(FirstFloor("dump"))), "scene: dgn01");
         string trapped = After(After(output, Hp + "100/100"), Hp);
         Assert.StartsWith("90/100", trapped);
@@ -148,7 +135,7 @@ public class DungeonTests
     [Fact]
     public void PortalReturnsToTownAndTheFloorKeepsItsStateForTheNextVisit()
     {
-        using var host = NewHost();
+        using var host = new Host();
         var then = new List<string>();
         then.AddRange(Step(North, 2));              // to the portal of the second floor
         then.AddRange(new[] { "wait 1", "dump", Yes, "wait 8", "dump" });
@@ -187,7 +174,7 @@ public class DungeonTests
     [Fact]
     public void QuickLoadBringsBackTheSavedFloor()
     {
-        using var host = NewHost();
+        using var host = new Host();
         var then = new List<string>();
         then.AddRange(Step(North, 2));              // the trap; the door opens
         then.AddRange(QuickSave);
@@ -203,7 +190,7 @@ public class DungeonTests
     [Fact]
     public void LockedDoorWithoutTheKeyStaysShut()
     {
-        using var host = NewHost();
+        using var host = new Host();
         var then = new List<string>();
         then.AddRange(Step(North, 5));              // past the chest, up to the locked door
         then.Add("dump");
@@ -223,7 +210,7 @@ public class DungeonTests
         // ahead and to the right is 93.5 pixels off the centre each way. From (2,4) the chest's
         // cell (3,5) is one east and one north, with no way through (3,4): the route the mouse
         // points out turns at (2,5).
-        using var host = NewHost();
+        using var host = new Host();
         var then = new List<string>();
         then.AddRange(Step(North, 3));
         then.AddRange(new[] { "mouse 733.5 453.5", "wait 1", "press 0.3", "wait 6", "dump" });
@@ -236,7 +223,7 @@ public class DungeonTests
     [Fact]
     public void StorySceneOfAMapEventReturnsToTheSameFloor()
     {
-        using var host = NewHost();
+        using var host = new Host();
         string output = host.Run(Dungeon(FirstFloor(East, "wait 6", "dump",
             "click avgPlayer/UiControl/CanvasUIHandler/LockPanel", "wait 1", "key Return", "wait 8", "dump")));
         string story = After(After(output, "scene: dgn02"), "scene: avgScene");
@@ -249,7 +236,7 @@ public class DungeonTests
     [Fact]
     public void SecondFloorSearchFindsTheFloorMapAndTheTorchStaysLit()
     {
-        using var host = NewHost();
+        using var host = new Host();
         var then = new List<string>();
         then.AddRange(Step(West));                  // the search point beside the landing
         then.AddRange(new[] { "hold Space 1", "wait 4", "dump" });
@@ -272,7 +259,7 @@ public class DungeonTests
     {
         // From (1,2) the action key jumps two cells north to (1,4), two turns; the portal (1,3)
         // is then behind: one step south reaches it.
-        using var host = NewHost();
+        using var host = new Host();
         var then = new List<string>();
         then.AddRange(Step(North));
         then.AddRange(new[] { "dump", "hold Space 1", "wait 3", "dump" });

@@ -11,6 +11,18 @@ public sealed class Host : IDisposable
     public readonly string Home = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
     public string Data => Path.Combine(Home, "data");
 
+    const string Lock = "click avgPlayer/UiControl/CanvasUIHandler/LockPanel";
+    const string Yes = "click dialogPrefab/dialogPanelBk/dialog_dialogPanel/dialog_yesButton";
+
+    /// <summary>New game, the prologue read through (its choice "Join" taken), to the hub "top".</summary>
+    public static readonly string[] ToHub = { "wait 6", "click TitleCanvas/Title_Panel/UiPanel/NewGame", "wait 6",
+        Lock, "wait 0.2", Lock, "wait 1", Lock, "wait 1",
+        "click avgPlayer/UiControl/SelectHandler/selectButton0", "wait 2", "key Return", "wait 1", "key Return", "wait 4" };
+
+    /// <summary>From the hub: the quest screen, the quest accepted, into its dungeon.</summary>
+    public static readonly string[] ToDungeon = { "click TopCanvas/SideMenuPanel/ButtonPanel/Town/quest_Button", "wait 3",
+        "click QuestCanvas/Panel/GButton/applyButton", "wait 1", Yes, "wait 8" };
+
     public Host()
     {
         string source = AppContext.BaseDirectory;
@@ -22,6 +34,9 @@ public sealed class Host : IDisposable
         // .NET gives LocalApplicationData only where the folder exists.
         Directory.CreateDirectory(Path.Combine(Home, ".local", "share"));
     }
+
+    /// <summary>The game's save folder, the one folder named SaveDatas under LocalApplicationData.</summary>
+    public string SaveDir => Directory.GetDirectories(Path.Combine(Home, ".local", "share"), "SaveDatas", SearchOption.AllDirectories)[0];
 
     static void Copy(string from, string to)
     {

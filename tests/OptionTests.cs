@@ -19,7 +19,6 @@ public class OptionTests
     public void OptionsChangedOnTheTitleSurviveARestartAndReset()
     {
         using var host = new Host();
-        SaveLoadTests.MakeSaveHome(host);
         // The main panel's quick save confirmation off, the battle panel's click wait on.
         string output = host.Run("wait 6", "click " + Options, "wait 1",
             "click " + Panel + "MainPanel/Confirmation/Toggle1",
@@ -49,7 +48,6 @@ public class OptionTests
     public void WithTheQuickSaveConfirmationOffF1SavesWithoutAsking()
     {
         using var host = new Host();
-        SaveLoadTests.MakeSaveHome(host);
         string output = host.Run("wait 6", "click " + Options, "wait 1", "click " + Panel + "MainPanel/Confirmation/Toggle1",
             "click " + Panel + "ButtonPanels/ReturnButton", "wait 1", "click TitleCanvas/Title_Panel/UiPanel/NewGame", "wait 6",
             "key F1", "wait 1", "dump", "quit");
@@ -61,8 +59,7 @@ public class OptionTests
     public void TheHubsOptionsScreenGoesBackToTheTitle()
     {
         using var host = new Host();
-        SaveLoadTests.MakeSaveHome(host);
-        var commands = new System.Collections.Generic.List<string>(SaveLoadTests.ToHub);
+        var commands = new System.Collections.Generic.List<string>(Host.ToHub);
         commands.AddRange(new[] { "click TopCanvas/SideMenuPanel/ButtonPanel/Systems/Option", "wait 1",
             "click " + Panel + "TitleButton", "wait 0.5", "dump", "click " + Yes, "wait 1", "quit" });
         string output = host.Run(commands.ToArray());

@@ -19,20 +19,12 @@ public class PartyTests
     /// <summary>New game, the prologue read through (its choice taken), the hub, then the commands.</summary>
     static string[] Hub(params string[] then)
     {
-        var s = new List<string> { "wait 6", "click TitleCanvas/Title_Panel/UiPanel/NewGame", "wait 6",
-            Lock, "wait 0.2", Lock, "wait 1", Lock, "wait 1",
-            "click avgPlayer/UiControl/SelectHandler/selectButton0", "wait 2", "key Return", "wait 1", "key Return", "wait 4" };
+        var s = new List<string>(Host.ToHub);
         s.AddRange(then);
         s.Add("quit");
         return s.ToArray();
     }
 
-    static Host NewHost()
-    {
-        var host = new Host();
-        Directory.CreateDirectory(Path.Combine(host.Home, ".local", "share"));
-        return host;
-    }
 
     static void InOrder(string output, params string[] parts)
     {
@@ -77,7 +69,7 @@ public class PartyTests
     [Fact]
     public void PartyScreenShowsStatusEquipsFeedsAndSwaps()
     {
-        using var host = NewHost();
+        using var host = new Host();
         string output = host.Run(Hub("dump",
             "click " + Members + "front1", "wait 1.5", "dump",
             // Sorted by item id, the bag holds: cap, armour, dress, bread, wheat.
@@ -102,9 +94,24 @@ public class PartyTests
     }
 
     [Fact]
+    public void ABoughtSwordGoesInTheMainWeaponSlot()
+    {
+        using var host = new Host();
+        // Sell the armour tab for gold, buy the Short Sword (double click), home, give it to Alan.
+        string output = host.Run(Hub("click TopCanvas/SideMenuPanel/ButtonPanel/Town/shop_Button", "wait 3",
+            "click ShopCanvas/ItemPanelGuild/Tab/tab2", "wait 1", "click ShopCanvas/ItemPanelGuild/SellTab", "wait 1",
+            "click dialogPrefab/dialogPanelBk/dialog_dialogPanel/dialog_yesButton", "wait 1",
+            "click ShopCanvas/shop_Panel/ItemShopPanel/from0", "click ShopCanvas/shop_Panel/ItemShopPanel/from0", "wait 1",
+            "click ShopCanvas/SideMenuPanel/ButtonPanel/Top/home_Button", "wait 3",
+            "click " + Members + "front0", "wait 1.5", "click " + Bag + "Tab/Weapons", "wait 0.3",
+            "drag " + Bag + "itemPanel/inv0 " + Status + "dropImage", "wait 0.3", "dump"));
+        InOrder(After(output, Status + "dataPanel/unitName: Alan"), Status + "equip0/", Bag + "Cnt: Bag 2/60");
+    }
+
+    [Fact]
     public void SwapKeepsThePartySizeAndTheBenchTakesWhoIsDropped()
     {
-        using var host = NewHost();
+        using var host = new Host();
         string output = host.Run(Hub("click " + Members + "front1", "wait 1.5",
             "click " + Status + "excButton", "wait 1.5", "dump",
             "drag " + Members + "front0 " + Members + "front2", "wait 0.3", "dump",
@@ -118,7 +125,7 @@ public class PartyTests
     [Fact]
     public void OnlyAMemberWithinTheItemsLimitsCanWearIt()
     {
-        using var host = NewHost();
+        using var host = new Host();
         // The dress (third by id) is for women only: Alan cannot wear it, Berta can.
         string output = host.Run(Hub("click " + Members + "front0", "wait 1.5", "click " + Bag + "SortCh", "wait 0.2",
             "drag " + Bag + "itemPanel/inv2 " + Status + "dropImage", "wait 0.3", "dump",
@@ -134,7 +141,7 @@ public class PartyTests
     [Fact]
     public void SkillPointsRaiseASkillThatThenGoesOnThePalette()
     {
-        using var host = NewHost();
+        using var host = new Host();
         string output = host.Run(Hub("click " + Members + "front1", "wait 1.5",
             "click " + Status + "sklButton", "wait 0.5", "dump",
             "click " + Skills + "Panel/skill2", "wait 0.2", "click " + Skills + "upButton", "click " + Skills + "applyButton",
@@ -150,7 +157,7 @@ public class PartyTests
     public void RaisingASkillNeedsEnoughPointsAndResetRefundsThem()
     {
         const string dialog = "dialogPrefab/dialogPanelBk/dialog_dialogPanel/";
-        using var host = NewHost();
+        using var host = new Host();
         string output = host.Run(Hub("click " + Members + "front1", "wait 1.5",
             "click " + Status + "sklButton", "wait 0.5", "click " + Skills + "Panel/skill2", "wait 0.2",
             "click " + Skills + "upButton", "click " + Skills + "upButton", "click " + Skills + "upButton",
@@ -173,7 +180,7 @@ public class PartyTests
     {
         const string Box = "StorageCanvas/ItemPanelGuild/";
         const string Store = "StorageCanvas/ItembakPanelGuild/";
-        using var host = NewHost();
+        using var host = new Host();
         string output = host.Run(Hub("click " + Members + "front1", "wait 1.5", "dump",
             "click " + Bag + "SortCh", "wait 0.2",
             "drag " + Bag + "itemPanel/inv4 " + Bag + "Delete", "wait 0.2", "dump",

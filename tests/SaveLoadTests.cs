@@ -19,12 +19,7 @@ public class SaveLoadTests
     /// </summary>
     public static string SaveDir(Host host)
     {
-        return Path.Combine(host.Home, ".local", "share", UnityEngine.Application.companyName, "Gears of Dragoon - Fragments of a New Era", "SaveDatas");
-    }
-
-    public static void MakeSaveHome(Host host)
-    {
-        Directory.CreateDirectory(Path.Combine(host.Home, ".local", "share"));
+        return host.SaveDir;
     }
 
     /// <summary>Boot, new game, and the story's second cut, fully typed.</summary>
@@ -42,7 +37,6 @@ public class SaveLoadTests
     public void SaveInTheStoryThenContinueFromTheTitleResumesAtTheSavedCut()
     {
         using var host = new Host();
-        MakeSaveHome(host);
         string output = host.Run(Then("click " + StoryButtons + "SaveButton", "wait 1", "click " + Slots + "save1", "wait 0.5", "dump",
             Yes, "wait 1", "dump", "click SaveLoad/saveload_backPanel/ButtonPanel/saveload_ButtonR", "wait 1", Next, "wait 6", "dump"));
         Assert.Contains("dialog_dialogText: Save in this slot?", output);
@@ -63,16 +57,11 @@ public class SaveLoadTests
         Assert.DoesNotContain(Cut1, resumed);
     }
 
-    /// <summary>New game, the prologue (choice "Join"), and the hub "top".</summary>
-    public static readonly string[] ToHub = { "wait 6", "click " + Title + "NewGame", "wait 6", Next, "wait 0.2", Next, "wait 1", Next, "wait 1",
-        "click avgPlayer/UiControl/SelectHandler/selectButton0", "wait 2", "key Return", "wait 1", "key Return", "wait 4" };
-
     [Fact]
     public void SaveInTheHubByF3ThenContinueFromTheTitleResumesAtTheHubNode()
     {
         using var host = new Host();
-        MakeSaveHome(host);
-        var commands = new System.Collections.Generic.List<string>(ToHub);
+        var commands = new System.Collections.Generic.List<string>(Host.ToHub);
         commands.AddRange(new[] { "key F3", "wait 1", "click " + Slots + "save2", "wait 0.5", Yes, "wait 1", "dump", "quit" });
         string output = host.Run(commands.ToArray());
         Assert.Contains("scene: top", output);
@@ -90,7 +79,6 @@ public class SaveLoadTests
     public void QuickSaveAndQuickLoadByF1AndF2()
     {
         using var host = new Host();
-        MakeSaveHome(host);
         // On the first cut F1 quick-saves; on the second F2 loads it back (the keys work while a cut waits for a click).
         string output = host.Run("wait 6", "click " + Title + "NewGame", "wait 6", "key F1", "wait 1", "dump", Yes, "wait 1",
             Next, "wait 6", "key F2", "wait 1", "dump", Yes, "wait 6", "dump", "quit");
@@ -108,7 +96,6 @@ public class SaveLoadTests
     public void ASaveInAUserSlotBecomesTheNewestSave()
     {
         using var host = new Host();
-        MakeSaveHome(host);
         host.Run(Then("click " + StoryButtons + "SaveButton", "wait 1", "click " + Slots + "save1", "wait 0.5", Yes, "wait 1"));
         // systemdata.dat's newUserNo is what the save screen marks NEW.
         var d = new gameDatasData();
@@ -120,11 +107,10 @@ public class SaveLoadTests
     public void AnOccupiedSlotAsksToOverwriteAndDeleteEmptiesIt()
     {
         using var host = new Host();
-        MakeSaveHome(host);
-        string file = Path.Combine(SaveDir(host), "userdata1.dat");
         string output = host.Run(Then("click " + StoryButtons + "SaveButton", "wait 1", "click " + Slots + "save1", "wait 0.5", Yes, "wait 1",
             "click " + Slots + "save1", "wait 0.5", "dump", "click dialogPrefab/dialogPanelBk/dialog_dialogPanel/dialog_noButton", "wait 0.5",
             "click " + Slots + "save1/DeleteButton", "wait 0.5", "dump", Yes, "wait 1", "dump"));
+        string file = Path.Combine(SaveDir(host), "userdata1.dat");
         Assert.Contains("dialog_dialogText: Overwrite this save file?", output);
         Assert.Contains("dialog_dialogText: Delete save data?", output);
         Assert.False(File.Exists(file));
@@ -136,7 +122,6 @@ public class SaveLoadTests
     public void PagesNumberTheSlotsAndTheAutosavePageCannotBeSavedTo()
     {
         using var host = new Host();
-        MakeSaveHome(host);
         string output = host.Run(Then("click " + StoryButtons + "SaveButton", "wait 1", "click " + Slots + "save0", "wait 0.5", "dump",
             "click " + Pages + "Page1", "wait 0.5", "click " + Slots + "save1", "wait 0.5", Yes, "wait 1", "dump",
             "click " + Pages + "Page10", "wait 0.5", "click " + Slots + "save2", "wait 0.5", "dump"));

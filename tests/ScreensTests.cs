@@ -14,7 +14,7 @@ public class ScreensTests
 
     static string SystemData(Host host)
     {
-        return Path.Combine(host.Home, ".local", "share", "GameCompany", "Gears of Dragoon - Fragments of a New Era", "SaveDatas", "systemdata.dat");
+        return Path.Combine(host.SaveDir, "systemdata.dat");
     }
 
     [Fact]

@@ -24,17 +24,6 @@ public class StoryTests
         return s.ToArray();
     }
 
-    /// <summary>
-    /// A host whose HOME has .local/share: without it .NET gives no LocalApplicationData folder
-    /// and the saves (systemdata.dat, with the read lines) go to a folder every run shares.
-    /// </summary>
-    static Host NewHost()
-    {
-        var host = new Host();
-        Directory.CreateDirectory(Path.Combine(host.Home, ".local", "share"));
-        return host;
-    }
-
     static void InOrder(string output, params string[] parts)
     {
         int at = 0;
@@ -49,7 +38,7 @@ public class StoryTests
     [Fact]
     public void NewGameWalksTheNodesToTheStoryAndThenTheHub()
     {
-        using var host = NewHost();
+        using var host = new Host();
         string output = host.Run(NewGame("dump", Lock, "wait 0.2", Lock, "wait 1", Lock, "wait 1",
             "click " + Select + "0", "wait 2", "key Return", "wait 1", "key Return", "wait 4", "dump"));
         // The hub's node names the save title the hub shows.
@@ -60,7 +49,7 @@ public class StoryTests
     [Fact]
     public void StoryTypesTextTakesAChoiceAndEndsToTheNextNode()
     {
-        using var host = NewHost();
+        using var host = new Host();
         string output = host.Run(NewGame("dump", Lock, "wait 0.3", "dump", Lock, "wait 1", "dump",
             Lock, "wait 1", "dump", "click " + Select + "0", "wait 2", "dump", "key Return", "wait 1", "dump",
             "key Return", "wait 2"));
@@ -76,7 +65,7 @@ public class StoryTests
     [Fact]
     public void EachChoiceJumpsToItsLabel()
     {
-        using var host = NewHost();
+        using var host = new Host();
         string output = host.Run(NewGame(Lock, "wait 0.2", Lock, "wait 1", Lock, "wait 1",
             "click " + Select + "1", "wait 2", "dump", "key Return", "wait 1", "dump"));
         InOrder(output, Window + "Text: Take your time. The guild hall is always open.", Window + "Text: Let us go to town.");
@@ -86,7 +75,7 @@ public class StoryTests
     [Fact]
     public void WindowHidesAndTheBacklogKeepsLinesWithTheirVoice()
     {
-        using var host = NewHost();
+        using var host = new Host();
         string output = host.Run(NewGame("key LeftShift", "wait 0.2", "dump", "key LeftShift", "wait 0.2", "dump",
             Lock, "wait 0.2", Lock, "wait 1",
             "click avgPlayer/UiControl/CanvasUIHandler/SystemButton/LogButton", "wait 0.2", "dump",
@@ -107,7 +96,7 @@ public class StoryTests
     [Fact]
     public void SkipStopsAtUnreadTextAndAtChoices()
     {
-        using var host = NewHost();
+        using var host = new Host();
         const string skip = "click avgPlayer/UiControl/CanvasUIHandler/ControlButton/SkipToggle";
         // First play: nothing is read yet, so skip stops at the next line.
         string first = host.Run(NewGame(skip, "wait 6", "dump", Lock, "wait 1", "click " + Select + "0", "wait 2",
@@ -123,7 +112,7 @@ public class StoryTests
     [Fact]
     public void SceneSkipPassesTaggedCutsButNotTheChoice()
     {
-        using var host = NewHost();
+        using var host = new Host();
         // Options on the title: scene skip "always" for story scenes (tag S_).
         string output = host.Run("wait 6", "click TitleCanvas/Title_Panel/UiPanel/Option", "wait 1",
             "click Option/BackPanel/MainPanel/SceneSkip/Skip", "click Option/BackPanel/ButtonPanels/ReturnButton", "wait 1",
@@ -136,7 +125,7 @@ public class StoryTests
     [Fact]
     public void AutoModeAdvancesWithoutClicksWhenTheVoiceOrTheAutoTimeEnds()
     {
-        using var host = NewHost();
+        using var host = new Host();
         string output = host.Run(NewGame("click avgPlayer/UiControl/CanvasUIHandler/ControlButton/AutoToggle",
             "wait 5", "dump", "wait 4", "dump", "click " + Select + "0", "wait 1.4", "dump", "wait 1", "dump", "wait 1", "dump", "wait 2"));
         string[] dumps = output.Split(Window + "Name: Aria\n").Skip(1).ToArray();
