@@ -46,7 +46,7 @@ public static class Program
         return null;
     }
 
-    /// <summary>Runs one command: click, drag, key, hold, mouse, press, wait, dump or quit.</summary>
+    /// <summary>Runs one command: click, drag, key, hold, mouse, press, slide, wait, dump or quit.</summary>
     public static void Command(string line, TextWriter output)
     {
         if (line.Length == 0 || line.StartsWith("#"))
@@ -84,6 +84,10 @@ public static class Program
                 Input.SetMouseButton(0, false);
                 EngineHost.Frame();
                 break;
+            case "slide":
+                Slide(Required(w[1]), Seconds(w[2]));
+                EngineHost.Frame();
+                break;
             case "wait":
                 EngineHost.Run(Seconds(w[1]));
                 break;
@@ -117,6 +121,20 @@ public static class Program
         {
             Transform c = t.GetChild(i);
             Dump(c, path + "/" + c.name, output);
+        }
+    }
+
+    /// <summary>Moves the slider on go to value, as a player's drag would (Slider raises onValueChanged); a slider the player cannot use stays put.</summary>
+    static void Slide(GameObject go, float value)
+    {
+        var slider = go.GetComponent<UnityEngine.UI.Slider>();
+        if (slider == null)
+        {
+            throw new ArgumentException("no slider at " + go.name);
+        }
+        if (slider.IsInteractable())
+        {
+            slider.value = value;
         }
     }
 

@@ -481,6 +481,25 @@ public static partial class Scenes
         GameObject jump = Act(root, list, "Jump", 7, 1, 2);
         Trigger(jump, new Vector3(0f, 1f, 0f));
         jump.AddComponent<ActJumpControl>();
+
+        // North of the map's cell: a lock that shuts the cell ahead as the party steps on (0,2),
+        // the switch there (worked facing north) that opens it again, and on (0,3) the lever of
+        // the boulder lying on (0,4).
+        GameObject lockAct = Act(root, list, "Lock", 14, 0, 2);
+        Trigger(lockAct, new Vector3(0f, 1f, 0f));
+        lockAct.AddComponent<ActLockControl>();
+        GameObject unlock = Act(root, list, "Unlock", 15, 0, 2);
+        Trigger(unlock, new Vector3(0f, 1f, 0f));
+        unlock.AddComponent<ActUnlockControl>();
+        GameObject lever = Act(root, list, "MoveLock", 6, 0, 3);
+        Trigger(lever, new Vector3(0f, 1f, 0f));
+        lever.AddComponent<AudioSource>();
+        ActMoveLockControl ml = lever.AddComponent<ActMoveLockControl>();
+        ml.actionSE = "SE_switch";
+        ml.switchObj = SceneKit.Child(lever, "Switch");
+        Animated(ml.switchObj, ("Off", "On", On("switching")));
+        ml.putonObj = SceneKit.Child(lever, "Boulder");
+        ml.putonObj.transform.position = new Vector3(0f, 0f, 12f);
     }
 
     /// <summary>The child "Item" whose five models easyItemChange shows by icon number.</summary>

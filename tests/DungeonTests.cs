@@ -9,7 +9,8 @@ using Xunit;
 /// recovery point (2,4), a chest east of (2,5) holding the Cellar Key, the door the key opens
 /// (2,6), a text event (2,7) and a door whose switch is worked from (2,8). Floor dgn02: the
 /// stairs' landing (1,1), a story event east of it (2,1), the floor map west of it (0,1), a
-/// torch and a jump pad (1,2), a portal back to town (1,3) and the jump's landing (1,4). The
+/// torch and a jump pad (1,2), a portal back to town (1,3) and the jump's landing (1,4); north
+/// of the map a lock and its unlock switch (0,2) and a boulder lever (0,3) before (0,4). The
 /// game's ui-mod.ini turns the arrow keys (RotateMovementKeys): Right walks north (+Z), Down east
 /// (+X), Up west, Left south.
 /// </summary>
@@ -268,5 +269,36 @@ public class DungeonTests
         string output = After(host.Run(Dungeon(FirstFloor(then.ToArray()))), "scene: dgn02");
         Assert.Equal(new[] { "06:55", "07:05", "07:10" }, Status(output).Select(x => x.time));
         Assert.Contains(Dialog + "Return to town?", output);
+    }
+    [Fact]
+    public void LockBarsTheWayTheUnlockSwitchOpensItAndTheLeverMovesTheBoulder()
+    {
+        // North of the map's cell (0,1): stepping on (0,2) locks (0,3); the switch there, worked
+        // facing north, unlocks it; the lever on (0,3) lifts the boulder off (0,4).
+        using var host = new Host();
+        var then = new List<string>();
+        then.AddRange(Step(West));
+        then.AddRange(Step(North));
+        then.Add("dump");
+        then.AddRange(Step(North));                 // locked: no step
+        then.Add("dump");
+        then.AddRange(new[] { "hold Space 1", "wait 1" });
+        then.AddRange(Step(North));
+        then.Add("dump");
+        then.AddRange(Step(North));                 // the boulder: no step
+        then.Add("dump");
+        then.AddRange(new[] { "hold Space 1", "wait 1" });
+        then.AddRange(Step(North));
+        then.Add("dump");
+        then.AddRange(QuickSave);
+        string output = After(host.Run(Dungeon(FirstFloor(then.ToArray()))), "scene: dgn02");
+        Assert.Equal(new[] { "07:00", "07:00", "07:05", "07:05", "07:10" }, Status(output).Select(x => x.time));
+
+        DungeonSaveLoad save = Saved(host, 0).dungeonSaveLoad;
+        NTActPlayerInit at = save.dc.actPlayerInit[1].l[0];
+        Assert.Equal((0, 4), (at.data.startPosition.xz.x, at.data.startPosition.xz.z));
+        Assert.True(save.dc.actLock[1].l[0].data.endFlg);
+        Assert.True(save.dc.actUnlock[1].l[0].data.endFlg);
+        Assert.False(save.dc.actMoveLock[1].l[0].data.lockFlg);
     }
 }

@@ -45,6 +45,20 @@ public class OptionTests
     }
 
     [Fact]
+    public void AVolumeSlidOnTheAudioTabSurvivesARestart()
+    {
+        using var host = new Host();
+        host.Run("wait 6", "click " + Options, "wait 1", "click " + Panel + "ButtonPanels/Audio",
+            "slide " + Panel + "AudioPanel/Master 0.25", "click " + Panel + "ButtonPanels/ReturnButton", "wait 1", "quit");
+        Assert.Equal(0.25f, Saved(host).audioOption.MasterVolume);
+
+        // The next start loads it into the slider, so closing the screen writes it again.
+        host.Run("wait 6", "click " + Options, "wait 1", "click " + Panel + "ButtonPanels/ReturnButton", "wait 1", "quit");
+        Assert.Equal(0.25f, Saved(host).audioOption.MasterVolume);
+        Assert.Equal(0.7f, Saved(host).audioOption.BgmVolume);
+    }
+
+    [Fact]
     public void WithTheQuickSaveConfirmationOffF1SavesWithoutAsking()
     {
         using var host = new Host();

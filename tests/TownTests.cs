@@ -3,8 +3,8 @@ using Xunit;
 
 /// <summary>
 /// The town from a new game: the hub "top" (side menu, rest), J9 shop, J10 workshop, J11 kitchen,
-/// J12 guild and J13 quests. A new game holds the starting items (among them Leather Cap 80G and
-/// Leather Armor 150G, 2 Bread, 3 Wheat, a Guild Medal, a Stone Extractor), the guild's ten magic stones and no gold;
+/// J12 guild and J13 quests. A new game holds the starting items (among them Leather Cap 80G,
+/// Leather Armor 150G and Silk Dress 700G, 2 Bread, 3 Wheat, a Guild Medal, a Stone Extractor), the guild's ten magic stones and no gold;
 /// the tests first sell the armour for gold and reckon prices from what that brought.
 /// </summary>
 public class TownTests
@@ -40,7 +40,7 @@ public class TownTests
 
     /// <summary>
     /// In the shop, sells one armour piece by dragging it onto the shop and the rest of the bag's
-    /// armour tab as a whole (at least Leather Cap and Leather Armor, 230G).
+    /// armour tab as a whole (Leather Cap, Leather Armor and Silk Dress, 930G).
     /// </summary>
     static IEnumerable<string> SellArmour()
     {
@@ -297,23 +297,110 @@ public class TownTests
         s.AddRange(new[] { "dump", "click " + W + "Panel/BreakItem/executeButton", "wait 1", Yes, "wait 1", "dump" });
         string output = host.Run(Hub(s.ToArray()));
         string workshop = After(output, "scene: workshop");
-        int gold = Gold(workshop.Substring(0, workshop.IndexOf(Dialog)), W + "SideMenuPanel/Datas/Gold");
+        int gold = Gold(workshop.Substring(0, workshop.IndexOf(W + "Panel/ItemInfo/Panel/TextSocket: 0/3")), W + "SideMenuPanel/Datas/Gold");
         // A socket costs rank x 200 gold, two upgrade points and an Iron Ore.
         Assert.Contains(W + "Panel/opneSockets/priceText: Cost 200G", workshop);
         Assert.Contains(W + "Panel/opneSockets/costName: Iron Ore", workshop);
-        Assert.Contains(Dialog + "dialog_dialogText: " + (gold < 200 ? "Insufficient money." : "Socket added."), workshop);
-        int after = gold < 200 ? gold : gold - 200;
-        // The first stone recipe costs 500 gold and a Magic Ore.
+        Assert.Contains(Dialog + "dialog_dialogText: Socket added.", workshop);
+        Assert.Contains(W + "SideMenuPanel/Datas/Gold: Gold " + (gold - 200) + "\n", workshop);
+        int after = gold - 200;
+        // The first stone recipe costs 500 gold and a Magic Ore: the gold is there, the ore is not.
         Assert.Contains(W + "Panel/ExStone/priceText: Cost 500G", workshop);
         Assert.Contains(W + "Panel/ExStone/CartPanel/cart0/Panel/TextCount: x1", workshop);
-        if (after < 500)
-        {
-            Assert.Contains(Dialog + "dialog_dialogText: Insufficient money.", After(workshop, W + "Panel/ExStone/priceText: Cost 500G"));
-        }
+        Assert.Contains(Dialog + "dialog_dialogText: Insufficient materials.", After(workshop, W + "Panel/ExStone/priceText: Cost 500G"));
         // Breaking the Short Sword +0 gives one Iron Ore for 5 gold; the sword leaves the bag.
         string broken = After(workshop, W + "Panel/BreakItem/priceText: Cost 5G");
         Assert.Contains(W + "Panel/BreakItem/CartPanel/cart0/Panel/TextCount: x1", broken);
         Assert.Contains(Dialog + "dialog_dialogText: Item broken down.", output);
         Assert.Contains(W + "SideMenuPanel/Datas/Gold: Gold " + (after - 5) + "\n", After(output, W + "Panel/BreakItem/priceText: Cost 0G"));
+    }
+
+    [Fact]
+    public void WorkshopSynthesizesAMagicStoneFromMagicOre()
+    {
+        using var host = new Host();
+        const string W = "WorkshopCanvas/";
+        var s = new List<string>(SellArmour());
+        s.AddRange(new[] { "click " + Shop + "shop_BPanel/ShopCate/shop_Button18", "wait 1" });
+        s.AddRange(DoubleClick(Shop + "ItemShopPanel/from5")); // Magic Ore, 50G
+        s.AddRange(new[] { "click ShopCanvas/" + Menu + "workshop_Button", "wait 3",
+            "click " + W + "Panel/Menu/synthTab", "wait 1", "click " + W + "Panel/ExStone/ItemPanel/stone0", "wait 1", "dump",
+            "click " + W + "Panel/ExStone/executeButton", "wait 1", Yes, "wait 1", "dump" });
+        string output = host.Run(Hub(s.ToArray()));
+        string workshop = After(output, "scene: workshop");
+        Assert.Contains("Lines/log0/Text: Giant Magic Stone stone(s) synthesized.", workshop);
+        string before = workshop.Substring(0, workshop.IndexOf(W + "Panel/ExStone/priceText: Cost 0G"));
+        Assert.Contains(W + "Panel/ExStone/priceText: Cost 500G", before);
+        Assert.Contains(W + "Panel/ExStone/ItemPanel/stone0/Panel/TextCount: x1", before);
+        int gold = Gold(before, W + "SideMenuPanel/Datas/Gold");
+        // The gold and the ore are spent and the guild holds a second Giant Magic Stone.
+        string after = After(workshop, W + "Panel/ExStone/priceText: Cost 0G");
+        Assert.Contains(W + "SideMenuPanel/Datas/Gold: Gold " + (gold - 500) + "\n", after);
+        Assert.Contains(W + "Panel/ExStone/ItemPanel/stone0/Panel/TextCount: x2", after);
+    }
+
+    /// <summary>
+    /// New game to the hub, saved in slot 2 (F3); the save is changed by edit, then continued from
+    /// the title to the hub, where the rest of the commands run.
+    /// </summary>
+    static string[] EditedSave(Host host, System.Action<userDataSet> edit, params string[] then)
+    {
+        const string Slot = "click SaveLoad/saveload_backPanel/saveload_defPanel/save2";
+        host.Run(Hub("key F3", "wait 1", Slot, "wait 0.5", Yes, "wait 1"));
+        string file = System.IO.Path.Combine(host.SaveDir, "userdata2.dat");
+        var data = new gameDatasData();
+        data.loadData(file);
+        userDataSet user = data.GetPack<userDataSet>();
+        edit(user);
+        data.SetPack(user);
+        data.saveData(file);
+        var s = new List<string> { "wait 6", "click TitleCanvas/Title_Panel/UiPanel/Continue", "wait 1", Slot, "wait 0.5", Yes, "wait 4" };
+        s.AddRange(then);
+        s.Add("quit");
+        return s.ToArray();
+    }
+
+    [Fact]
+    public void ShopRefusesWhatTheFullBagCannotHold()
+    {
+        using var host = new Host();
+        // In the save the bag is filled to its 60 (items below category 24) and the gold pays a sword.
+        var s = new List<string> { "click TopCanvas/" + Menu + "shop_Button", "wait 3" };
+        s.AddRange(DoubleClick(Shop + "ItemShopPanel/from0"));
+        s.Add("dump");
+        string output = host.Run(EditedSave(host, user =>
+        {
+            ItemDataSet cap = user.userItem.Find(a => a.name == "Leather Cap");
+            while (user.userItem.FindAll(a => a.count[1] > 0 && a.category < 24).Count < 60)
+            {
+                user.userItem.Add(new ItemDataSet(cap));
+            }
+            user.GameData.gold = 1000;
+        }, s.ToArray()));
+        string shop = After(output, "scene: shop");
+        Assert.Contains(Dialog + "dialog_dialogText: Your inventory is full.", shop);
+        Assert.Contains(Shop + "goldText: Gold 1000\n", shop);
+    }
+
+    [Fact]
+    public void GuildRankUpSpendsAGuildPointAndTheGold()
+    {
+        using var host = new Host();
+        // In the save the score of 10 gives one guild point (sqrt(score / 10)) and the gold pays rank 1.
+        string output = host.Run(EditedSave(host, user =>
+        {
+            user.GameData.score = 10;
+            user.GuildData.guildPoint = 1;
+            user.GameData.gold = 600;
+        }, "click TopCanvas/" + Menu + "guild_Button", "wait 3", "dump",
+            "click GuildCanvas/Panel/List/block0/rankUp", "wait 1", Yes, "wait 1", "dump"));
+        string guild = After(output, "scene: guild");
+        Assert.Contains("GuildCanvas/Panel/gpointText: Guild points 1", guild);
+        Assert.Contains("GuildCanvas/Panel/List/block0/costText: Gold 500", guild);
+        // After the rank-up (each line below shows only then): rank 1, the point and 500 gold spent.
+        Assert.Contains("GuildCanvas/Panel/List/block0/rankText: Rank 1", guild);
+        Assert.Contains("GuildCanvas/Panel/gpointText: Guild points 0", guild);
+        Assert.Contains("GuildCanvas/Panel/List/block0/costText: Gold 2000", guild);
+        Assert.Contains("GuildCanvas/SideMenuPanel/Datas/Gold: Gold 100\n", guild);
     }
 }
