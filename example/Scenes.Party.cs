@@ -29,6 +29,8 @@ public static partial class Scenes
         party.sideMenuPanel = menu;
         SceneKit.Button(menu.gameObject, "ButtonPanel/Town/storage_Button", "Storage", () => menu.OnLoadLevel("storage"));
         SceneKit.Set(root.GetComponent<SceneControl>(), "m_memberViewTop", party.gameObject);
+        // The selected member's enchant list (the panel the party screen finds by name).
+        SceneKit.Button(party.gameObject, "EnchantButton", "Enchants", () => party.EnchantPanel.Show());
     }
 
     static memberStatusControl PartyScreen(SceneKit kit, string name)

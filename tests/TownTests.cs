@@ -212,6 +212,28 @@ public class TownTests
     }
 
     [Fact]
+    public void EnchantListShowsTheStoneOfTheWornSword()
+    {
+        using var host = new Host();
+        var s = new List<string>(SellArmour());
+        s.AddRange(DoubleClick(Shop + "ItemShopPanel/from0"));
+        s.AddRange(new[] { "click ShopCanvas/" + Menu + "workshop_Button", "wait 3",
+            "click WorkshopCanvas/Panel/Menu/stoneTab", "wait 1", "click WorkshopCanvas/ItemPanelGuild/Tab/tab1", "wait 1" });
+        s.AddRange(DoubleClick("WorkshopCanvas/ItemPanelGuild/ItemBox/item0"));
+        s.AddRange(new[] { "click WorkshopCanvas/ItemPanelGuild/Tab/tab5", "wait 1" });
+        s.AddRange(DoubleClick("WorkshopCanvas/ItemPanelGuild/ItemBox/item0"));
+        s.AddRange(new[] { "click WorkshopCanvas/Panel/AddStone/executeButton", "wait 1", Yes, "wait 1",
+            "click " + Dialog + "dialog_okButton", "wait 1",
+            "click WorkshopCanvas/SideMenuPanel/ButtonPanel/Top/home_Button", "wait 3",
+            "click statusCanvas/memberPanelPrefab/front0", "wait 1.5",
+            "click statusCanvas/inventoryPanelPrefab/ItemPanel/Tab/Weapons", "wait 0.3",
+            "drag statusCanvas/inventoryPanelPrefab/ItemPanel/itemPanel/inv0 statusCanvas/unitStatusPanelPrefab/dropImage", "wait 0.3",
+            "click statusCanvas/EnchantButton", "wait 0.5", "dump" });
+        string output = host.Run(Hub(s.ToArray()));
+        Assert.Contains("EnchantPanelPrefab/EnchantScrollRect/Viewport/Content/LeftText: <color=#ff6347><Mystic Slayer>", After(output, "scene: top"));
+    }
+
+    [Fact]
     public void WorkshopUpgradesABoughtSwordWithIronOre()
     {
         using var host = new Host();
