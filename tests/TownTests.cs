@@ -49,6 +49,22 @@ public class TownTests
             "click " + Bag + "SellTab", "wait 1", Yes, "wait 1", "dump" };
     }
 
+    /// <summary>
+    /// Sells the armour, buys the Short Sword, and in the workshop's stone tab picks the sword and
+    /// the first magic stone.
+    /// </summary>
+    static List<string> SwordAndStoneChosen()
+    {
+        var s = new List<string>(SellArmour());
+        s.AddRange(DoubleClick(Shop + "ItemShopPanel/from0"));
+        s.AddRange(new[] { "click ShopCanvas/" + Menu + "workshop_Button", "wait 3",
+            "click WorkshopCanvas/Panel/Menu/stoneTab", "wait 1", "click WorkshopCanvas/ItemPanelGuild/Tab/tab1", "wait 1" });
+        s.AddRange(DoubleClick("WorkshopCanvas/ItemPanelGuild/ItemBox/item0"));
+        s.AddRange(new[] { "click WorkshopCanvas/ItemPanelGuild/Tab/tab5", "wait 1" });
+        s.AddRange(DoubleClick("WorkshopCanvas/ItemPanelGuild/ItemBox/item0"));
+        return s;
+    }
+
     /// <summary>The rest of the first line in text that starts with prefix.</summary>
     static string Line(string text, string prefix)
     {
@@ -215,13 +231,7 @@ public class TownTests
     public void EnchantListShowsTheStoneOfTheWornSword()
     {
         using var host = new Host();
-        var s = new List<string>(SellArmour());
-        s.AddRange(DoubleClick(Shop + "ItemShopPanel/from0"));
-        s.AddRange(new[] { "click ShopCanvas/" + Menu + "workshop_Button", "wait 3",
-            "click WorkshopCanvas/Panel/Menu/stoneTab", "wait 1", "click WorkshopCanvas/ItemPanelGuild/Tab/tab1", "wait 1" });
-        s.AddRange(DoubleClick("WorkshopCanvas/ItemPanelGuild/ItemBox/item0"));
-        s.AddRange(new[] { "click WorkshopCanvas/ItemPanelGuild/Tab/tab5", "wait 1" });
-        s.AddRange(DoubleClick("WorkshopCanvas/ItemPanelGuild/ItemBox/item0"));
+        List<string> s = SwordAndStoneChosen();
         s.AddRange(new[] { "click WorkshopCanvas/Panel/AddStone/executeButton", "wait 1", Yes, "wait 1",
             "click " + Dialog + "dialog_okButton", "wait 1",
             "click WorkshopCanvas/SideMenuPanel/ButtonPanel/Top/home_Button", "wait 3",
@@ -264,13 +274,7 @@ public class TownTests
     public void WorkshopInstallsAMagicStoneAndTheExtractorTakesItOut()
     {
         using var host = new Host();
-        var s = new List<string>(SellArmour());
-        s.AddRange(DoubleClick(Shop + "ItemShopPanel/from0"));
-        s.AddRange(new[] { "click ShopCanvas/" + Menu + "workshop_Button", "wait 3",
-            "click WorkshopCanvas/Panel/Menu/stoneTab", "wait 1", "click WorkshopCanvas/ItemPanelGuild/Tab/tab1", "wait 1" });
-        s.AddRange(DoubleClick("WorkshopCanvas/ItemPanelGuild/ItemBox/item0"));
-        s.AddRange(new[] { "click WorkshopCanvas/ItemPanelGuild/Tab/tab5", "wait 1" });
-        s.AddRange(DoubleClick("WorkshopCanvas/ItemPanelGuild/ItemBox/item0"));
+        List<string> s = SwordAndStoneChosen();
         s.AddRange(new[] { "dump", "click WorkshopCanvas/Panel/AddStone/executeButton", "wait 1", Yes, "wait 1", "dump",
             "click " + Dialog + "dialog_okButton", "wait 1",
             "click WorkshopCanvas/Panel/AddStone/removeButton", "wait 1", Yes, "wait 1", "dump" });
