@@ -286,6 +286,7 @@ public class shopControl : SceneControlBase, IDrawUpdateHandler, IScrollHandler
 			if( newItem.type == 1 ) {
 				// count[1] is reset to 0 so AddCartCallback can add the chosen amount to it.
 				if( newItem != null && newItem.count[1] != 999 ) {
+					if( !buyMode ) newItem = newItem.CreateItem2( false );
 					newItem.count[1] = 0;
 					itemCountEdit.Show(new itemCountControl.itemCountData(1, newItem), AddCartCallback);
 				}

@@ -113,12 +113,16 @@ public class TownTests
     {
         using var host = new Host();
         var s = new List<string>(SellArmour());
-        // The cart: Wheat (a stack) asks for a quantity, 1 + 2 = 3 at 10G, then Buy and yes.
+        // The cart: Meat (a stack not owned) asks for a quantity, 1 + 2 = 3 at 20G, then Buy and yes;
+        // then 1 + 1 more Meat onto the owned stack, and the bag's food tab.
         s.AddRange(new[] { "click " + Shop + "shop_BPanel/ShopCate/shop_Button18", "wait 1",
-            "drag " + Shop + "ItemShopPanel/from0 " + Shop + "CartShopPanel", "wait 1",
+            "drag " + Shop + "ItemShopPanel/from1 " + Shop + "CartShopPanel", "wait 1",
             "click ShopCanvas/itemCount/PanelBack/PanelMain/Up0", "click ShopCanvas/itemCount/PanelBack/PanelMain/Up0",
             "click ShopCanvas/itemCount/PanelBack/PanelMain/ButtonOk", "wait 1", "dump",
-            "click " + Shop + "buyButton", "wait 1", Yes, "wait 1", "dump",
+            "click " + Shop + "buyButton", "wait 1", Yes, "wait 1", "dump", "click " + Dialog + "dialog_okButton", "wait 1",
+            "drag " + Shop + "ItemShopPanel/from1 " + Shop + "CartShopPanel", "wait 1", "click ShopCanvas/itemCount/PanelBack/PanelMain/Up0",
+            "click ShopCanvas/itemCount/PanelBack/PanelMain/ButtonOk", "wait 1", "click " + Shop + "buyButton", "wait 1", Yes, "wait 1",
+            "click " + Bag + "Tab/tab3", "wait 1", "dump",
             // Buy back the first piece sold by a double click in the buy-back list.
             "click " + Shop + "shop_BPanel/ShopType/shop_Button01", "wait 1",
             "click " + Shop + "shop_BPanel/ShopCate/shop_Button10", "wait 1", "dump" });
@@ -127,19 +131,21 @@ public class TownTests
         string output = host.Run(Hub(s.ToArray()));
         Assert.Matches("InformationLog/Lines/log0/Text: .+ was sold\\.", output);
         Assert.Matches("InformationLog/Lines/log1/Text: [1-9][0-9]* sold\\.", output);
-        int sale = output.IndexOf(Shop + "priceText: Total 30");
+        int sale = output.IndexOf(Shop + "priceText: Total 60");
         Assert.True(sale > 0, output);
         int gold = Gold(output.Substring(0, sale), Shop + "goldText");
-        Assert.True(gold >= 230, output);
+        Assert.True(gold >= 300, output);
         string cart = output.Substring(sale);
         Assert.Contains(Shop + "CartShopPanel/cart0/Panel/TextCount: x3", cart);
         Assert.Contains(Dialog + "dialog_dialogText: Item(s) purchased.", cart);
-        string list = After(cart, Shop + "goldText: Gold " + (gold - 30) + "\n");
+        // The owned stack grew by both purchases.
+        Assert.Matches(Bag + "ItemBox/item[0-9]+/Panel/TextCount: x5\n", cart);
+        string list = After(cart, Shop + "goldText: Gold " + (gold - 100) + "\n");
         // The buy-back list offers what was sold: the first row is the piece sold by dragging.
         string name = Line(list, Shop + "ItemShopPanel/from0/TextObject/TextName: ");
         Assert.Contains("Text: " + name + " was sold.", output);
         int paid = int.Parse(Line(list, Shop + "ItemShopPanel/from0/TextObject/TextPrice: ").TrimEnd('G'));
-        Assert.Contains(Shop + "goldText: Gold " + (gold - 30 - paid) + "\n", list);
+        Assert.Contains(Shop + "goldText: Gold " + (gold - 100 - paid) + "\n", list);
     }
 
     [Fact]
