@@ -195,12 +195,12 @@ public static partial class Scenes
         OptChoice(main, "TextSpeed", null, "Instant", "Typed").gameObject.SetActive(false);
         OptSlider(main, "TextSpeed2/Slider", 0f, 10f, m.onTextSpeed);
         OptSwitch(main, "TextSkip", m.onTextSkip, "Read", "All");
-        OptSwitch(main, "TextSkipSelect", m.onTextSkipSelect, "Stop", "Go on");
-        OptSwitch(main, "TextSkipScene", m.onTextSkipScene, "Stop", "Go on");
+        OptSwitch(main, "TextSkipSelect", m.onTextSkipSelect, "Go on", "Stop");
+        OptSwitch(main, "TextSkipScene", m.onTextSkipScene, "Go on", "Stop");
         OptSlider(main, "WindowAlpha/Slider", 0f, 1f, m.onWindowAlpha);
         SceneKit.Add<Image>(main, "windowImageBak/windowImage");
-        OptChoice(main, "SceneSkip", m.onSceneSkip, "Ask", "Skip", "Play");
-        OptChoice(main, "SceneHSkip", m.onSceneHSkip, "Ask", "Skip", "Play");
+        OptChoice(main, "SceneSkip", m.onSceneSkip, "Play", "Skip", "Skip seen");
+        OptChoice(main, "SceneHSkip", m.onSceneHSkip, "Play", "Skip", "Skip seen");
         OptSwitch(main, "SceneHSkipEx", m.onSceneHSkipEx);
         OptCheck(main, "Confirmation/Toggle0", "Quick load", m.onToggle0);
         OptCheck(main, "Confirmation/Toggle1", "Quick save", m.onToggle1);
