@@ -3,6 +3,8 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -46,14 +48,15 @@ public static class Program
         return null;
     }
 
-    /// <summary>Runs one command: click, drag, key, hold, mouse, press, slide, wait, dump or quit.</summary>
+    /// <summary>Runs one command: click, drag, key, hold, mouse, press, rclick, wheel, slide, wait, dump or quit.</summary>
     public static void Command(string line, TextWriter output)
     {
         if (line.Length == 0 || line.StartsWith("#"))
         {
             return;
         }
-        string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        // Words split on spaces; a word in double quotes keeps its spaces (a name such as "Full Screen").
+        string[] w = Regex.Matches(line, "\"([^\"]*)\"|\\S+").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray();
         switch (w[0])
         {
             case "click":
@@ -69,9 +72,16 @@ public static class Program
                 EngineHost.Frame();
                 break;
             case "hold":
-                Input.HoldKey(Key(w[1]), true);
-                EngineHost.Run(Seconds(w[2]));
-                Input.HoldKey(Key(w[1]), false);
+                // Every word but the last is a key held with the others.
+                for (int i = 1; i < w.Length - 1; i++)
+                {
+                    Input.HoldKey(Key(w[i]), true);
+                }
+                EngineHost.Run(Seconds(w[w.Length - 1]));
+                for (int i = 1; i < w.Length - 1; i++)
+                {
+                    Input.HoldKey(Key(w[i]), false);
+                }
                 EngineHost.Frame();
                 break;
             case "mouse":
@@ -82,6 +92,28 @@ public static class Program
                 Input.SetMouseButton(0, true);
                 EngineHost.Run(Seconds(w[1]));
                 Input.SetMouseButton(0, false);
+                EngineHost.Frame();
+                break;
+            case "rclick":
+                // The right button down for a frame, then up: a right click on the object at PATH if one
+                // is given and still there.
+                GameObject over = w.Length > 1 ? Required(w[1]) : null;
+                Input.SetMouseButton(1, true);
+                EngineHost.Frame();
+                Input.SetMouseButton(1, false);
+                if (over != null)
+                {
+                    EventSystem.Click(over, PointerEventData.InputButton.Right);
+                }
+                EngineHost.Frame();
+                break;
+            case "wheel":
+                // The wheel turned by STEPS for a frame, over the object at PATH if one is given.
+                Input.SetScroll(Seconds(w[1]));
+                if (w.Length > 2)
+                {
+                    EventSystem.Scroll(Required(w[2]), Seconds(w[1]));
+                }
                 EngineHost.Frame();
                 break;
             case "slide":
