@@ -642,9 +642,10 @@ public class DCData : MonoBehaviour
 					battleFlg = true;
 				}
 			}else{
-				// Battle finished: restart the whole init chain with RestartFlg2 set, which reuses
-				// existing components and skips reloading saved data.
-				if(!dGData.battleInfo.battleFlg && dGData.battleInfo.CheckSceneEnd() && !battleFlg2){
+				// Battle finished and the floor shown again (BTLControl.BTLEnd sets RestartFlg): restart
+				// the whole init chain with RestartFlg2 set, which reuses existing components and skips
+				// reloading saved data.
+				if(!dGData.battleInfo.battleFlg && dGData.battleInfo.CheckSceneEnd() && !battleFlg2 && RestartFlg){
 					battleFlg2 = true;
 					
 					RestartFlg = false;

@@ -51,8 +51,10 @@ public class BattleTests
         string battle = After(After(output, "scene: dgn01"), "scene: BattleCalcMain");
         string result = After(battle, Result + "ResultText/Destroy-Text: 3");
         Assert.Contains(Result + "ResultText/Gold-Text: +42", result);
-        // Closing the result ends the battle: the floor again, the battle gone, the levels won.
-        string back = After(result, "scene: dgn01");
+        // Closing the result ends the battle: the floor shown again (not loaded anew), the battle
+        // gone, the levels won.
+        Assert.DoesNotContain("scene: dgn01", result);
+        string back = After(result, "\nDungeonCanvas/");
         Assert.DoesNotContain("BattleSystem/", back);
         Assert.Contains("DungeonCanvas/statusCanvasDungeon/memberPanelSelecterPrefab/front0/Panel/Status/TextLevel: 2", back);
     }
@@ -72,7 +74,7 @@ public class BattleTests
         Assert.Contains(Result + "ResultText/Destroy-Text: 1", battle);
         // Back on the floor, the party walks off the cell: no battle again (the played trap's
         // cell keeps no random encounters).
-        string back = After(battle, "scene: dgn01");
+        string back = After(After(battle, Result), "\nDungeonCanvas/");
         Assert.DoesNotContain("scene: BattleCalcMain", back);
         const string Clock = "DungeonCanvas/miniImage/TimeText: ";
         Assert.NotEqual(After(battle, Clock).Substring(0, 5), After(back, Clock).Substring(0, 5));
