@@ -56,13 +56,20 @@ public static partial class Scenes
         dg.playerObject = player;
         dg.playerTransform = player.transform;
 
+        // The third-person camera, 20 units from the player, looking down at 60 degrees and turned
+        // 45 (screen upper right is north, +Z; lower right east, +X), following the player without
+        // turning with it; the arrow camera turns as it does.
         GameObject camera = kit.Root("Main Camera");
+        camera.tag = "MainCamera";
         Camera cam = camera.AddComponent<Camera>();
-        // Above the player looking down (screen up is the way the player faces), where the mouse
-        // picks the floor's cells.
-        camera.transform.SetParent(player.transform, false);
-        camera.transform.localPosition = new Vector3(0f, 20f, 0f);
-        camera.transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
+        camera.transform.rotation = Quaternion.Euler(60f, -45f, 0f);
+        camera.transform.position = camera.transform.rotation * new Vector3(0f, 0f, -20f);
+        camera.AddComponent<MainCamera3rd>().player = player;
+        GameObject arrowCamera = SceneKit.Child(camera, "ArrowCamera");
+        arrowCamera.AddComponent<Camera>();
+        ArrowCameraCtrl acc = arrowCamera.AddComponent<ArrowCameraCtrl>();
+        acc.mainCamera = camera;
+        acc.arrowCamera = arrowCamera;
 
         GameObject eff = kit.Root("EffPanel");
         eff.AddComponent<MeshRenderer>();

@@ -207,14 +207,14 @@ public class DungeonTests
     [Fact]
     public void ClickedCellIsReachedByTheRouteAroundTheWall()
     {
-        // The camera looks down on the player from 20 units (60 degree view, 1280x720): a cell
-        // ahead and to the right is 93.5 pixels off the centre each way. From (2,4) the chest's
-        // cell (3,5) is one east and one north, with no way through (3,4): the route the mouse
-        // points out turns at (2,5).
+        // The camera looks at the player from 20 units, 60 degrees down, turned 45 (60 degree
+        // view, 1280x720): one cell east and one north lie 132.3 pixels right of the player. From
+        // (2,4) the chest's cell (3,5) is one east and one north, with no way through (3,4): the
+        // route the mouse points out turns at (2,5).
         using var host = new Host();
         var then = new List<string>();
         then.AddRange(Step(North, 3));
-        then.AddRange(new[] { "mouse 733.5 453.5", "wait 1", "press 0.3", "wait 6", "dump" });
+        then.AddRange(new[] { "mouse 772.3 360", "wait 1", "press 0.3", "wait 6", "dump" });
         string output = host.Run(Dungeon(then.ToArray()));
         var status = Status(output);
         Assert.Equal("06:25", status[status.Count - 1].time);
