@@ -431,6 +431,21 @@ public static partial class Scenes
         Warp(root, list, "Stairs", 2, 9);
 
         Symbol(root, list, "Slime", 1, 2);
+
+        // West of the recovery point a harvest point, west of (2,5) a mining point, worked with
+        // the action key: each gives an item of the floor's drop list.
+        Search(root, list, "Harvest", 1, 4);
+        Search(root, list, "Mining", 1, 5);
+    }
+
+    /// <summary>A point worked with the action key (ActSearchControl), the item it gives shown on it.</summary>
+    static void Search(GameObject root, ActionList list, string name, int x, int z)
+    {
+        GameObject go = Act(root, list, name, 5, x, z);
+        Trigger(go, new Vector3(0f, 1f, 0f));
+        go.AddComponent<AudioSource>();
+        go.AddComponent<ActSearchControl>();
+        ItemShown(go);
     }
 
     /// <summary>
@@ -470,11 +485,7 @@ public static partial class Scenes
         ev.AddComponent<ActEventControl>();
 
         // The floor's map, found with the action key.
-        GameObject search = Act(root, list, "MapSearch", 5, 0, 1);
-        Trigger(search, new Vector3(0f, 1f, 0f));
-        search.AddComponent<AudioSource>();
-        search.AddComponent<ActSearchControl>();
-        ItemShown(search);
+        Search(root, list, "MapSearch", 0, 1);
 
         // A torch that lights as the party passes and stays lit.
         GameObject torch = Act(root, list, "Torch", 3, 1, 2);
@@ -507,6 +518,9 @@ public static partial class Scenes
         Animated(ml.switchObj, ("Off", "On", On("switching")));
         ml.putonObj = SceneKit.Child(lever, "Boulder");
         ml.putonObj.transform.position = new Vector3(0f, 0f, 12f);
+
+        // North of the jump's landing, the point that clears the quest (a warp to map 101).
+        Warp(root, list, "ClearPoint", 1, 5);
     }
 
     /// <summary>The child "Item" whose five models easyItemChange shows by icon number.</summary>

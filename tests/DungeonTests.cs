@@ -6,11 +6,13 @@ using Xunit;
 /// <summary>
 /// J17-J19, the dungeon of the quest "The Old Mine" (data/json/DGNMap, DGNAct). Floor dgn01 is a
 /// corridor from the entrance (2,1) north to the stairs (2,9): a trap (2,2), a door (2,3), a
-/// recovery point (2,4), a chest east of (2,5) holding the Cellar Key, the door the key opens
-/// (2,6), a text event (2,7) and a door whose switch is worked from (2,8). Floor dgn02: the
-/// stairs' landing (1,1), a story event east of it (2,1), the floor map west of it (0,1), a
-/// torch and a jump pad (1,2), a portal back to town (1,3) and the jump's landing (1,4); north
-/// of the map a lock and its unlock switch (0,2) and a boulder lever (0,3) before (0,4). The
+/// recovery point (2,4) with a harvest point west of it, a chest east of (2,5) holding the
+/// Cellar Key and a mining point west of it, the door the key opens (2,6), a text event (2,7)
+/// and a door whose switch is worked from (2,8). Floor dgn02: the stairs' landing (1,1), a story
+/// event east of it (2,1), the floor map west of it (0,1), a torch and a jump pad (1,2), a portal
+/// back to town (1,3), the jump's landing (1,4) and beyond it the point that clears the quest
+/// (1,5); north of the map a lock and its unlock switch (0,2) and a boulder lever (0,3) before
+/// (0,4). The
 /// game's ui-mod.ini turns the arrow keys (RotateMovementKeys): Right walks north (+Z), Down east
 /// (+X), Up west, Left south.
 /// </summary>
@@ -300,5 +302,55 @@ public class DungeonTests
         Assert.True(save.dc.actLock[1].l[0].data.endFlg);
         Assert.True(save.dc.actUnlock[1].l[0].data.endFlg);
         Assert.False(save.dc.actMoveLock[1].l[0].data.lockFlg);
+    }
+
+    [Fact]
+    public void AfterABattleTheStairsLeadOnAndTheClearPointPaysTheQuest()
+    {
+        // East of the entrance a random battle, won; then the walk to the stairs, on the second
+        // floor the jump and a step north onto the clear point.
+        using var host = new Host();
+        var s = new List<string>(Host.ToHub);
+        s.AddRange(Host.ToDungeon);
+        s.AddRange(new[] { East, "wait 6", "click BattleSystem/BattleMenu/Command/Auto", "wait 120", "dump",
+            "click BattleSystem/resultBG", "wait 8" });
+        s.AddRange(Step(West));
+        var then = new List<string>(Step(North)) { "hold Space 1", "wait 3" };
+        then.AddRange(Step(North));
+        then.AddRange(new[] { "wait 1", "dump", Yes, "wait 8", "dump",
+            "click TopCanvas/SideMenuPanel/ButtonPanel/Town/quest_Button", "wait 3", "dump", "quit" });
+        s.AddRange(FirstFloor(then.ToArray()));
+        string output = host.Run(s.ToArray());
+        Assert.DoesNotContain("Exception", output);
+        string floor2 = After(output, "scene: dgn02");
+        string town = After(After(floor2, Dialog + "Clear quest and return to town?"), "scene: top");
+        // The reward: the quest's 500 gold on top of the battle's gold (a new game has none).
+        int won = int.Parse(After(output, "ResultText/Gold-Text: +").Split('\n')[0]);
+        Assert.StartsWith(won + 500 + "\n", After(town, "TopCanvas/SideMenuPanel/Datas/Gold: Gold "));
+        // The quest is cleared and no longer under way.
+        string quest = After(town, "scene: quest");
+        Assert.Contains("QuestCanvas/Panel/ClearText: Cleared", quest);
+        Assert.DoesNotContain("QuestCanvas/Panel/NowText", quest);
+    }
+
+    [Fact]
+    public void HarvestAndMiningPointsGiveTheItemsOfTheirDropLists()
+    {
+        using var host = new Host();
+        var then = new List<string>();
+        then.AddRange(Step(North, 3));
+        then.AddRange(Step(West));                  // the harvest point
+        then.AddRange(new[] { "hold Space 1", "wait 4", "dump" });
+        then.AddRange(Step(East));
+        then.AddRange(Step(North));
+        then.AddRange(Step(West));                  // the mining point
+        then.AddRange(new[] { "hold Space 1", "wait 4", "dump" });
+        then.AddRange(QuickSave);
+        string output = host.Run(Dungeon(then.ToArray()));
+        Assert.Contains(Log + "Obtained 1 Magic Ore", After(output, Log + "Obtained 1 Vegetables"));
+        userDataSet save = Saved(host, 0);
+        Assert.Contains(save.userItem, i => i.name == "Vegetables");
+        Assert.Contains(save.userItem, i => i.name == "Magic Ore");
+        Assert.True(save.dungeonSaveLoad.dc.actSearch[0].l.All(a => a.data.endFlg));
     }
 }
