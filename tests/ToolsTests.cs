@@ -81,9 +81,9 @@ public class ToolsTests
         int battle = output.IndexOf("scene: BTLScene");
         Assert.True(battle > 0, output);
         Assert.DoesNotContain("scene: BattleCalcMain", output);
-        // Back on the floor, with the party shown again.
+        // Back on the floor (shown again, not loaded anew), with the party shown again.
         string after = output.Substring(battle);
-        Assert.Contains("scene: dgn01", after);
+        Assert.DoesNotContain("scene: dgn01", after);
         Assert.Contains("memberPanelSelecterPrefab/front0/Panel/Status/TextName: ", after);
     }
 
