@@ -416,7 +416,7 @@ namespace BattleSystem
 			yield return 0;
 			loadSkillText.text = string.Format("【ケイ】の {0} を製造装備中...",new ItemSetting ().CreateSetup (CharaData[ 3], "Torso", "Leather Jacket"));
 			yield return 0;
-			loadSkillText.text = string.Format("【ケイ】の {0} を製造装備中...",new ItemSetting ().CreateSetup (CharaData[ 3], "Legs", " Boots"));
+			loadSkillText.text = string.Format("【ケイ】の {0} を製造装備中...",new ItemSetting ().CreateSetup (CharaData[ 3], "Legs", "Boots"));
 			yield return 0;
 			loadSkillText.text = string.Format("【ルフェイ】の {0} を製造装備中...",	new ItemSetting().CreateSetup(CharaData[ 4], "Main Weapon", "Cane"));
 			yield return 0;
@@ -424,7 +424,7 @@ namespace BattleSystem
 			yield return 0;
 			loadSkillText.text = string.Format("【ルフェイ】の {0} を製造装備中...",	new ItemSetting().CreateSetup(CharaData[ 4], "Torso", "Coat"));
 			yield return 0;
-			loadSkillText.text = string.Format("【ルフェイ】の {0} を製造装備中...",	new ItemSetting().CreateSetup(CharaData[ 4], "Legs", " Boots"));
+			loadSkillText.text = string.Format("【ルフェイ】の {0} を製造装備中...",	new ItemSetting().CreateSetup(CharaData[ 4], "Legs", "Boots"));
 			yield return 0;
 			loadSkillText.text = string.Format("【百円】の {0} を製造装備中...",	new ItemSetting().CreateSetup(CharaData[ 5], "Main Weapon", "Kodachi"));
 			yield return 0;
