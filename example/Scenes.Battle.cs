@@ -211,7 +211,7 @@ public static partial class Scenes
         return card;
     }
 
-    /// <summary>The result screen (BattleResult on "resultBG"): a click or Space closes it.</summary>
+    /// <summary>The result screen (BattleResult on "resultBG"), built hidden: a click or Space closes it.</summary>
     static void BattleResultScreen(GameObject root, mainmenu mm, GameObject playerObj)
     {
         GameObject r = SceneKit.Child(root, "resultBG");
@@ -259,6 +259,8 @@ public static partial class Scenes
         ClickEvent click = r.AddComponent<ClickEvent>();
         click.BR = br;
         click.mm = mm;
+        // Hidden until mainmenu shows it at the end of a won battle.
+        r.SetActive(false);
     }
 
     /// <summary>

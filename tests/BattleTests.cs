@@ -107,10 +107,14 @@ public class BattleTests
     [Fact]
     public void MenuCommandsThenAutoDefeatTheSlimes()
     {
-        string output = Run(Launch(0, 0),
+        string output = Run(Launch(0, 0), "dump",
             Menu + "Attack", Menu + "Guard", Menu + "Attack", Menu + "Attack", "wait 9", "dump",
             Menu + "Auto", "wait 110", "dump");
-        Assert.Contains("scene: BattleCalcMain", output);
+        // While the first round's commands are entered the party's HP is shown, the result not.
+        string first = After(output, "scene: BattleCalcMain");
+        first = first.Substring(0, first.IndexOf(Menu.Substring(6) + "Auto"));
+        Assert.Contains("memberPanelPrefab/front3/Panel/Status/hpImage/Text: 115/115", first);
+        Assert.DoesNotContain(Result, first);
         // The first round's commands run: the three attackers chain up (assault chain bonus plate).
         Assert.Matches(@"memberPanelPrefab/front0/Panel/Status/hpImage/Text: \d+/100", output);
         Assert.Matches(@"BattleSystem/debugWindow/chainImage/Text: \+\d+%", output);
@@ -126,15 +130,15 @@ public class BattleTests
         string output = Run(Launch(0, 0),
             Menu + "Auto", "wait 120", "dump",
             "click BattleSystem/resultBG", "wait 1", "click BattleSystem/debugWindow/Tools/Exit", "wait 2",
-            "click TestMenu/DunList/Items/Item0", "click TestMenu/Buttons/DungeonSelect", "wait 0.2",
-            "click TestMenu/Buttons/Start", "wait 2", "dump");
+            "click TestMenu/DunList/Items/Item1", "click TestMenu/Buttons/DungeonSelect", "wait 0.2",
+            "click TestMenu/Buttons/Start", "wait 2", Menu + "Auto", "wait 40", "dump");
         // 3 slimes x 40 exp, times the evaluation bonus: past the 100 of level 2 for the living.
         Assert.Matches(@"Member/mem\d/EXP-Text: <color=#EAA63FFF>Exp:</color>\+1\d\d", output);
         Assert.Matches(@"Member/mem\d/Lv: <color=#EAA63FFF>Lv:</color>2", output);
         // Each slime drops its meat (rate 1000).
         Assert.Contains(Result + "DropItemPanel/drp0/Panel/TextCount/Text: 1", output);
         Assert.Contains(Result + "DropItemPanel/drp2/Panel/TextCount/Text: 1", output);
-        // The click closed the result and handed out the gold: the next battle shows it in the total.
+        // The click closed the result and handed out the gold: the next won battle shows it in the total.
         int second = output.LastIndexOf("scene: BattleCalcMain");
         Assert.Contains(Result + "ResultText/TotalGold-Text: 42", output.Substring(second));
     }
@@ -174,6 +178,6 @@ public class BattleTests
         string last = output.Substring(output.LastIndexOf("BattleSystem/LimitGauge"));
         Assert.Matches(@"front0/Panel/Status/hpImage/Text: 0/\d+", last);
         Assert.Matches(@"front3/Panel/Status/hpImage/Text: 0/\d+", last);
-        Assert.Contains(Result + "ResultText/Gold-Text: +0", last);
+        Assert.DoesNotContain(Result, last);
     }
 }

@@ -409,10 +409,13 @@ namespace BattleSystem
 				t += Time.deltaTime;
 				yield return null;
 			}
-			BattleResult br = FindObjectOfType<BattleResult>();
+			BattleResult br = transform.root.gameObject.GetComponentInChildren<BattleResult>(true);
 			if (gd.battleInfo.battleResult == 10 && br != null)
 			{
 				endBattleView = false;
+				// 結果画面は勝った時に出す（Start で画面を整えてから結果を入れる）
+				br.gameObject.SetActive(true);
+				yield return null;
 				br.SetMembers();
 				while (!endBattleView)
 				{
@@ -439,6 +442,7 @@ namespace BattleSystem
 			inputs = true;
 			battling = false;
 			mobSelectMode = true;
+			statusPanels.showView();
 			inputNo = NextMember(-1);
 			if (inputNo < 0)
 			{
