@@ -88,6 +88,43 @@ public class BattleTests
     }
 
     [Fact]
+    public void SkillsRaisedOnThePartyScreenAreUsedAndThePoisonKillsAtTheRoundsEnd()
+    {
+        // In the hub Berta raises First Aid and Cain Venom (level 0 to 1), each put on palette slot 0.
+        const string Skills = "statusCanvas/SkillEditPanelPrefab/";
+        var script = new List<string>(Host.ToHub);
+        foreach (var (member, skill) in new[] { ("front1", "skill2"), ("front2", "skill3") })
+        {
+            script.AddRange(new[] { "click statusCanvas/memberPanelPrefab/" + member, "wait 1.5", "click statusCanvas/unitStatusPanelPrefab/sklButton",
+                "wait 0.5", "click " + Skills + "Panel/" + skill, "wait 0.2", "click " + Skills + "upButton", "click " + Skills + "applyButton", "wait 0.2",
+                "drag " + Skills + "Panel/" + skill + " " + Skills + "SkillPanel/itemPanel/pskill0", "wait 0.2", "click " + Skills + "CloseButton", "wait 1" });
+        }
+        script.AddRange(Host.ToDungeon);
+        // East of the entrance, the slimes: Skill 1 for Berta and Cain, the others guard.
+        string output = Run(script, "hold DownArrow 0.3", "wait 1.5", "hold DownArrow 0.3", "wait 6",
+            Menu + "Guard", Menu + "Skill0", Menu + "Skill0", Menu + "Guard", "wait 12", "dump", Menu + "Auto", "wait 120", "dump");
+        string battle = After(output, "scene: BattleCalcMain");
+        // Both skills ran: First Aid costs 5 MP and 1 a level, Venom 4 and 1.
+        Assert.Contains("front1/Panel/Status/mpImage/Text: 29/35", battle);
+        Assert.Contains("front2/Panel/Status/mpImage/Text: 35/40", battle);
+        // The poison (power 100: twice that and 2% of the 120 HP a round) is the fight's largest
+        // damage, the attacks stay under their damage limit.
+        Assert.Contains(Result + "ResultText/MaxDamage-Text: 202", battle);
+        Assert.Contains(Result + "ResultText/Destroy-Text: 3", battle);
+    }
+
+    [Fact]
+    public void PlayedLongEnoughTheLimitGaugeGivesAPoint()
+    {
+        // The snail (5000 HP) lasts: the party's hits fill the gauge (5 a hit, 2 a hit taken),
+        // full in the fifth round; the full gauge gives a limit point and a three-round break.
+        string output = Run(Launch(3, 0), "dump", Menu + "Auto", "wait 45", "dump", "wait 45", "dump");
+        string[] dumps = output.Split("BattleSystem/debugWindow/Tools/EnemyOne");
+        Assert.Contains("LimitGauge/LimitPoint-Text: 0/3", dumps[2]);
+        Assert.Contains("LimitGauge/LimitPoint-Text: 1/3", dumps[3]);
+    }
+
+    [Fact]
     public void LosingAnEncounterEndsTheGameAtTheTitle()
     {
         // Up walks west, to the ogres.
