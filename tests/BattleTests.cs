@@ -8,7 +8,7 @@ using Xunit;
 /// loads the battle over the floor. The other battles start from the title's Debug button
 /// through the game's own battle launcher (BattleController: dungeon entry, party, Start).
 /// Parties (MonsterPartyDataSet1): entry 0 = "00 Slimes" (0) and "00 Ogres" (1), entry 1 =
-/// "02 Training" (one slime).
+/// "02 Training" (one slime), entry 3 = "04 Snails" (one snail: 5000 HP, 1 power).
 /// </summary>
 public class BattleTests
 {
@@ -118,10 +118,10 @@ public class BattleTests
     {
         // The snail (5000 HP) lasts: the party's hits fill the gauge (5 a hit, 2 a hit taken),
         // full in the fifth round; the full gauge gives a limit point and a three-round break.
-        string output = Run(Launch(3, 0), "dump", Menu + "Auto", "wait 45", "dump", "wait 45", "dump");
+        string output = Run(Launch(3, 0), Menu + "Auto", "wait 45", "dump", "wait 45", "dump");
         string[] dumps = output.Split("BattleSystem/debugWindow/Tools/EnemyOne");
-        Assert.Contains("LimitGauge/LimitPoint-Text: 0/3", dumps[2]);
-        Assert.Contains("LimitGauge/LimitPoint-Text: 1/3", dumps[3]);
+        Assert.Contains("LimitGauge/LimitPoint-Text: 0/3", dumps[1]);
+        Assert.Contains("LimitGauge/LimitPoint-Text: 1/3", dumps[2]);
     }
 
     [Fact]
