@@ -8,7 +8,7 @@ using Xunit;
 /// loads the battle over the floor. The other battles start from the title's Debug button
 /// through the game's own battle launcher (BattleController: dungeon entry, party, Start).
 /// Parties (MonsterPartyDataSet1): entry 0 = "00 Slimes" (0) and "00 Ogres" (1), entry 1 =
-/// "02 Training" (one slime).
+/// "02 Training" (one slime), entry 3 = "04 Snails" (one snail: 5000 HP, 1 power).
 /// </summary>
 public class BattleTests
 {
@@ -90,6 +90,43 @@ public class BattleTests
     }
 
     [Fact]
+    public void SkillsRaisedOnThePartyScreenAreUsedAndThePoisonKillsAtTheRoundsEnd()
+    {
+        // In the hub Berta raises First Aid and Cain Venom (level 0 to 1), each put on palette slot 0.
+        const string Skills = "statusCanvas/SkillEditPanelPrefab/";
+        var script = new List<string>(Host.ToHub);
+        foreach (var (member, skill) in new[] { ("front1", "skill2"), ("front2", "skill3") })
+        {
+            script.AddRange(new[] { "click statusCanvas/memberPanelPrefab/" + member, "wait 1.5", "click statusCanvas/unitStatusPanelPrefab/sklButton",
+                "wait 0.5", "click " + Skills + "Panel/" + skill, "wait 0.2", "click " + Skills + "upButton", "click " + Skills + "applyButton", "wait 0.2",
+                "drag " + Skills + "Panel/" + skill + " " + Skills + "SkillPanel/itemPanel/pskill0", "wait 0.2", "click " + Skills + "CloseButton", "wait 1" });
+        }
+        script.AddRange(Host.ToDungeon);
+        // East of the entrance, the slimes: Skill 1 for Berta and Cain, the others guard.
+        string output = Run(script, "hold DownArrow 0.3", "wait 1.5", "hold DownArrow 0.3", "wait 6",
+            Menu + "Guard", Menu + "Skill0", Menu + "Skill0", Menu + "Guard", "wait 12", "dump", Menu + "Auto", "wait 120", "dump");
+        string battle = After(output, "scene: BattleCalcMain");
+        // Both skills ran: First Aid costs 5 MP and 1 a level, Venom 4 and 1.
+        Assert.Contains("front1/Panel/Status/mpImage/Text: 29/35", battle);
+        Assert.Contains("front2/Panel/Status/mpImage/Text: 35/40", battle);
+        // The poison (power 100: twice that and 2% of the 120 HP a round) is the fight's largest
+        // damage, the attacks stay under their damage limit.
+        Assert.Contains(Result + "ResultText/MaxDamage-Text: 202", battle);
+        Assert.Contains(Result + "ResultText/Destroy-Text: 3", battle);
+    }
+
+    [Fact]
+    public void PlayedLongEnoughTheLimitGaugeGivesAPoint()
+    {
+        // The snail (5000 HP) lasts: the party's hits fill the gauge (5 a hit, 2 a hit taken),
+        // full in the fifth round; the full gauge gives a limit point and a three-round break.
+        string output = Run(Launch(3, 0), Menu + "Auto", "wait 45", "dump", "wait 45", "dump");
+        string[] dumps = output.Split("BattleSystem/debugWindow/Tools/EnemyOne");
+        Assert.Contains("LimitGauge/LimitPoint-Text: 0/3", dumps[1]);
+        Assert.Contains("LimitGauge/LimitPoint-Text: 1/3", dumps[2]);
+    }
+
+    [Fact]
     public void LosingAnEncounterEndsTheGameAtTheTitle()
     {
         // Up walks west, to the ogres.
@@ -109,10 +146,14 @@ public class BattleTests
     [Fact]
     public void MenuCommandsThenAutoDefeatTheSlimes()
     {
-        string output = Run(Launch(0, 0),
+        string output = Run(Launch(0, 0), "dump",
             Menu + "Attack", Menu + "Guard", Menu + "Attack", Menu + "Attack", "wait 9", "dump",
             Menu + "Auto", "wait 110", "dump");
-        Assert.Contains("scene: BattleCalcMain", output);
+        // While the first round's commands are entered the party's HP is shown, the result not.
+        string first = After(output, "scene: BattleCalcMain");
+        first = first.Substring(0, first.IndexOf(Menu.Substring(6) + "Auto"));
+        Assert.Contains("memberPanelPrefab/front3/Panel/Status/hpImage/Text: 115/115", first);
+        Assert.DoesNotContain(Result, first);
         // The first round's commands run: the three attackers chain up (assault chain bonus plate).
         Assert.Matches(@"memberPanelPrefab/front0/Panel/Status/hpImage/Text: \d+/100", output);
         Assert.Matches(@"BattleSystem/debugWindow/chainImage/Text: \+\d+%", output);
@@ -128,15 +169,15 @@ public class BattleTests
         string output = Run(Launch(0, 0),
             Menu + "Auto", "wait 120", "dump",
             "click BattleSystem/resultBG", "wait 1", "click BattleSystem/debugWindow/Tools/Exit", "wait 2",
-            "click TestMenu/DunList/Items/Item0", "click TestMenu/Buttons/DungeonSelect", "wait 0.2",
-            "click TestMenu/Buttons/Start", "wait 2", "dump");
+            "click TestMenu/DunList/Items/Item1", "click TestMenu/Buttons/DungeonSelect", "wait 0.2",
+            "click TestMenu/Buttons/Start", "wait 2", Menu + "Auto", "wait 40", "dump");
         // 3 slimes x 40 exp, times the evaluation bonus: past the 100 of level 2 for the living.
         Assert.Matches(@"Member/mem\d/EXP-Text: <color=#EAA63FFF>Exp:</color>\+1\d\d", output);
         Assert.Matches(@"Member/mem\d/Lv: <color=#EAA63FFF>Lv:</color>2", output);
         // Each slime drops its meat (rate 1000).
         Assert.Contains(Result + "DropItemPanel/drp0/Panel/TextCount/Text: 1", output);
         Assert.Contains(Result + "DropItemPanel/drp2/Panel/TextCount/Text: 1", output);
-        // The click closed the result and handed out the gold: the next battle shows it in the total.
+        // The click closed the result and handed out the gold: the next won battle shows it in the total.
         int second = output.LastIndexOf("scene: BattleCalcMain");
         Assert.Contains(Result + "ResultText/TotalGold-Text: 42", output.Substring(second));
     }
@@ -176,6 +217,6 @@ public class BattleTests
         string last = output.Substring(output.LastIndexOf("BattleSystem/LimitGauge"));
         Assert.Matches(@"front0/Panel/Status/hpImage/Text: 0/\d+", last);
         Assert.Matches(@"front3/Panel/Status/hpImage/Text: 0/\d+", last);
-        Assert.Contains(Result + "ResultText/Gold-Text: +0", last);
+        Assert.DoesNotContain(Result, last);
     }
 }
