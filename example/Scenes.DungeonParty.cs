@@ -41,6 +41,11 @@ public static partial class Scenes
         membersViewSelecter bar = menu.memberPanelSelecterPrefab.GetComponent<membersViewSelecter>();
         bar.PointerClick.AddListener(menu.statusCanvasDungeon.GetComponent<memberStatusControlView>().OnDungeonHide);
         bar.PointerClick.AddListener(e => party.ShowDungeon());
+        // The side menu's home button (which the status panel's Shift and right click press) closes
+        // the screen back to the floor: the member bar shows again and the floor takes the keys.
+        Button home = SceneKit.Button(go, "SideMenuPanel/ButtonPanel/Dun/home_Button", "Back", party.HideAll);
+        home.onClick.AddListener(menu.MemberStatusShow);
+        home.onClick.AddListener(menu.nTInput.GetComponent<NTInputCheck>().DungeonInputOn);
 
         GameObject temp = menu.itemTempPanel;
         TempSceneControl box = menu.tempBox.GetComponent<TempSceneControl>();
