@@ -58,6 +58,26 @@ public class DungeonPartyTests
     }
 
     [Fact]
+    public void ThePartyScreenClosesBackToTheFloorAndAPotionHealsFromIt()
+    {
+        const string Front0 = Main + "memberPanelPrefab/front0/Panel/Status/hpImage: ";
+        const string Bag = Main + "inventoryPanelPrefab/ItemPanel/itemPanel/";
+        using var host = new Host();
+        string output = host.Run(Script(Host.ToHub, Host.ToDungeon,
+            // Shift closes the party screen opened by key 2: the party walks onto the trap (Alan -10).
+            new[] { "key Alpha2", "wait 0.05", "key Alpha2", "wait 2", "key LeftShift", "wait 2", North, "wait 1.5",
+                // A potion (the bag's newest) dropped on Alan heals him.
+                "key Alpha1", "wait 0.05", "key Alpha1", "wait 2", "dump",
+                "drag " + Bag + "inv0 " + Main + "memberSelectPanel/selectUnits/unit0", "wait 2", "dump",
+                // Close, then the side menu's home button: back on the floor, the party walks on.
+                "click " + Main + "unitStatusPanelPrefab/HideButton", "wait 2",
+                "click " + Main + "SideMenuPanel/ButtonPanel/Dun/home_Button", "wait 2", North, "wait 1.5", "dump" }));
+        ExtrasTests.InOrder(After(output, "scene: dgn01"), Front0 + "HP 90/100", Bag + "inv0/Panel/TextCount: x3", Time + "06:05",
+            Front0 + "HP 100/100", Bag + "inv0/Panel/TextCount: x2",
+            "DungeonCanvas/statusCanvasDungeon/memberPanelSelecterPrefab/front0/", Time + "06:10");
+    }
+
+    [Fact]
     public void AFindThatTheFullBagCannotTakeWaitsInTheTempBoxUntilDiscarded()
     {
         string[] quickSave = { "key F1", "wait 0.05", "key F1", "wait 2", Yes, "wait 2" };

@@ -72,7 +72,7 @@ public class PartyTests
         using var host = new Host();
         string output = host.Run(Hub("dump",
             "click " + Members + "front1", "wait 1.5", "dump",
-            // Sorted by item id, the bag holds: cap, armour, dress, bread, wheat.
+            // Sorted by item id, the bag holds: cap, armour, dress, bread, bread, wheat, potion.
             "click " + Bag + "SortCh", "wait 0.2",
             "drag " + Bag + "itemPanel/inv2 " + Status + "dropImage", "wait 0.3",
             "drag " + Bag + "itemPanel/inv2 " + Status + "dropImage", "wait 0.3", "dump",
@@ -83,13 +83,13 @@ public class PartyTests
             // The new game's party from the tables: four in front, one on the bench.
             Members + "front0/Panel/Status/TextName: Alan", Members + "front3/Panel/Status/TextName: Dora",
             Status + "dataPanel/unitName: Berta", Status + "dataPanel/unitJob: Cleric",
-            Status + "dataPanel/hpImage: HP 105/105", Status + "dataPanel/Skp: Skill points 4", Bag + "Cnt: Bag 5/60",
-            // The dress is worn (torso, slot 3) and the bread eaten (food, slot 7): both leave the bag.
-            Status + "equip3/", Status + "equip7/", Bag + "Cnt: Bag 3/60",
+            Status + "dataPanel/hpImage: HP 105/105", Status + "dataPanel/Skp: Skill points 4", Bag + "Cnt: Bag 7/60",
+            // The dress is worn (torso, slot 3) and a bread eaten (food, slot 7): both leave the bag.
+            Status + "equip3/", Status + "equip7/", Bag + "Cnt: Bag 5/60",
             // The dress taken off goes back to the bag.
-            Bag + "Cnt: Bag 4/60",
+            Bag + "Cnt: Bag 6/60",
             Members + "front4/Panel/Status/TextName: Elric");
-        Assert.DoesNotContain(Status + "equip3/", output.Substring(output.LastIndexOf(Bag + "Cnt: Bag 4/60")));
+        Assert.DoesNotContain(Status + "equip3/", output.Substring(output.LastIndexOf(Bag + "Cnt: Bag 6/60")));
         Assert.Equal("Alan Berta Cain Dora Elric", Fronts(output).Last());
     }
 
@@ -105,7 +105,7 @@ public class PartyTests
             "click ShopCanvas/SideMenuPanel/ButtonPanel/Top/home_Button", "wait 3",
             "click " + Members + "front0", "wait 1.5", "click " + Bag + "Tab/Weapons", "wait 0.3",
             "drag " + Bag + "itemPanel/inv0 " + Status + "dropImage", "wait 0.3", "dump"));
-        InOrder(After(output, Status + "dataPanel/unitName: Alan"), Status + "equip0/", Bag + "Cnt: Bag 2/60");
+        InOrder(After(output, Status + "dataPanel/unitName: Alan"), Status + "equip0/", Bag + "Cnt: Bag 4/60");
     }
 
     [Fact]
@@ -133,9 +133,9 @@ public class PartyTests
             "drag " + Bag + "itemPanel/inv2 " + Status + "dropImage", "wait 0.3", "dump"));
         string alan = After(output, Status + "dataPanel/unitName: Alan");
         alan = alan.Substring(0, alan.IndexOf(Status + "dataPanel/unitName: Berta"));
-        Assert.Contains(Bag + "Cnt: Bag 5/60", alan);
+        Assert.Contains(Bag + "Cnt: Bag 7/60", alan);
         Assert.DoesNotContain(Status + "equip", alan);
-        InOrder(After(output, Status + "dataPanel/unitName: Berta"), Status + "equip3/", Bag + "Cnt: Bag 4/60");
+        InOrder(After(output, Status + "dataPanel/unitName: Berta"), Status + "equip3/", Bag + "Cnt: Bag 6/60");
     }
 
     [Fact]
@@ -183,15 +183,15 @@ public class PartyTests
         using var host = new Host();
         string output = host.Run(Hub("click " + Members + "front1", "wait 1.5", "dump",
             "click " + Bag + "SortCh", "wait 0.2",
-            "drag " + Bag + "itemPanel/inv4 " + Bag + "Delete", "wait 0.2", "dump",
+            "drag " + Bag + "itemPanel/inv6 " + Bag + "Delete", "wait 0.2", "dump",
             "click TopCanvas/SideMenuPanel/ButtonPanel/Town/storage_Button", "wait 2",
             "click " + Box + "bakButton", "wait 1", "dump",
             "drag " + Box + "ItemBox/item0 " + Store + "ItemBoxOut", "wait 0.3", "dump"));
-        InOrder(output, Bag + "Cnt: Bag 5/60", Bag + "SortCh/Text: Obtained",
-            // Sorted by id the wheat (x3) comes last; in the bin it is gone.
-            Bag + "Cnt: Bag 4/60", Bag + "SortCh/Text: Item ID #   ↓",
-            "scene: storage", Box + "Cnt: 4/60", Store + "Cnt: Storage 1/120", Store + "ItemBoxOut/out0/Panel/TextCount: x2",
-            Box + "Cnt: 3/60", Store + "Cnt: Storage 2/120");
-        Assert.DoesNotContain("TextCount: x3", output.Substring(output.IndexOf(Bag + "SortCh/Text: Item ID")));
+        InOrder(output, Bag + "Cnt: Bag 7/60", Bag + "SortCh/Text: Obtained",
+            // Sorted by id the potions (x3) come last; in the bin they are gone.
+            Bag + "Cnt: Bag 6/60", Bag + "SortCh/Text: Item ID #   ↓",
+            "scene: storage", Box + "Cnt: 6/60", Store + "Cnt: Storage 1/120", Store + "ItemBoxOut/out0/Panel/TextCount: x2",
+            Box + "Cnt: 5/60", Store + "Cnt: Storage 2/120");
+        Assert.DoesNotContain(Bag + "itemPanel/inv6", output.Substring(output.IndexOf(Bag + "SortCh/Text: Item ID")));
     }
 }

@@ -113,8 +113,9 @@ public class UIModTests
         string output = host.Run(Hub("click statusCanvas/memberPanelPrefab/front1", "wait 1.5", "dump",
             "click " + Bag + "itemPanel/inv0", "click " + Bag + "itemPanel/inv1", "click " + Bag + "itemPanel/inv2",
             "click " + Bag + "itemPanel/inv1", "wait 0.2", "click " + Bag + "Delete", "wait 0.5", "dump"));
-        ExtrasTests.InOrder(output, Bag + "Cnt: Bag 5/60", Bag + "itemPanel/inv0/Panel/TextCount: x3", Bag + "Cnt: Bag 3/60");
-        Assert.Equal(new[] { "inv0" }, StackSlots(output));
+        // The potions (x3, marked) go with the third item; the wheat (x3, unmarked again) stays.
+        ExtrasTests.InOrder(output, Bag + "Cnt: Bag 7/60", Bag + "itemPanel/inv0/Panel/TextCount: x3", Bag + "Cnt: Bag 5/60");
+        Assert.Equal(new[] { "inv0", "inv1", "inv0" }, StackSlots(output));
     }
 
     [Fact]
@@ -128,15 +129,16 @@ public class UIModTests
         }
         string output = host.Run(Hub(commands.ToArray()));
         string[] slots = StackSlots(output);
-        Assert.Equal(12, slots.Length);
+        // Two stacks of three (wheat, potions) in each of the twelve dumps.
+        Assert.Equal(24, slots.Length);
         // 0 obtained (newest first), 1/2 item id one way and the other
-        Assert.Equal(new[] { "inv0", "inv4", "inv0" }, slots[..3]);
+        Assert.Equal(new[] { "inv0", "inv1", "inv5", "inv6", "inv0", "inv1" }, slots[..6]);
         // 7/8 rank: every bag item is rank 1, so both keep the same order
-        Assert.Equal(slots[7], slots[8]);
+        Assert.Equal(slots[14..16], slots[16..18]);
         // after 10 the button comes back to 0
         ExtrasTests.InOrder(output, Bag + "SortCh/Text: Obtained", Bag + "SortCh/Text: Item ID #   ↓",
             Bag + "SortCh/Text: Upgrade Points ↑", Bag + "SortCh/Text: Obtained");
-        Assert.Equal("inv0", slots[11]);
+        Assert.Equal(new[] { "inv0", "inv1" }, slots[22..]);
     }
 
     [Fact]

@@ -276,10 +276,6 @@ namespace BattleSystem
 					StartInput();
 				}
 			}
-			if (bc.battleProc == 10)
-			{
-				runChecked = 0;
-			}
 			if (test && bc.battleProc >= 20)
 			{
 				// 表示テスト（入力中に DebugWindow から）は戦闘が進んだら終わり
@@ -308,6 +304,8 @@ namespace BattleSystem
 		// 実行されたアイテムのコマンドの分、アイテムを減らす
 		private void UseItems()
 		{
+			// The list is emptied at the round's start (BattleMain, proc 10): count from its start again.
+			runChecked = Mathf.Min(runChecked, bc.cmdInputRun.Count);
 			for (; runChecked < bc.cmdInputRun.Count; runChecked++)
 			{
 				CommandInput ci = bc.cmdInputRun[runChecked];
