@@ -195,14 +195,15 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// Guild storage: the bag (ItemPanelGuild, the town's guild box panel) and the storage
-    /// (ItembakPanelHandlerGuild, opened by the bag's "bakButton"); an item dragged from one box
-    /// onto the other moves.
+    /// Guild storage, the guild's (guildControl, which its move-all buttons look up): the bag
+    /// (ItemPanelGuild, the town's guild box panel) and the storage (ItembakPanelHandlerGuild,
+    /// opened by the bag's "bakButton"); an item dragged from one box onto the other moves.
     /// </summary>
     static void Storage()
     {
         var kit = new SceneKit();
         GameObject root = TownScene(kit, "StorageCanvas", out SceneControl scene);
+        GuildPanel(root);
         ItemPanelHandlerGuild bag = GuildBox(root);
         GameObject go = SceneKit.Child(root, "ItembakPanelGuild");
         go.AddComponent<CanvasGroup>();

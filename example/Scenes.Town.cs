@@ -274,6 +274,14 @@ public static partial class Scenes
     {
         var kit = new SceneKit();
         GameObject root = TownScene(kit, "GuildCanvas", out _);
+        GuildPanel(root);
+        SideMenu(kit, root, false);
+        kit.Done();
+    }
+
+    /// <summary>The guild's panel (guildControl): guild points, score and each guild's rank up.</summary>
+    static void GuildPanel(GameObject root)
+    {
         guildControl guild = root.AddComponent<guildControl>();
         GameObject panel = SceneKit.Child(root, "Panel");
         Value(panel, "gpointText", "Guild points {0}");
@@ -289,8 +297,6 @@ public static partial class Scenes
             Value(block, "costText", "Gold {0}");
             SceneKit.Button(block, "rankUp", "Rank up", () => guild.OnRankUp(n));
         }
-        SideMenu(kit, root, false);
-        kit.Done();
     }
 
     // ---------------------------------------------------------------- quests

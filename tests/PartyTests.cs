@@ -186,12 +186,16 @@ public class PartyTests
             "drag " + Bag + "itemPanel/inv6 " + Bag + "Delete", "wait 0.2", "dump",
             "click TopCanvas/SideMenuPanel/ButtonPanel/Town/storage_Button", "wait 2",
             "click " + Box + "bakButton", "wait 1", "dump",
-            "drag " + Box + "ItemBox/item0 " + Store + "ItemBoxOut", "wait 0.3", "dump"));
+            "drag " + Box + "ItemBox/item0 " + Store + "ItemBoxOut", "wait 0.3", "dump",
+            "click " + Store + "btnMoveToStorage", "wait 0.5", "dump",
+            "click " + Store + "ButtonMoveToInventory", "wait 0.5", "dump"));
         InOrder(output, Bag + "Cnt: Bag 7/60", Bag + "SortCh/Text: Obtained",
             // Sorted by id the potions (x3) come last; in the bin they are gone.
             Bag + "Cnt: Bag 6/60", Bag + "SortCh/Text: Item ID #   ↓",
             "scene: storage", Box + "Cnt: 6/60", Store + "Cnt: Storage 1/120", Store + "ItemBoxOut/out0/Panel/TextCount: x2",
-            Box + "Cnt: 5/60", Store + "Cnt: Storage 2/120");
+            Box + "Cnt: 5/60", Store + "Cnt: Storage 2/120",
+            // Move all: the whole bag into storage, then all of storage back.
+            Box + "Cnt: 0/60", Store + "Cnt: Storage 7/120", Box + "Cnt: 7/60", Store + "Cnt: Storage 0/120");
         Assert.DoesNotContain(Bag + "itemPanel/inv6", output.Substring(output.IndexOf(Bag + "SortCh/Text: Item ID")));
     }
 }
