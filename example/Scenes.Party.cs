@@ -70,11 +70,15 @@ public static partial class Scenes
         Value(data, "Skp", "Skill points {0}");
         foreach (string s in new[] { "Pow", "Def", "Agi", "Tec", "Mag", "Res" })
         {
-            SceneKit.Add<valueStaControl>(data, s);
+            // The stat and the net rise or fall on it.
+            Text text = SceneKit.Label(data, s, "");
+            valueStaControl stat = text.gameObject.AddComponent<valueStaControl>();
+            stat.TextTarget = text;
+            stat.fix = "{1} ({2}{3})";
         }
         foreach (string s in new[] { "atk0", "atk1", "atk2", "mag0", "mag1", "mag2", "cle", "dfp0", "dfp1", "dfp2", "avd", "mdf0", "mdf1", "mdf2", "mdd", "spd" })
         {
-            SceneKit.Add<valueControl>(data, "midStatusA_" + s);
+            Value(data, "midStatusA_" + s, "{0}");
         }
         for (int i = 0; i < 12; i++)
         {
