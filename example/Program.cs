@@ -61,7 +61,7 @@ public static class Program
                 EngineHost.Frame();
                 break;
             case "drag":
-                EventSystem.Drag(Required(w[1]), Required(w[2]));
+                EventSystem.Drag(OnTop(Required(w[1])), () => OnTop(Required(w[2])));
                 EngineHost.Frame();
                 break;
             case "key":
@@ -144,6 +144,24 @@ public static class Program
         if (go == null)
         {
             throw new ArgumentException("no active object at " + path);
+        }
+        return go;
+    }
+
+    /// <summary>
+    /// What a pointer on go hits: of the active siblings sharing its name (a slot and the item
+    /// drawn over it), the one drawn last, on top.
+    /// </summary>
+    static GameObject OnTop(GameObject go)
+    {
+        Transform parent = go.transform.parent;
+        for (int i = parent == null ? -1 : parent.childCount - 1; i >= 0; i--)
+        {
+            Transform c = parent.GetChild(i);
+            if (c.name == go.name && c.gameObject.activeInHierarchy)
+            {
+                return c.gameObject;
+            }
         }
         return go;
     }

@@ -28,13 +28,6 @@ public static partial class Scenes
         bag.EndDrag.AddListener(use.OnEndDragUse);
         SkillViewPanelHandler palette = go.transform.Find("inventoryPanelPrefab/SkillPanel/itemPanel").GetComponent<SkillViewPanelHandler>();
         palette.BeginDrag.AddListener(use.OnBeginDrag);
-        // The palette's skills are named "pskill0".. like the empty slots under them, which would
-        // hide them from a look-up by name; here the skills are dragged out to be used, so the
-        // slots go.
-        for (int i = 0; i < 9; i++)
-        {
-            Object.DestroyImmediate(palette.transform.Find("pskill" + i).gameObject);
-        }
         palette.EndDrag.AddListener(use.OnEndDragUse);
 
         // A member clicked on the dungeon's member bar closes the bar and opens the party screen on them.

@@ -128,7 +128,8 @@ public static partial class Scenes
 
     /// <summary>
     /// A skill palette: the tabs of the three palettes, the set skills ("pskill0".."pskill8",
-    /// dragged to reorder) over slots of the same names that take a skill dropped from the editor.
+    /// dragged to reorder) over slots of the same names that take a skill dropped from the editor,
+    /// and the button that clears the shown palette.
     /// </summary>
     static SkillSetPanelHandler SkillPalette(GameObject parent)
     {
@@ -150,6 +151,7 @@ public static partial class Scenes
             int n = i;
             SceneKit.Button(tabs, names[i], "Palette " + (char)('A' + i), () => palette.pageMove(n));
         }
+        SceneKit.Button(go, "clearButton", "Clear", () => palette.OnResetPalette(null));
         return palette;
     }
 

@@ -146,11 +146,14 @@ public class PartyTests
             "click " + Status + "sklButton", "wait 0.5", "dump",
             "click " + Skills + "Panel/skill2", "wait 0.2", "click " + Skills + "upButton", "click " + Skills + "applyButton",
             "wait 0.2", "dump",
-            "drag " + Skills + "Panel/skill2 " + Skills + "SkillPanel/itemPanel/pskill0", "wait 0.2", "dump"));
+            "drag " + Skills + "Panel/skill2 " + Skills + "SkillPanel/itemPanel/pskill0", "wait 0.2", "dump",
+            // Dragged on the palette from its slot to the fourth, it moves there.
+            "drag " + Skills + "SkillPanel/itemPanel/pskill0 " + Skills + "SkillPanel/itemPanel/pskill3", "wait 0.2", "dump"));
         InOrder(output, Skills + "Panel/skill2/Label: 0", Skills + "Image/SPointText: Skill points 4",
             Skills + "DataPanel/NameText: First Aid", Skills + "ImageLevel/LevelText: Level 1/5",
             Skills + "Image/SPointText: Skill points 3", Skills + "Panel/skill2/Label: 1",
-            Skills + "SkillPanel/itemPanel/pskill0/Text: First Aid");
+            Skills + "SkillPanel/itemPanel/pskill0/Text: First Aid", Skills + "SkillPanel/itemPanel/pskill3/Text: First Aid");
+        Assert.DoesNotContain(Skills + "SkillPanel/itemPanel/pskill0/Text", After(output, Skills + "Panel/skill2/Label"));
     }
 
     [Fact]

@@ -127,8 +127,9 @@ namespace UnityEngine.EventSystems
         }
 
         // A left-button drag from `from` to `to`: begin/drag/end on from's drag handlers, with `to`
-        // under the pointer while dragging and at the end. No click is sent.
-        public static bool Drag(GameObject from, GameObject to)
+        // under the pointer while dragging and at the end (found once the drag has begun, as a
+        // raycast would find what the begin showed). No click is sent.
+        public static bool Drag(GameObject from, System.Func<GameObject> findTo)
         {
             if (!CanHit(from) || !InputOn())
             {
@@ -146,6 +147,7 @@ namespace UnityEngine.EventSystems
             ExecuteEvents.Execute(dragger, data, ExecuteEvents.beginDragHandler);
             data.dragging = true;
 
+            GameObject to = findTo();
             RaycastResult hit = new RaycastResult();
             hit.gameObject = to;
             data.pointerCurrentRaycast = hit;
