@@ -1021,6 +1021,8 @@ namespace BattleSystem
                     ch.reliance.AddExp(getTrust[i]);
                     ch.reliance.Exp2Levels();
                     ch.Level2SkillPoints();
+                    // The status (maximum HP and MP and the rest) follows the new level.
+                    ch.SetAllStatus();
                 }
             }
             addsEnd = true;
