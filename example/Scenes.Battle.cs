@@ -57,8 +57,9 @@ public static partial class Scenes
     {
         var kit = new SceneKit();
         GameObject root = kit.Root("BattleSystem");
-        // The battle's own event system (the battle launcher loads the scene alone).
+        // The battle's own event system and dialog (the battle launcher loads the scene alone).
         SceneKit.Add<EventSystem>(root, "EventSystem");
+        Dialog(kit).transform.SetParent(root.transform, false);
         GameObject camera = SceneKit.Child(root, "BattleCamera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
@@ -272,13 +273,14 @@ public static partial class Scenes
         TempSceneControl temp = tmc.AddComponent<TempSceneControl>();
         temp.HideMenu = name => br.DeliveryEnd();
         GameObject panel = SceneKit.Child(tmc, "ItemTempPanel");
-        panel.AddComponent<ItemTempPanelHandler>();
+        panel.AddComponent<ItemTempPanelHandler>().EndDrag.AddListener(temp.OnEndDragGetbox);
         Value(panel, "Cnt", "{0}/{1}");
         SceneKit.Child(panel, "Delete");
         SceneKit.Add<ItemBoxHandler>(panel, "ItemBox").cname = "temp";
         SceneKit.Button(panel, "MoveAll", "Move all", temp.OnAllMove);
         SceneKit.Button(panel, "DeleteAll", "Discard all", temp.OnAllDelet);
-        GuildBox(tmc);
+        // Shown (and drawn) with the drops when the box opens.
+        GuildBox(tmc).gameObject.SetActive(false);
         br.TMC = tmc;
         br.ItemTempPanel = panel;
     }

@@ -112,7 +112,7 @@ public static partial class Scenes
     }
 
     /// <summary>The yes/no dialog scenes find by the name "dialogPrefab".</summary>
-    public static void Dialog(SceneKit kit)
+    public static GameObject Dialog(SceneKit kit)
     {
         GameObject root = kit.Root("dialogPrefab");
         root.AddComponent<Canvas>();
@@ -124,5 +124,6 @@ public static partial class Scenes
         SceneKit.Button(root, panel + "dialog_yesButton", "Yes", () => dialog.onButtonEvent(true));
         SceneKit.Button(root, panel + "dialog_noButton", "No", () => dialog.onButtonEvent(false));
         SceneKit.Button(root, panel + "dialog_okButton", "OK", () => dialog.onButtonEvent(true));
+        return root;
     }
 }
