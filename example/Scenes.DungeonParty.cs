@@ -28,19 +28,17 @@ public static partial class Scenes
         bag.EndDrag.AddListener(use.OnEndDragUse);
         SkillViewPanelHandler palette = go.transform.Find("inventoryPanelPrefab/SkillPanel/itemPanel").GetComponent<SkillViewPanelHandler>();
         palette.BeginDrag.AddListener(use.OnBeginDrag);
-        // The palette's skills are named "pskill0".. like the empty slots under them, which would
-        // hide them from a look-up by name; here the skills are dragged out to be used, so the
-        // slots go.
-        for (int i = 0; i < 9; i++)
-        {
-            Object.DestroyImmediate(palette.transform.Find("pskill" + i).gameObject);
-        }
         palette.EndDrag.AddListener(use.OnEndDragUse);
 
         // A member clicked on the dungeon's member bar closes the bar and opens the party screen on them.
         membersViewSelecter bar = menu.memberPanelSelecterPrefab.GetComponent<membersViewSelecter>();
         bar.PointerClick.AddListener(menu.statusCanvasDungeon.GetComponent<memberStatusControlView>().OnDungeonHide);
         bar.PointerClick.AddListener(e => party.ShowDungeon());
+        // The side menu's home button (which the status panel's Shift and right click press) closes
+        // the screen back to the floor: the member bar shows again and the floor takes the keys.
+        Button home = SceneKit.Button(go, "SideMenuPanel/ButtonPanel/Dun/home_Button", "Back", party.HideAll);
+        home.onClick.AddListener(menu.MemberStatusShow);
+        home.onClick.AddListener(menu.nTInput.GetComponent<NTInputCheck>().DungeonInputOn);
 
         GameObject temp = menu.itemTempPanel;
         TempSceneControl box = menu.tempBox.GetComponent<TempSceneControl>();

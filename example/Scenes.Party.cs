@@ -70,11 +70,15 @@ public static partial class Scenes
         Value(data, "Skp", "Skill points {0}");
         foreach (string s in new[] { "Pow", "Def", "Agi", "Tec", "Mag", "Res" })
         {
-            SceneKit.Add<valueStaControl>(data, s);
+            // The stat and the net rise or fall on it.
+            Text text = SceneKit.Label(data, s, "");
+            valueStaControl stat = text.gameObject.AddComponent<valueStaControl>();
+            stat.TextTarget = text;
+            stat.fix = "{1} ({2}{3})";
         }
         foreach (string s in new[] { "atk0", "atk1", "atk2", "mag0", "mag1", "mag2", "cle", "dfp0", "dfp1", "dfp2", "avd", "mdf0", "mdf1", "mdf2", "mdd", "spd" })
         {
-            SceneKit.Add<valueControl>(data, "midStatusA_" + s);
+            Value(data, "midStatusA_" + s, "{0}");
         }
         for (int i = 0; i < 12; i++)
         {
@@ -124,7 +128,8 @@ public static partial class Scenes
 
     /// <summary>
     /// A skill palette: the tabs of the three palettes, the set skills ("pskill0".."pskill8",
-    /// dragged to reorder) over slots of the same names that take a skill dropped from the editor.
+    /// dragged to reorder) over slots of the same names that take a skill dropped from the editor,
+    /// and the button that clears the shown palette.
     /// </summary>
     static SkillSetPanelHandler SkillPalette(GameObject parent)
     {
@@ -146,6 +151,7 @@ public static partial class Scenes
             int n = i;
             SceneKit.Button(tabs, names[i], "Palette " + (char)('A' + i), () => palette.pageMove(n));
         }
+        SceneKit.Button(go, "clearButton", "Clear", () => palette.OnResetPalette(null));
         return palette;
     }
 
@@ -195,14 +201,15 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// Guild storage: the bag (ItemPanelGuild, the town's guild box panel) and the storage
-    /// (ItembakPanelHandlerGuild, opened by the bag's "bakButton"); an item dragged from one box
-    /// onto the other moves.
+    /// Guild storage, the guild's (guildControl, which its move-all buttons look up): the bag
+    /// (ItemPanelGuild, the town's guild box panel) and the storage (ItembakPanelHandlerGuild,
+    /// opened by the bag's "bakButton"); an item dragged from one box onto the other moves.
     /// </summary>
     static void Storage()
     {
         var kit = new SceneKit();
         GameObject root = TownScene(kit, "StorageCanvas", out SceneControl scene);
+        GuildPanel(root);
         ItemPanelHandlerGuild bag = GuildBox(root);
         GameObject go = SceneKit.Child(root, "ItembakPanelGuild");
         go.AddComponent<CanvasGroup>();
