@@ -47,18 +47,19 @@ public class ToolsTests
     public void BattleLaunchersItemsAndEquipmentAreMadeAndTheNextBattleShowsThem()
     {
         // Items: three each of Health Potion, Mana Potion, Revival Cherry and Bomb; Equip: a set
-        // of named gear made and worn by each of the fourteen members.
+        // of named gear made and worn by each of the fourteen members, the set before it going
+        // to the box. Three sets fill the box, so the battle's drops open the temp box beside it.
         string output = Run(
-            "click DebugMenu/Buttons/BattleTest", "wait 2", "click TestMenu/Buttons/CreateItem", "click TestMenu/Buttons/Equip", "wait 2", "dump",
+            "click DebugMenu/Buttons/BattleTest", "wait 2", "click TestMenu/Buttons/CreateItem",
+            "click TestMenu/Buttons/Equip", "wait 2", "click TestMenu/Buttons/Equip", "wait 2", "click TestMenu/Buttons/Equip", "wait 2", "dump",
             "click TestMenu/DunList/Items/Item1", "click TestMenu/Buttons/DungeonSelect", "wait 0.2",
             "click TestMenu/Buttons/Start", "wait 2", "click BattleSystem/BattleMenu/Command/Auto", "wait 40", "dump");
         Assert.DoesNotContain("Exception", output);
         Assert.Contains("TestMenu/Message: 装備のセットアップが終了しました。", output);
-        // The won battle's result shows the guild box: the five items of a new game and the
-        // three new stacks (the cherry is kept apart, with the other category 24 items).
+        // The full guild box draws the launcher's gear.
         const string Box = "BattleSystem/resultBG/TMC/ItemPanelGuild/";
-        Assert.Contains(Box + "Cnt: 8/135", output);
-        Assert.Contains(Box + "ItemBox/item3/Panel/TextCount: x3", output);
+        Assert.Contains(Box + "Cnt: 135/135", output);
+        Assert.Contains(Box + "ItemBox/item21/Panel/TextRank: R1", output);
     }
 
     [Fact]
