@@ -358,18 +358,9 @@ public static partial class Scenes
         SceneKit.Set(shop2, "m_goldText", Value(panel, "goldText", "Gold {0}"));
 
         // Upgrade: the number of prefix points to add, its material and price.
-        GameObject prefixPanel = SceneKit.Child(panel, "AddPrefix");
-        AddPrefixControl prefix = prefixPanel.AddComponent<AddPrefixControl>();
-        SceneKit.Set(prefix, "priceTotal", Value(prefixPanel, "priceText", "Cost {0}G"));
-        SceneKit.Set(prefix, "m_itemInfo", info);
-        SceneKit.Set(prefix, "m_ImageDrop", drop);
-        GameObject count = SceneKit.Child(prefixPanel, "AddCount");
-        AddCountHandler add = count.AddComponent<AddCountHandler>();
-        Value(count, "TextUp", "+{0}");
-        add.OnClick = new UnityEngine.Events.UnityEvent();
-        add.OnClick.AddListener(prefix.drawItems);
-        SceneKit.Button(count, "up", "+", () => add.AddCount(1));
-        SceneKit.Button(count, "down", "-", () => add.AddCount(-1));
+        AddPrefixControl prefix = WorkshopPanel<AddPrefixControl>(panel, "AddPrefix", info, drop);
+        GameObject prefixPanel = prefix.gameObject;
+        AddCount(prefixPanel, prefix.drawItems);
         Value(prefixPanel, "countText", "Upgrade points {0}");
         Value(prefixPanel, "costText", "x{0}");
         SceneKit.Label(prefixPanel, "costName", "");
@@ -378,11 +369,8 @@ public static partial class Scenes
 
         // Magic stones: stones put in the cart (drag or double click from the bag) go into free
         // sockets for gold; a Stone Extractor takes them all out again.
-        GameObject stonePanel = SceneKit.Child(panel, "AddStone");
-        AddStoneControl stone = stonePanel.AddComponent<AddStoneControl>();
-        SceneKit.Set(stone, "priceTotal", Value(stonePanel, "priceText", "Cost {0}G"));
-        SceneKit.Set(stone, "m_itemInfo", info);
-        SceneKit.Set(stone, "m_ImageDrop", drop);
+        AddStoneControl stone = WorkshopPanel<AddStoneControl>(panel, "AddStone", info, drop);
+        GameObject stonePanel = stone.gameObject;
         Value(stonePanel, "BreakText", "Extractors {0}");
         StoneBoxHandler stones = SceneKit.Add<StoneBoxHandler>(stonePanel, "StoneBox");
         stones.EndDrag = new coreButtonEvent();
@@ -395,29 +383,17 @@ public static partial class Scenes
         SceneKit.Button(stonePanel, "removeButton", "Remove stones", stone.OnDropItem);
 
         // Break down: the materials the item gives (BreakerDataSet) for gold.
-        GameObject breakPanel = SceneKit.Child(panel, "BreakItem");
-        BreakItemControl breaker = breakPanel.AddComponent<BreakItemControl>();
-        SceneKit.Set(breaker, "priceTotal", Value(breakPanel, "priceText", "Cost {0}G"));
-        SceneKit.Set(breaker, "m_itemInfo", info);
-        SceneKit.Set(breaker, "m_ImageDrop", drop);
+        BreakItemControl breaker = WorkshopPanel<BreakItemControl>(panel, "BreakItem", info, drop);
+        GameObject breakPanel = breaker.gameObject;
         SceneKit.Set(SceneKit.Add<ToggleViewPanelHandler>(breakPanel, "CartPanel"), "Item", EngineHost.Prefab("ItemPrefab"));
         Value(breakPanel, "BreakText", "Extractors {0}");
         SceneKit.Button(breakPanel, "executeButton", "Break down", breaker.ExecuteCart);
         SceneKit.Button(breakPanel, "removeButton", "Remove stones", breaker.OnDropItem);
 
         // Open sockets: two upgrade points and a material per socket, for gold.
-        GameObject socketPanel = SceneKit.Child(panel, "opneSockets");
-        opneSocketsControl sockets = socketPanel.AddComponent<opneSocketsControl>();
-        SceneKit.Set(sockets, "priceTotal", Value(socketPanel, "priceText", "Cost {0}G"));
-        SceneKit.Set(sockets, "m_itemInfo", info);
-        SceneKit.Set(sockets, "m_ImageDrop", drop);
-        GameObject socketCount = SceneKit.Child(socketPanel, "AddCount");
-        AddCountHandler addSocket = socketCount.AddComponent<AddCountHandler>();
-        Value(socketCount, "TextUp", "+{0}");
-        addSocket.OnClick = new UnityEngine.Events.UnityEvent();
-        addSocket.OnClick.AddListener(sockets.drawItems);
-        SceneKit.Button(socketCount, "up", "+", () => addSocket.AddCount(1));
-        SceneKit.Button(socketCount, "down", "-", () => addSocket.AddCount(-1));
+        opneSocketsControl sockets = WorkshopPanel<opneSocketsControl>(panel, "opneSockets", info, drop);
+        GameObject socketPanel = sockets.gameObject;
+        AddCount(socketPanel, sockets.drawItems);
         SceneKit.Set(sockets, "m_costText", Value(socketPanel, "costText", "x{0}"));
         Value(socketPanel, "countText", "Sockets {0}");
         SceneKit.Label(socketPanel, "costName", "");
@@ -458,6 +434,29 @@ public static partial class Scenes
         SceneKit.Set(scene, "m_ItemPanel", box.gameObject);
         SideMenu(kit, root, false);
         kit.Done();
+    }
+
+    /// <summary>A workshop panel's control (T on "name"): its total price, the item view and the drop image it draws on.</summary>
+    static T WorkshopPanel<T>(GameObject panel, string name, itemInfoViewBase info, Image drop) where T : Component
+    {
+        GameObject go = SceneKit.Child(panel, name);
+        T control = go.AddComponent<T>();
+        SceneKit.Set(control, "priceTotal", Value(go, "priceText", "Cost {0}G"));
+        SceneKit.Set(control, "m_itemInfo", info);
+        SceneKit.Set(control, "m_ImageDrop", drop);
+        return control;
+    }
+
+    /// <summary>The count to add ("AddCount": up and down buttons), which redraws the panel as it changes.</summary>
+    static void AddCount(GameObject parent, UnityEngine.Events.UnityAction draw)
+    {
+        GameObject count = SceneKit.Child(parent, "AddCount");
+        AddCountHandler add = count.AddComponent<AddCountHandler>();
+        Value(count, "TextUp", "+{0}");
+        add.OnClick = new UnityEngine.Events.UnityEvent();
+        add.OnClick.AddListener(draw);
+        SceneKit.Button(count, "up", "+", () => add.AddCount(1));
+        SceneKit.Button(count, "down", "-", () => add.AddCount(-1));
     }
 
     /// <summary>The item detail view (itemInfoViewBase): name, slot, rank, price, upgrade, stones.</summary>
