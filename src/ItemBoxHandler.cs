@@ -41,7 +41,7 @@ public class ItemBoxHandler : ComponentsControlBase
 
     private void Awake()
     {
-        this.vItems = new List<ItemDataSet>();
+        this.vItems = this.vItems ?? new List<ItemDataSet>();
         CoreSystem.coreDrugExpander.DrugPlane = "DrugPanel";
     }
 

@@ -240,7 +240,7 @@ public class ItemPanelHandlerGuild : ComponentsControlBase , IDrawUpdateHandler,
                 dialogcontrol.QueueDialog("Equipped items cannot be broken down.", null, dialogControl.Mode.Check);
                 return ;
             }
-            ItemPanelHandler.DustExec(sItem.itemData, 2);
+            ItemPanelHandler.DustExec(sItem.itemData, 1);
 			OnDrawUpdate();
 		}
 	}

@@ -231,7 +231,7 @@ public class ItembakPanelHandlerGuild : ComponentsControlBase, IDrawUpdateHandle
         itemCView component = ev.selectTarget.GetComponent<itemCView>();
         if (component.itemData.article.disposal >= 1 || component.itemData.count[1] == 0 && component.itemData.count[2] == 0 || !((Object)ev.selectTargetDrop).name.Equals("Delete"))
             return;
-        ItemPanelHandler.DustExec(component.itemData, 1);
+        ItemPanelHandler.DustExec(component.itemData, 2);
         this.OnDrawUpdate();
     }
 

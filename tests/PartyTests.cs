@@ -189,16 +189,19 @@ public class PartyTests
             "drag " + Bag + "itemPanel/inv6 " + Bag + "Delete", "wait 0.2", "dump",
             "click TopCanvas/SideMenuPanel/ButtonPanel/Town/storage_Button", "wait 2",
             "click " + Box + "bakButton", "wait 1", "dump",
-            "drag " + Box + "ItemBox/item0 " + Store + "ItemBoxOut", "wait 0.3", "dump",
             "click " + Store + "btnMoveToStorage", "wait 0.5", "dump",
-            "click " + Store + "ButtonMoveToInventory", "wait 0.5", "dump"));
+            "click " + Store + "ButtonMoveToInventory", "wait 0.5", "dump",
+            "drag " + Box + "ItemBox/item6 " + Store + "ItemBoxOut", "wait 0.3", "dump",
+            "drag " + Box + "ItemBox/item5 " + Box + "Delete", "drag " + Store + "ItemBoxOut/out0 " + Store + "Delete", "wait 0.3", "dump"));
         InOrder(output, Bag + "Cnt: Bag 7/60", Bag + "SortCh/Text: Obtained",
             // Sorted by id the potions (x3) come last; in the bin they are gone.
             Bag + "Cnt: Bag 6/60", Bag + "SortCh/Text: Item ID #   ↓",
             "scene: storage", Box + "Cnt: 6/60", Store + "Cnt: Storage 1/120", Store + "ItemBoxOut/out0/Panel/TextCount: x2",
-            Box + "Cnt: 5/60", Store + "Cnt: Storage 2/120",
-            // Move all: the whole bag into storage, then all of storage back.
-            Box + "Cnt: 0/60", Store + "Cnt: Storage 7/120", Box + "Cnt: 7/60", Store + "Cnt: Storage 0/120");
+            // Move all, the first thing done in the scene: the whole bag into storage, then all of storage back.
+            Box + "Cnt: 0/60", Store + "Cnt: Storage 7/120", Box + "Cnt: 7/60", Store + "Cnt: Storage 0/120",
+            Box + "Cnt: 6/60", Box + "ItemBox/item5/Panel/TextCount: x3", Store + "ItemBoxOut/out0/Panel/TextCount: x2",
+            // Each bin empties the count its box shows: a stack in the bag, a stack in storage.
+            Box + "Cnt: 5/60", Store + "Cnt: Storage 0/120");
         Assert.DoesNotContain(Bag + "itemPanel/inv6", output.Substring(output.IndexOf(Bag + "SortCh/Text: Item ID")));
     }
 }
