@@ -21,8 +21,8 @@ public static partial class Scenes
     /// <summary>CG entries: image-log name prefix and the number of images in the set.</summary>
     public static readonly string[][] CgSets = { new[] { "ev01", "2" }, new[] { "ev02", "1" }, new[] { "ev03", "1" } };
 
-    /// <summary>The music page's tracks: file under bgm/ (without .wav) and title.</summary>
-    public static readonly string[][] BgmTracks = { new[] { "bgm01", "Main Theme" }, new[] { "bgm02", "Town" }, new[] { "bgm03", "Dungeon" } };
+    /// <summary>The music page's tracks: file under bgm/ (without .wav) and title; the title plays the first, the prologue the second.</summary>
+    public static readonly string[][] BgmTracks = { new[] { "bgm01", "Main Theme" }, new[] { "bgm02", "Town" } };
 
     static partial void RegisterExtras()
     {

@@ -98,6 +98,7 @@ public static partial class Scenes
         GameObject canvas = kit.Root("TitleCanvas");
         TitleControl title = canvas.AddComponent<TitleControl>();
         SceneKit.Set(title, "m_opneSound", AudioClip.Create("open", 44100, 1, 44100, false));
+        SceneKit.Set(title, "StartMusic", binaryLoad.AudioLoad("bgm/" + BgmTracks[0][0] + ".wav"));
         SceneKit.Add<Image>(canvas, "Front");
         SceneKit.Label(canvas, "Title_Panel/UiPanel/GameText", "");
         SceneKit.Label(canvas, "Title_Panel/UiPanel/SystemText", "");
