@@ -521,6 +521,10 @@ public static partial class Scenes
 
         // North of the jump's landing, the point that clears the quest (a warp to map 101).
         Warp(root, list, "ClearPoint", 1, 5);
+
+        // Under the boulder, a survey point worked with the action key: an item of the floor's
+        // drop list.
+        Search(root, list, "Survey", 0, 4);
     }
 
     /// <summary>The child "Item" whose five models easyItemChange shows by icon number.</summary>

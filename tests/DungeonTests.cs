@@ -12,7 +12,7 @@ using Xunit;
 /// event east of it (2,1), the floor map west of it (0,1), a torch and a jump pad (1,2), a portal
 /// back to town (1,3), the jump's landing (1,4) and beyond it the point that clears the quest
 /// (1,5); north of the map a lock and its unlock switch (0,2) and a boulder lever (0,3) before
-/// (0,4). The
+/// (0,4), a survey point there. The
 /// game's ui-mod.ini turns the arrow keys (RotateMovementKeys): Right walks north (+Z), Down east
 /// (+X), Up west, Left south.
 /// </summary>
@@ -276,7 +276,8 @@ public class DungeonTests
     public void LockBarsTheWayTheUnlockSwitchOpensItAndTheLeverMovesTheBoulder()
     {
         // North of the map's cell (0,1): stepping on (0,2) locks (0,3); the switch there, worked
-        // facing north, unlocks it; the lever on (0,3) lifts the boulder off (0,4).
+        // facing north, unlocks it; the lever on (0,3) lifts the boulder off (0,4), where the
+        // action key works the survey point (eventType 2, the floor's survey drop list).
         using var host = new Host();
         var then = new List<string>();
         then.AddRange(Step(West));
@@ -292,9 +293,11 @@ public class DungeonTests
         then.AddRange(new[] { "hold Space 1", "wait 1" });
         then.AddRange(Step(North));
         then.Add("dump");
+        then.AddRange(new[] { "hold Space 1", "wait 4", "dump" });  // the survey point under the boulder
         then.AddRange(QuickSave);
         string output = After(host.Run(Dungeon(FirstFloor(then.ToArray()))), "scene: dgn02");
-        Assert.Equal(new[] { "07:00", "07:00", "07:05", "07:05", "07:10" }, Status(output).Select(x => x.time));
+        Assert.Equal(new[] { "07:00", "07:00", "07:05", "07:05", "07:10", "07:10" }, Status(output).Select(x => x.time));
+        Assert.Contains(Log + "Obtained 1 Iron Ore", output);
 
         DungeonSaveLoad save = Saved(host, 0).dungeonSaveLoad;
         NTActPlayerInit at = save.dc.actPlayerInit[1].l[0];
@@ -302,6 +305,7 @@ public class DungeonTests
         Assert.True(save.dc.actLock[1].l[0].data.endFlg);
         Assert.True(save.dc.actUnlock[1].l[0].data.endFlg);
         Assert.False(save.dc.actMoveLock[1].l[0].data.lockFlg);
+        Assert.True(save.dc.actSearch[1].l[1].data.endFlg);
     }
 
     [Fact]
