@@ -219,4 +219,41 @@ public class BattleTests
         Assert.Matches(@"front3/Panel/Status/hpImage/Text: 0/\d+", last);
         Assert.DoesNotContain(Result, last);
     }
+
+    [Fact]
+    public void WithASwordPowerStrikeBlessAndWeakenRaiseTheHitUnderItsLimit()
+    {
+        // In the hub: the Short Sword bought (the armour sold for gold) and given to Alan; Power
+        // Strike (Alan), Bless (Berta) and Weaken (Dora) raised to level 2, 2 and 1, on palette slot 0.
+        const string Skills = "statusCanvas/SkillEditPanelPrefab/";
+        var script = new List<string>(Host.ToHub);
+        script.AddRange(new[] { "click TopCanvas/SideMenuPanel/ButtonPanel/Town/shop_Button", "wait 3",
+            "click ShopCanvas/ItemPanelGuild/Tab/tab2", "wait 1", "click ShopCanvas/ItemPanelGuild/SellTab", "wait 1",
+            "click dialogPrefab/dialogPanelBk/dialog_dialogPanel/dialog_yesButton", "wait 1",
+            "click ShopCanvas/shop_Panel/ItemShopPanel/from0", "click ShopCanvas/shop_Panel/ItemShopPanel/from0", "wait 1",
+            "click ShopCanvas/SideMenuPanel/ButtonPanel/Top/home_Button", "wait 3",
+            "click statusCanvas/memberPanelPrefab/front0", "wait 1.5", "click statusCanvas/inventoryPanelPrefab/ItemPanel/Tab/Weapons", "wait 0.3",
+            "drag statusCanvas/inventoryPanelPrefab/ItemPanel/itemPanel/inv0 statusCanvas/unitStatusPanelPrefab/dropImage", "wait 0.3" });
+        foreach (var (member, ups) in new[] { ("front0", 2), ("front1", 2), ("front3", 1) })
+        {
+            script.AddRange(new[] { "click statusCanvas/memberPanelPrefab/" + member, "wait 1.5", "click statusCanvas/unitStatusPanelPrefab/sklButton",
+                "wait 0.5", "click " + Skills + "Panel/skill3", "wait 0.2" });
+            script.AddRange(System.Linq.Enumerable.Repeat("click " + Skills + "upButton", ups));
+            script.AddRange(new[] { "click " + Skills + "applyButton", "wait 0.2",
+                "drag " + Skills + "Panel/skill3 " + Skills + "SkillPanel/itemPanel/pskill0", "wait 0.2", "click " + Skills + "CloseButton", "wait 1" });
+        }
+        script.AddRange(Host.ToDungeon);
+        // The slimes: Bless and Weaken in the first round, then Power Strike twice (a miss is rare).
+        string output = Run(script, "hold DownArrow 0.3", "wait 1.5", "hold DownArrow 0.3", "wait 6",
+            Menu + "Guard", Menu + "Skill0", Menu + "Guard", Menu + "Skill0", "wait 12",
+            Menu + "Skill0", Menu + "Guard", Menu + "Guard", Menu + "Guard", "wait 12",
+            Menu + "Skill0", Menu + "Guard", Menu + "Guard", Menu + "Guard", "wait 12", Menu + "Auto", "wait 120", "dump");
+        string result = After(After(output, "scene: BattleCalcMain"), Result + "ResultText/MaxDamage-Text: ");
+        // A plain hit with the sword (about 100, 190 at most with a critical) is under the sword's
+        // limit of 300; the strike under Bless goes past it to the limit.
+        int max = int.Parse(result.Substring(0, result.IndexOf('\n')));
+        Assert.InRange(max, 200, 300);
+        // Bless (6 MP and 1 a level) shown spent, whatever the slimes bit in the same round.
+        Assert.Contains("front1/Panel/Status/mpImage/Text: 27/35", output.Substring(output.LastIndexOf("BattleSystem/LimitGauge")));
+    }
 }

@@ -272,10 +272,9 @@ namespace CoreSystem
 		//アニメ付値設定
 		public void SetAnimeted(double num, float tm)
 		{
-			// A running count is stopped first so two coroutines never write aniCount at once.
-			if (countupCoroutine != null){
-				StopCoroutine(countupCoroutine);
-			}
+			// A running count is stopped first, its offset cleared, so two coroutines never write
+			// aniCount at once and an unchanged value shows as it is.
+			StopAnimeted();
 			if (m_value1 != num){
                 times = tm;
 				// value1 is set to the target at once. aniCount holds the part still to be shown,
