@@ -120,4 +120,33 @@ public class DungeonPartyTests
         Assert.DoesNotContain(Temp, closed);
         Assert.Contains(Time + "06:30", closed);
     }
+
+    [Fact]
+    public void ARevivalCherryFromTheDungeonsPartyScreenRevivesAFallenMember()
+    {
+        string[] quickSave = { "key F1", "wait 0.05", "key F1", "wait 2", Yes, "wait 2" };
+        string[] quickLoad = { "key F2", "wait 0.05", "key F2", "wait 2", Yes, "wait 10" };
+        using var host = new Host();
+        host.Run(Script(Host.ToHub, Host.ToDungeon, quickSave));
+        // In the quick save Berta has fallen and the bag holds a cherry made from the item table.
+        string file = Directory.GetFiles(Path.Combine(host.Home, ".local", "share"), "userdata0.dat", SearchOption.AllDirectories).Single();
+        var data = new gameDatasData();
+        data.loadData(file);
+        userDataSet user = data.GetPack<userDataSet>();
+        user.CharaData[1].status.hp.SetNow(0);
+        var items = binaryLoad.LoadFromBinaryFile<List<ItemDataSet>>(Path.Combine(host.Data, "StreamingAssets", "data", "ItemDataSet.bytes"));
+        var cherry = new ItemDataSet(items.Single(a => a.name == "Revival Cherry"));
+        cherry.id = "cherry";
+        cherry.SetCount(0, 1, 0, 0);
+        user.userItem.Add(cherry);
+        data.SetPack(user);
+        data.saveData(file);
+
+        // Alan's party screen (key 1): the cherry dropped on Berta (slot 1).
+        string output = host.Run(Script(Host.ToHub, Host.ToDungeon, quickLoad,
+            new[] { "key Alpha1", "wait 0.05", "key Alpha1", "wait 2", "dump",
+                "drag " + Main + "inventoryPanelPrefab/ItemPanel/itemPanel/inv0 " + Main + "memberSelectPanel/selectUnits/unit1", "wait 2", "dump" }));
+        const string Berta = Main + "memberPanelPrefab/front1/Panel/Status/hpImage: HP ";
+        ExtrasTests.InOrder(After(output, "scene: dgn01"), Berta + "0/105", Berta + "1/105");
+    }
 }
