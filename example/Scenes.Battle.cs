@@ -288,9 +288,10 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// The command menu: a button per command (palette skills 0-3, attack, guard, the potion
-    /// item (master index 900), escape, auto) and the target choices (enemy groups, party
-    /// members), wired to mainmenu.
+    /// The command menu: a button per command (palette skills 0-3, attack, guard, items, escape,
+    /// auto) and the target choices (enemy groups, party members), wired to mainmenu. Items opens
+    /// the item choices: one button per usable item in the bag (mainmenu.BattleItems), named by
+    /// the item, built anew each time it opens.
     /// </summary>
     static void BattleCommands(GameObject root, mainmenu mm)
     {
@@ -303,7 +304,22 @@ public static partial class Scenes
             int idx = i;
             SceneKit.Button(menu, "Command/Skill" + i, "Skill " + (i + 1), () => mm.OnSkill(idx));
         }
-        SceneKit.Button(menu, "Command/Potion", "Potion", () => mm.OnItem(900));
+        GameObject items = SceneKit.Child(menu, "Command/Items");
+        SceneKit.Button(menu, "Command/Item", "Items", () =>
+        {
+            for (int i = items.transform.childCount - 1; i >= 0; i--)
+            {
+                Object.DestroyImmediate(items.transform.GetChild(i).gameObject);
+            }
+            foreach (ItemDataSet it in mm.BattleItems())
+            {
+                int index = it.index;
+                if (items.transform.Find(it.name) == null)
+                {
+                    SceneKit.Button(items, it.name, it.name, () => mm.OnItem(index));
+                }
+            }
+        });
         SceneKit.Button(menu, "Command/Escape", "Escape", mm.OnEscape);
         SceneKit.Button(menu, "Command/Auto", "Auto", mm.OnAuto);
         for (int g = 0; g < 3; g++)

@@ -219,4 +219,53 @@ public class BattleTests
         Assert.Matches(@"front3/Panel/Status/hpImage/Text: 0/\d+", last);
         Assert.DoesNotContain(Result, last);
     }
+
+    [Fact]
+    public void TheItemsMenuOffersTheBagsUsableItemsAndUsesThem()
+    {
+        // The launcher's Items button fills the bag; three members throw a bomb each, Dora guards.
+        List<string> script = Launch(0, 0);
+        script.Insert(5, "click TestMenu/Buttons/CreateItem");
+        string output = Run(script, Menu + "Item", "dump", Menu + "Items/Bomb", Menu + "Items/Bomb", Menu + "Items/Bomb",
+            Menu + "Guard", "wait 12", Menu + "Item", "dump");
+        string[] dumps = output.Split(Menu.Substring(6) + "Item/Text: Items");
+        foreach (string item in new[] { "Potion", "Cure-All Powder", "Revival Cherry", "Health Potion", "Mana Potion", "Bomb" })
+        {
+            Assert.Contains(Menu.Substring(6) + "Items/" + item + "/Text: " + item, dumps[0]);
+        }
+        // Opened again after the round: the three bombs are used up, the rest stay.
+        Assert.DoesNotContain("Items/Bomb", dumps[1]);
+        Assert.Contains("Items/Mana Potion/Text", dumps[1]);
+    }
+
+    [Fact]
+    public void ALimitSkillTakesALimitPointAndTheUIModKeysEnterCommands()
+    {
+        // In the hub Alan's limit skill Blade Storm (10 MP) goes on palette slot 8; back at the title
+        // the launcher gives a limit point and starts the slimes.
+        const string Skills = "statusCanvas/SkillEditPanelPrefab/";
+        var script = new List<string>(Host.ToHub) { "click statusCanvas/memberPanelPrefab/front0", "wait 1.5",
+            "click statusCanvas/unitStatusPanelPrefab/sklButton", "wait 0.5", "drag " + Skills + "Panel/skill4 " + Skills + "SkillPanel/itemPanel/pskill8",
+            "wait 0.2", "click " + Skills + "CloseButton", "wait 1", "click TopCanvas/SideMenuPanel/ButtonPanel/Systems/Option", "wait 1",
+            "click Option/BackPanel/TitleButton", "wait 1", "click dialogPrefab/dialogPanelBk/dialog_dialogPanel/dialog_yesButton", "wait 1" };
+        List<string> launch = Launch(0, 0);
+        launch.Insert(5, "click TestMenu/Buttons/LimitPoint");
+        script.AddRange(launch);
+        // Round 1: F1 turns Alan to palette 1, where key 9 finds no skill; he and Berta attack the
+        // first group, Right moves the target to the next (the lone slime) for the other two: no
+        // three on one group, no assault chain.
+        // Round 2: F1 twice, back to palette 0; a guard taken back (Backspace); key 9: Blade Storm.
+        // Round 3: no point left, key 9 is refused, so the last member's command is still missing.
+        string output = Run(script, "key F1", "key Alpha9", Menu + "Attack", Menu + "Attack", "key RightArrow", Menu + "Attack", Menu + "Attack", "wait 12", "dump",
+            "key F1", "wait 0.05", "key F1", Menu + "Guard", "key Backspace", "key Alpha9", Menu + "Guard", Menu + "Guard", Menu + "Guard", "wait 12", "dump",
+            "key Alpha9", Menu + "Guard", Menu + "Guard", Menu + "Guard", "wait 12", "dump");
+        string[] rounds = output.Split("BattleSystem/LimitGauge/LimitPoint-Text: ");
+        const string AlanMP = "front0/Panel/Status/mpImage/Text: ";
+        Assert.StartsWith("1/3", rounds[1]);
+        Assert.Contains(AlanMP + "30/30", rounds[1]);
+        Assert.StartsWith("0/3", rounds[2]);
+        Assert.Contains(AlanMP + "20/30", rounds[2]);
+        Assert.Contains("Round-Text:   2", rounds[3]);
+        Assert.DoesNotContain("chainImage/Text", output);
+    }
 }

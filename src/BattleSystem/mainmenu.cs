@@ -276,6 +276,10 @@ namespace BattleSystem
 					StartInput();
 				}
 			}
+			if (inputs)
+			{
+				InputKeys();
+			}
 			if (test && bc.battleProc >= 20)
 			{
 				// 表示テスト（入力中に DebugWindow から）は戦闘が進んだら終わり
@@ -301,7 +305,7 @@ namespace BattleSystem
 			}
 		}
 
-		// 実行されたアイテムのコマンドの分、アイテムを減らす
+		// 実行されたアイテムのコマンドの分、アイテムを減らす（限定スキルはリミットポイントを使う）
 		private void UseItems()
 		{
 			// The list is emptied at the round's start (BattleMain, proc 10): count from its start again.
@@ -309,6 +313,10 @@ namespace BattleSystem
 			for (; runChecked < bc.cmdInputRun.Count; runChecked++)
 			{
 				CommandInput ci = bc.cmdInputRun[runChecked];
+				if (ci.category.type == (int)eCommand.Skill && ci.GetAttack() == 0 && ci.GetSkill() != null && ci.GetSkill().classification == 1)
+				{
+					pl.limitBreak.SubLimitPoint(1);
+				}
 				if (ci.category.type != (int)eCommand.Item || ci.GetAttack() != 0)
 				{
 					continue;
@@ -537,6 +545,11 @@ namespace BattleSystem
 			{
 				return;
 			}
+			// 限定スキルは入力済みの分を除いてリミットポイントが残っている時だけ
+			if (sd.classification == 1 && pl.limitBreak.limitPoint <= IP.FindAll(a => a.GetSkill() != null && a.GetSkill().classification == 1).Count)
+			{
+				return;
+			}
 			CommandInput ci = new CommandInput();
 			ci.attackNo = inputNo;
 			ci.category.Set(type, id);
@@ -579,10 +592,16 @@ namespace BattleSystem
 			}
 		}
 
+		// 戦闘で使えるアイテム：袋にある、使用効果のあるエンブレム
+		public List<ItemDataSet> BattleItems()
+		{
+			return gameDatas.Instance.userData.userItem.FindAll(a => a.type == (int)eItem.Emblem && a.CheckCount(1) && a.article.effect > 0);
+		}
+
 		// アイテム（ItemDataSet.index で指定）
 		public void OnItem(int index)
 		{
-			ItemDataSet it = gameDatas.Instance.userData.userItem.Find(a => a.index == index && a.type == (int)eItem.Emblem && a.CheckCount(1));
+			ItemDataSet it = BattleItems().Find(a => a.index == index);
 			if (it != null)
 			{
 				SkillCommand(it.GetSkill(), (int)eCommand.Item, it.index);
@@ -635,6 +654,45 @@ namespace BattleSystem
 		public void OnTargetMember(int p)
 		{
 			selectedMember = pl.GetChara(p) != null ? p : -1;
+		}
+
+		/// <summary>
+		/// The UI mod's keys while a member's command is input: skill keys 1-9 use palette skills
+		/// 0-8, the enemy keys move the target to the next or previous living group, the palette
+		/// key switches the member to their next palette, and the cancel takes back the last
+		/// member's command.
+		/// </summary>
+		private void InputKeys()
+		{
+			Func<bool>[] skillKeys = { UIMod.HotKeys.UseSkill01, UIMod.HotKeys.UseSkill02, UIMod.HotKeys.UseSkill03, UIMod.HotKeys.UseSkill04,
+				UIMod.HotKeys.UseSkill05, UIMod.HotKeys.UseSkill06, UIMod.HotKeys.UseSkill07, UIMod.HotKeys.UseSkill08, UIMod.HotKeys.UseSkill09 };
+			for (int i = 0; i < skillKeys.Length; i++)
+			{
+				if (skillKeys[i]())
+				{
+					OnSkill(i);
+					return;
+				}
+			}
+			int step = UIMod.HotKeys.NextEnemy() ? 1 : UIMod.HotKeys.PrevEnemy() ? 2 : 0;
+			for (int g = (mc.selectedGroup + step) % 3; step > 0 && g != mc.selectedGroup; g = (g + step) % 3)
+			{
+				if (mc.monsterParty.CheckGroup(g))
+				{
+					OnTargetGroup(g);
+					break;
+				}
+			}
+			CharaDataSet cd = InputChara();
+			if (cd != null && UIMod.HotKeys.ToggleSkillsPalette())
+			{
+				cd.paletteId = (cd.paletteId + 1) % cd.palette.Count;
+			}
+			if (IP.Count > 0 && UIMod.HotKeys.CancelAction(transform))
+			{
+				inputNo = IP[IP.Count - 1].attackNo;
+				IP.RemoveAt(IP.Count - 1);
+			}
 		}
 		#endregion
 
