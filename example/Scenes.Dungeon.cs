@@ -115,6 +115,9 @@ public static partial class Scenes
         ntic.mCamera = cam;
         ntic.debugLog = SceneKit.Child(input, "DebugLog");
         ntic.debugLog.AddComponent<TextMesh>();
+        // What the battle hides: the listener first (BTLControl turns it off and on itself), then
+        // the floor's input.
+        btl.disableObj.AddRange(new[] { listener, input });
 
         GameObject gauge = kit.Root("LoadGuage");
         LoadGuageControl lg = gauge.AddComponent<LoadGuageControl>();

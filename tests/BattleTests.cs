@@ -46,9 +46,12 @@ public class BattleTests
     public void AnEncounterOnTheFloorIsFoughtAndTheWinReturnsToTheFloor()
     {
         // The arrow keys are turned by the game's ui-mod.ini: Down walks east.
-        string output = Run(Encounter("DownArrow"), Menu + "Auto", "wait 120", "dump",
-            "click BattleSystem/resultBG", "wait 8", "dump");
+        // The UI mod's cancel key reaches the battle over the floor: three commands are left, the
+        // round waits.
+        string output = Run(Encounter("DownArrow"), Menu + "Attack", "key Backspace", Menu + "Attack", Menu + "Attack",
+            Menu + "Attack", "wait 9", "dump", Menu + "Auto", "wait 120", "dump", "click BattleSystem/resultBG", "wait 8", "dump");
         string battle = After(After(output, "scene: dgn01"), "scene: BattleCalcMain");
+        Assert.DoesNotContain("Round-Text", battle.Split("DungeonCanvas/miniImage/TimeText")[1]);
         string result = After(battle, Result + "ResultText/Destroy-Text: 3");
         Assert.Contains(Result + "ResultText/Gold-Text: +42", result);
         // Closing the result ends the battle: the floor shown again (not loaded anew), the battle
