@@ -250,13 +250,7 @@ public static partial class Scenes
         {
             SceneKit.Add<CoreSystem.valueControl>(datas, v);
         }
-        SceneKit.Add<Image>(datas, "ImageDay");
-        SceneKit.Add<Image>(datas, "ImageNit");
-        GameObject clock = SceneKit.Child(menu, "clock");
-        clock.AddComponent<SideMenuClockHandler>();
-        SceneKit.Child(clock, "back");
-        SceneKit.Child(clock, "short");
-        SceneKit.Child(clock, "long");
+        DayClock(menu, datas);
         DungeonMenuControl control = menu.AddComponent<DungeonMenuControl>();
         SceneKit.Button(menu, "ButtonPanel/dungeon_Button", "Give up", control.OnCancelQuest);
         SceneKit.Child(menu, "ButtonPanel/home_Button").SetActive(false);

@@ -92,13 +92,7 @@ public static partial class Scenes
         Value(datas, "Ts1", "Thieves {0}");
         Value(datas, "Ts2", "Clerics {0}");
         Value(datas, "Ts3", "Magicians {0}");
-        SceneKit.Add<Image>(datas, "ImageDay");
-        SceneKit.Add<Image>(datas, "ImageNit");
-        GameObject clock = SceneKit.Child(panel, "clock");
-        clock.AddComponent<SideMenuClockHandler>();
-        SceneKit.Child(clock, "back");
-        SceneKit.Child(clock, "short");
-        SceneKit.Child(clock, "long");
+        DayClock(panel, datas);
 
         SceneKit.Button(panel, "ButtonPanel/Top/dungeon_Button", "Dungeon", () => menu.OnLoadRoots("dungeon"));
         SceneKit.Button(panel, "ButtonPanel/Top/home_Button", "Home", () => menu.OnLoadLevel("top"));
@@ -111,6 +105,18 @@ public static partial class Scenes
         SceneKit.Button(panel, "ButtonPanel/Town/rest_Button", "Rest", menu.OnSleepEvent);
         SceneKit.Child(panel, "ButtonPanel/Systems").AddComponent<CanvasGroup>();
         return menu;
+    }
+
+    /// <summary>The side menu's day and night images (in its Datas) and its clock.</summary>
+    static void DayClock(GameObject panel, GameObject datas)
+    {
+        SceneKit.Add<Image>(datas, "ImageDay");
+        SceneKit.Add<Image>(datas, "ImageNit");
+        GameObject clock = SceneKit.Child(panel, "clock");
+        clock.AddComponent<SideMenuClockHandler>();
+        SceneKit.Child(clock, "back");
+        SceneKit.Child(clock, "short");
+        SceneKit.Child(clock, "long");
     }
 
     /// <summary>A number drawn into the Text beside it with a format, as valueSetControl does.</summary>
@@ -532,15 +538,22 @@ public static partial class Scenes
         view.SetControlComponents();
     }
 
-    /// <summary>A recipe row of the kitchen list: a toggle (coreToggleExpander) drawing an itemLView.</summary>
-    static GameObject ItemToggleLPrefab()
+    /// <summary>A list row that is a toggle (coreToggleExpander).</summary>
+    static GameObject TogglePrefab(string name)
     {
-        var go = new GameObject("ItemToggleLPrefab", typeof(RectTransform));
+        var go = new GameObject(name, typeof(RectTransform));
         go.AddComponent<Image>();
         go.AddComponent<Toggle>();
         coreToggleExpander toggle = go.AddComponent<coreToggleExpander>();
         toggle.ResetControlComponents();
         toggle.SetControlComponents();
+        return go;
+    }
+
+    /// <summary>A recipe row of the kitchen list: a toggle (coreToggleExpander) drawing an itemLView.</summary>
+    static GameObject ItemToggleLPrefab()
+    {
+        GameObject go = TogglePrefab("ItemToggleLPrefab");
         ItemLParts(go);
         return go;
     }
@@ -548,12 +561,7 @@ public static partial class Scenes
     /// <summary>A stone of the synthesis list: a toggle (coreToggleExpander) drawing an itemCView.</summary>
     static GameObject StoneTogglePrefab()
     {
-        var go = new GameObject("StoneTogglePrefab", typeof(RectTransform));
-        go.AddComponent<Image>();
-        go.AddComponent<Toggle>();
-        coreToggleExpander toggle = go.AddComponent<coreToggleExpander>();
-        toggle.ResetControlComponents();
-        toggle.SetControlComponents();
+        GameObject go = TogglePrefab("StoneTogglePrefab");
         itemCView view = go.AddComponent<itemCView>();
         Value(go, "Panel/TextCount", "x{0}");
         Value(go, "Panel/TextRank", "R{0}");

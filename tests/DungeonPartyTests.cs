@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
+using static Host;
 
 /// <summary>
 /// In the dungeon of "The Old Mine" (see DungeonTests): J14 a skill used on a member outside
@@ -72,7 +73,7 @@ public class DungeonPartyTests
                 // Close, then the side menu's home button: back on the floor, the party walks on.
                 "click " + Main + "unitStatusPanelPrefab/HideButton", "wait 2",
                 "click " + Main + "SideMenuPanel/ButtonPanel/Dun/home_Button", "wait 2", North, "wait 1.5", "dump" }));
-        ExtrasTests.InOrder(After(output, "scene: dgn01"), Front0 + "HP 90/100", Bag + "inv0/Panel/TextCount: x3", Time + "06:05",
+        InOrder(After(output, "scene: dgn01"), Front0 + "HP 90/100", Bag + "inv0/Panel/TextCount: x3", Time + "06:05",
             Front0 + "HP 100/100", Bag + "inv0/Panel/TextCount: x2",
             "DungeonCanvas/statusCanvasDungeon/memberPanelSelecterPrefab/front0/", Time + "06:10");
     }
@@ -147,6 +148,6 @@ public class DungeonPartyTests
             new[] { "key Alpha1", "wait 0.05", "key Alpha1", "wait 2", "dump",
                 "drag " + Main + "inventoryPanelPrefab/ItemPanel/itemPanel/inv0 " + Main + "memberSelectPanel/selectUnits/unit1", "wait 2", "dump" }));
         const string Berta = Main + "memberPanelPrefab/front1/Panel/Status/hpImage: HP ";
-        ExtrasTests.InOrder(After(output, "scene: dgn01"), Berta + "0/105", Berta + "1/105");
+        InOrder(After(output, "scene: dgn01"), Berta + "0/105", Berta + "1/105");
     }
 }

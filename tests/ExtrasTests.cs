@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Xunit;
+using static Host;
 
 /// <summary>
 /// J6 the extras from the title: the CG gallery and its viewer, the music player and the scene
@@ -18,17 +19,6 @@ public class ExtrasTests
         s.AddRange(then);
         s.Add("quit");
         return s.ToArray();
-    }
-
-    public static void InOrder(string output, params string[] parts)
-    {
-        int at = 0;
-        foreach (string p in parts)
-        {
-            int i = output.IndexOf(p, at);
-            Assert.True(i >= 0, "missing, or out of order: " + p + "\n" + output);
-            at = i + p.Length;
-        }
     }
 
     [Fact]
@@ -70,9 +60,7 @@ public class ExtrasTests
         using var host = new Host();
         // A new game plays the prologue: on joining, the event picture advEvents/ev01a and bgm/bgm02;
         // its scene tag S_prologue.
-        host.Run("wait 6", "click TitleCanvas/Title_Panel/UiPanel/NewGame", "wait 6", Lock, "wait 0.2", Lock, "wait 1",
-            Lock, "wait 1", "click avgPlayer/UiControl/SelectHandler/selectButton0", "wait 2", "key Return", "wait 1",
-            "key Return", "wait 4", "quit");
+        host.Run(Hub());
         string output = host.Run(Extras("dump",
             "click " + Main + "Cg/Page1/ev01", "wait 1", "dump",
             "click ImageViewerCanvas", "wait 1.5",

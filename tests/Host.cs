@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using Xunit;
 
 /// <summary>
 /// Runs the host on a command script from the start, in a temporary HOME (saves go under
@@ -22,6 +24,27 @@ public sealed class Host : IDisposable
     /// <summary>From the hub: the quest screen, the quest accepted, into its dungeon.</summary>
     public static readonly string[] ToDungeon = { "click TopCanvas/SideMenuPanel/ButtonPanel/Town/quest_Button", "wait 3",
         "click QuestCanvas/Panel/GButton/applyButton", "wait 1", Yes, "wait 8" };
+
+    /// <summary>New game, the prologue read through, the hub, then the commands and "quit".</summary>
+    public static string[] Hub(params string[] then)
+    {
+        var s = new List<string>(ToHub);
+        s.AddRange(then);
+        s.Add("quit");
+        return s.ToArray();
+    }
+
+    /// <summary>Asserts that the parts stand in the output in this order.</summary>
+    public static void InOrder(string output, params string[] parts)
+    {
+        int at = 0;
+        foreach (string p in parts)
+        {
+            int i = output.IndexOf(p, at);
+            Assert.True(i >= 0, "missing, or out of order: " + p + "\n" + output);
+            at = i + p.Length;
+        }
+    }
 
     public Host()
     {

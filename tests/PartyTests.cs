@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
+using static Host;
 
 /// <summary>
 /// J14 the party screen in the hub (memberStatusControl: member bar, status, swap, equip, food),
@@ -15,27 +16,6 @@ public class PartyTests
     const string Status = Party + "unitStatusPanelPrefab/";
     const string Bag = Party + "inventoryPanelPrefab/ItemPanel/";
     const string Skills = Party + "SkillEditPanelPrefab/";
-
-    /// <summary>New game, the prologue read through (its choice taken), the hub, then the commands.</summary>
-    static string[] Hub(params string[] then)
-    {
-        var s = new List<string>(Host.ToHub);
-        s.AddRange(then);
-        s.Add("quit");
-        return s.ToArray();
-    }
-
-
-    static void InOrder(string output, params string[] parts)
-    {
-        int at = 0;
-        foreach (string p in parts)
-        {
-            int i = output.IndexOf(p, at);
-            Assert.True(i >= 0, "missing, or out of order: " + p + "\n" + output);
-            at = i + p.Length;
-        }
-    }
 
     /// <summary>The output from the last occurrence of marker on.</summary>
     static string After(string output, string marker)

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
+using static Host;
 
 /// <summary>
 /// J2 new game through the node graph, J3 the story player (AvgDataControl) on the prologue
@@ -22,17 +23,6 @@ public class StoryTests
         s.AddRange(then);
         s.Add("quit");
         return s.ToArray();
-    }
-
-    static void InOrder(string output, params string[] parts)
-    {
-        int at = 0;
-        foreach (string p in parts)
-        {
-            int i = output.IndexOf(p, at);
-            Assert.True(i >= 0, "missing, or out of order: " + p + "\n" + output);
-            at = i + p.Length;
-        }
     }
 
     [Fact]

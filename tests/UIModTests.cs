@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using Xunit;
+using static Host;
 
 /// <summary>
 /// J7 the UI mod: ui-mod.ini beside the data folder (UIMod.Settings, IniFile).
@@ -8,26 +9,12 @@ using Xunit;
 public class UIModTests
 {
     const string Main = ExtrasTests.Main;
-    const string Lock = "click avgPlayer/UiControl/CanvasUIHandler/LockPanel";
     const string Bag = "statusCanvas/inventoryPanelPrefab/ItemPanel/";
-
-    /// <summary>New game, the prologue read through, the hub, then the commands.</summary>
-    static string[] Hub(params string[] then)
-    {
-        var s = new System.Collections.Generic.List<string> { "wait 6", "click TitleCanvas/Title_Panel/UiPanel/NewGame",
-            "wait 6", Lock, "wait 0.2", Lock, "wait 1", Lock, "wait 1", "click avgPlayer/UiControl/SelectHandler/selectButton0",
-            "wait 2", "key Return", "wait 1", "key Return", "wait 4" };
-        s.AddRange(then);
-        s.Add("quit");
-        return s.ToArray();
-    }
 
     /// <summary>The hub's quest screen: the quest is accepted, which leads into its dungeon.</summary>
     static string[] Dungeon(params string[] then)
     {
-        var s = new System.Collections.Generic.List<string> { "click TopCanvas/SideMenuPanel/ButtonPanel/Town/quest_Button",
-            "wait 3", "click QuestCanvas/Panel/GButton/applyButton", "wait 1",
-            "click dialogPrefab/dialogPanelBk/dialog_dialogPanel/dialog_yesButton", "wait 8" };
+        var s = new System.Collections.Generic.List<string>(ToDungeon);
         s.AddRange(then);
         return Hub(s.ToArray());
     }
@@ -76,7 +63,7 @@ public class UIModTests
         string output = host.Run("wait 9", "click TitleCanvas/Title_Panel/UiPanel/Extra", "wait 3",
             "click " + Main + "Pages/Toggle1", "wait 0.5", "click " + Main + "Scene/Page1/enable", "wait 0.5", "dump",
             "wait 1", "quit");
-        ExtrasTests.InOrder(output, "scene: ExtraScene", Main + "Scene/Page1/enable/Text: Opening", "scene: RootManagerStart");
+        InOrder(output, "scene: ExtraScene", Main + "Scene/Page1/enable/Text: Opening", "scene: RootManagerStart");
         // A file that exists is read, never rewritten.
         Assert.Equal(edited, File.ReadAllLines(ini));
     }
@@ -90,7 +77,7 @@ public class UIModTests
         string output = host.Run("wait 5", "click TitleCanvas/Title_Panel/UiPanel/Tutorial", "wait 4", "dump",
             "click avgPlayer/UiControl/CanvasUIHandler/LockPanel", "wait 0.2",
             "click avgPlayer/UiControl/CanvasUIHandler/LockPanel", "wait 1", "dump", "quit");
-        ExtrasTests.InOrder(output, "scene: RootManagerStart", "scene: avgScene",
+        InOrder(output, "scene: RootManagerStart", "scene: avgScene",
             "windowImage/Text: Welcome to the tutorial.", "windowImage/Text: Tutorial 2 of 221.");
     }
 
@@ -114,7 +101,7 @@ public class UIModTests
             "click " + Bag + "itemPanel/inv0", "click " + Bag + "itemPanel/inv1", "click " + Bag + "itemPanel/inv2",
             "click " + Bag + "itemPanel/inv1", "wait 0.2", "click " + Bag + "Delete", "wait 0.5", "dump"));
         // The potions (x3, marked) go with the third item; the wheat (x3, unmarked again) stays.
-        ExtrasTests.InOrder(output, Bag + "Cnt: Bag 7/60", Bag + "itemPanel/inv0/Panel/TextCount: x3", Bag + "Cnt: Bag 5/60");
+        InOrder(output, Bag + "Cnt: Bag 7/60", Bag + "itemPanel/inv0/Panel/TextCount: x3", Bag + "Cnt: Bag 5/60");
         Assert.Equal(new[] { "inv0", "inv1", "inv0" }, StackSlots(output));
     }
 
@@ -136,7 +123,7 @@ public class UIModTests
         // 7/8 rank: every bag item is rank 1, so both keep the same order
         Assert.Equal(slots[14..16], slots[16..18]);
         // after 10 the button comes back to 0
-        ExtrasTests.InOrder(output, Bag + "SortCh/Text: Obtained", Bag + "SortCh/Text: Item ID #   ↓",
+        InOrder(output, Bag + "SortCh/Text: Obtained", Bag + "SortCh/Text: Item ID #   ↓",
             Bag + "SortCh/Text: Upgrade Points ↑", Bag + "SortCh/Text: Obtained");
         Assert.Equal(new[] { "inv0", "inv1" }, slots[22..]);
     }

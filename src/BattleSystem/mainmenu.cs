@@ -656,6 +656,11 @@ namespace BattleSystem
 			selectedMember = pl.GetChara(p) != null ? p : -1;
 		}
 
+		// スキルキー 1-9
+		private static readonly Func<bool>[] skillKeys = { UIMod.HotKeys.UseSkill01, UIMod.HotKeys.UseSkill02, UIMod.HotKeys.UseSkill03,
+			UIMod.HotKeys.UseSkill04, UIMod.HotKeys.UseSkill05, UIMod.HotKeys.UseSkill06, UIMod.HotKeys.UseSkill07, UIMod.HotKeys.UseSkill08,
+			UIMod.HotKeys.UseSkill09 };
+
 		/// <summary>
 		/// The UI mod's keys while a member's command is input: skill keys 1-9 use palette skills
 		/// 0-8, the enemy keys move the target to the next or previous living group, the palette
@@ -664,8 +669,6 @@ namespace BattleSystem
 		/// </summary>
 		private void InputKeys()
 		{
-			Func<bool>[] skillKeys = { UIMod.HotKeys.UseSkill01, UIMod.HotKeys.UseSkill02, UIMod.HotKeys.UseSkill03, UIMod.HotKeys.UseSkill04,
-				UIMod.HotKeys.UseSkill05, UIMod.HotKeys.UseSkill06, UIMod.HotKeys.UseSkill07, UIMod.HotKeys.UseSkill08, UIMod.HotKeys.UseSkill09 };
 			for (int i = 0; i < skillKeys.Length; i++)
 			{
 				if (skillKeys[i]())
