@@ -561,11 +561,14 @@ public class ActDoorControl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Assumes asSE and the clip at acNo exist, which depends on the door having an AudioSource
-	/// with sound names set.
+	/// Plays nothing when the door has no AudioSource or no clip at acNo.
 	/// </summary>
 	private	void	SEPlay( int acNo )
 	{
+		if( asSE == null || acNo >= acSE.Count )
+		{
+			return;
+		}
 		asSE.Stop();
 		asSE.loop = false;
 		asSE.clip = acSE[acNo];
