@@ -114,7 +114,7 @@ public class ActEventControl : MonoBehaviour
 			return;
 		}
 
-		if( dGData.battleInfo.CheckBattle() == false && dGData.inputMode == 0 )
+		if( dGData.battleInfo.CheckBattle() == false && dGData.inputMode == 0 && actEvent.CheckEvent() == true )
 		{
 			dCData.OnLock( dCData.currentMapNo, actEvent.data.actionPosition.xz.XZ2No() );
 			dGData.actionFlgInput = true;
@@ -147,7 +147,7 @@ public class ActEventControl : MonoBehaviour
 
 			// Same setup as entry but without OnLock, for a player who was already on the tile
 			// when input became free.
-			if( dGData.battleInfo.CheckBattle() == false && dGData.inputMode == 0 )
+			if( dGData.battleInfo.CheckBattle() == false && dGData.inputMode == 0 && actEvent.CheckEvent() == true )
 			{
 				dGData.actionFlgInput = true;
 				actEvent.CountUp();
