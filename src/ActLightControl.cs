@@ -89,8 +89,8 @@ public class ActLightControl : MonoBehaviour {
 	public void SetLightLock (bool lt, bool lk) {
 		actLight.data.lightingFlg = lt;
 		actLight.data.lockFlg = lk;
-		// Passes the inverted lightingFlg to OnOff, the same way the trigger handlers do.
-		actLight.OnOff(!actLight.data.lightingFlg, actLight.data.lockFlg);
+		// Passes lightingFlg to OnOff as requested.
+		actLight.OnOff(actLight.data.lightingFlg, actLight.data.lockFlg);
 	}
 
 	bool itemCheck() {
