@@ -239,9 +239,9 @@ public class ActSearchControl : MonoBehaviour
 	// プレイヤーが指定エリアに入った場合
 	void OnTriggerStay(Collider other)
 	{
-		if(dGData != null && procNo == 0)
+		if(dGData != null)
 		{
-			if(actSearch.data.keyFlg && dGData.actionKeyFlg)
+			if(procNo == 0 && actSearch.data.keyFlg && dGData.actionKeyFlg)
 			{
 				// Sets procNo to 2 before the state checks. If any check fails, this point is
 				// blocked until the key is released or the player leaves. This keeps one key press
@@ -259,7 +259,7 @@ public class ActSearchControl : MonoBehaviour
 						SearchProc();
 					}
 				}
-			}else if(procNo == 2){
+			}else if(procNo == 2 && !dGData.actionKeyFlg){
 				procNo = 0;
 			}
 		}
