@@ -710,6 +710,7 @@ public class ActSymbolEncountControl : MonoBehaviour {
     //-----------------------------------------------
     private void SetMove()
     {
+        turnDistCount = 0;
         moveEndXZ.NTXZSet(nowPosition.xz);
         // Moving only happens while the player's next tile differs from this symbol's tile. When
         // they match, the battle flag is raised instead and the symbol stays put.
