@@ -257,7 +257,11 @@ public class ActTrapControl : MonoBehaviour {
 							}
 							trapFlg = true;
 							SEPlay();
-							proc = 1;
+							if(animType > -1) {
+								proc = 1;
+							} else if(!actTrap.CheckTrap()) {
+								proc = 4;
+							}
 						}
 					}
 				}
