@@ -221,12 +221,15 @@ public class ActTreasureControl : MonoBehaviour {
 	///　トレジャーアクション
 	///***********************
 	public void ActionPlay() {
-		// Blocks other actions for the length of the call and resets the type afterwards.
+		// Blocks other actions for the length of the call and resets the type afterwards, unless
+		// GetItem found the inventory full and left them set for the delivery.
 		dGData.actionFlg = true;
 		dGData.actionType = actTreasure.head.actionType;
 		TBProc();
-		dGData.actionType = 0;
-		dGData.actionFlg = false;
+		if(maxFlg == false) {
+			dGData.actionType = 0;
+			dGData.actionFlg = false;
+		}
 	}
 
 	void OnTriggerEnter(Collider other) {
@@ -288,7 +291,7 @@ public class ActTreasureControl : MonoBehaviour {
 	public void GetItem() {
 
 		// After a restore, the item is rebuilt from the stored number before it is delivered.
-		if(itemSet._item == null && gets[0].getItem > -1) {
+		if(gets.Count > 0 && itemSet._item == null && gets[0].getItem > -1) {
 			SetItemLoad();
 		}
 
@@ -321,9 +324,11 @@ public class ActTreasureControl : MonoBehaviour {
 
 	void GetItemDisp() {
 
-		eic.ActionInit(itemSet._item.GetTBoxIconNo());
+		if(itemSet._item != null) {
+			eic.ActionInit(itemSet._item.GetTBoxIconNo());
+		}
 
-		if(gets.Count > 0) {
+		if(gets.Count > 0 && itemSet._item != null) {
 			dCData.inputDGMNC.DispInfoLog(itemSet._item.unique, itemSet.count);
 		} else {
 			dCData.inputDGMNC.DispInfoLog(string.Empty, 0);
