@@ -164,14 +164,14 @@ namespace AvgSystem{
 		/// ライトのセーブ情報を取得
 		/// </summary>
 		public avgViewLightData GetLights(){
-			// Colour is saved for the directional light only; point and spot light colours are not
-			// written.
+			// Colour is saved for every light.
 			avgViewLightData LightSave=new avgViewLightData();
 			if( Pointlight != null ){
 				LightSave.point.enable		= Pointlight.light.enabled;
 				LightSave.point.position	= new Vector3Serializer( Pointlight.transform.localPosition );
 				LightSave.point.intensity	= Pointlight.light.intensity;
 				LightSave.point.range		= Pointlight.light.range;
+				LightSave.point.color		= new ColorSerializer( Pointlight.light.color );
 			}
 			if( SpotlightL != null ){
 				LightSave.spotL.enable		= SpotlightL.light.enabled;
@@ -180,6 +180,7 @@ namespace AvgSystem{
 				LightSave.spotL.intensity	= SpotlightL.light.intensity;
 				LightSave.spotL.range		= SpotlightL.light.range;
 				LightSave.spotL.angle		= SpotlightL.light.spotAngle;
+				LightSave.spotL.color		= new ColorSerializer( SpotlightL.light.color );
 			}
 			if( SpotlightR != null ){
 				LightSave.spotR.enable		= SpotlightR.light.enabled;
@@ -188,6 +189,7 @@ namespace AvgSystem{
 				LightSave.spotR.intensity	= SpotlightR.light.intensity;
 				LightSave.spotR.range		= SpotlightR.light.range;
 				LightSave.spotR.angle		= SpotlightR.light.spotAngle;
+				LightSave.spotR.color		= new ColorSerializer( SpotlightR.light.color );
 			}
 			if( DirectLight != null ){
 				LightSave.direct.enable		= DirectLight.light.enabled;
