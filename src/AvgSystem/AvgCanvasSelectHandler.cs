@@ -103,6 +103,7 @@ public class AvgCanvasSelectHandler : ComponentsControlBase {
 	}
 
 	public void onSelected( int n ){
+		if( selectNum != -1 ) return;
 		selectNum							= n;
 		selectHide( selectNum );
 	}
