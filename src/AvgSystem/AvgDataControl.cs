@@ -1097,7 +1097,9 @@ namespace AvgSystem
 
         public void onClick()
         {
-            // Clicks are ignored while skip or auto is running, or while a skip stop is pending.
+            // Clicks are ignored while skip or auto is running, or while a skip stop is pending; a
+            // stop still pending after skip ended some other way is cleared.
+            if (m_ModeStop && skipMode == false) { m_ModeStop = false; }
             if (m_ModeStop || skipMode || autoMode) { return; }
 
             if (stageStatus == StageStatus.execViewTxt)
