@@ -103,17 +103,17 @@ namespace AvgSystem {
 					_index.filename = csv_data_single[0];
 					//ここから要素が変わります
 					string[] tags = csv_data_single[1].Split(';');
-					for (int i = 0; i < tags.Length; i++) {
+					for (int i = 0; i < tags.Length && i < _index.tag.Length; i++) {
 						_index.tag[i] = tags[i];
 					}
 					_index.saveName = csv_data_single[2];
-					for (int i = 0; i < tags.Length; i++) {
-						_index.filenameNext[i] = csv_data_single[i + 3];
+					for (int i = 0; i < _index.filenameNext.Length; i++) {
+						_index.filenameNext[i] = csv_data_single[i + 3] ?? string.Empty;
 					}
 					_index.invokeText = csv_data_single[9];
 					_index.invokeTextOpt = csv_data_single[10];
-					for (int i = 0; i < tags.Length; i++) {
-						_index.filenameNext[i] = csv_data_single[i + 3];
+					for (int i = 0; i < _index.filenameNext.Length; i++) {
+						_index.filenameNext[i] = csv_data_single[i + 3] ?? string.Empty;
 					}
 					indexList.Add(_index);
 				}
