@@ -350,7 +350,7 @@ public class BTLControl : MonoBehaviour
 	bool CheckStop ()
 	{
 		// A time of 0 counts as finished, which also covers a clip that has stopped and rewound.
-		if(asSE!=null && (asSE.time>=acSE.length || asSE.time==0) ) {
+		if(asSE!=null && (acSE==null || asSE.time>=acSE.length || asSE.time==0) ) {
 			return true;
 		}
 		return false;
