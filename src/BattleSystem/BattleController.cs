@@ -51,13 +51,13 @@ namespace BattleSystem
 			int k = 0;
 			// Builds one dungeon entry per run of parties sharing the same two-digit prefix, so
 			// parties must be sorted by that prefix. For names "01a","01b","02a", this gives
-			// entries 0 and 1, and did holds {0, 2}.
+			// entries 0 and 1, and did holds {1, 2}.
 			for(int i = 0 ; i < mobPartyList.Count ; i++){
 				if(i == 0){
 					dunList.AddItems(new object[]{ (k++).ToString()+":"+mobPartyList[i].name });
-					// The first entry always records 0, not the first party's prefix, so its
-					// filter in setMobList only matches parties whose prefix is 00.
-					did.Add(0);
+					// The first entry records the first party's prefix, so its filter in
+					// setMobList matches the parties of that run.
+					did.Add(int.Parse(mobPartyList[i].name.Substring(0,2)));
 				}else{
 					// Every party name must begin with two digits; a shorter or non-numeric name
 					// throws here and stops Start.
