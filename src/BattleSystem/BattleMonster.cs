@@ -177,6 +177,9 @@ namespace BattleSystem
 			          }
 								SetFlg = true;
 		          }
+		          else {
+								CmdInputRemove(ci.Count-1);
+		          }
 	            // All actions were queued at once above, so the loop over actions is ended.
 	            k = md.actCount;
 		        }
@@ -556,7 +559,11 @@ namespace BattleSystem
 		switch (wkci.GetSkill().type){
       case (int)SKILL_TYPE.ELEMENTAL:
       case (int)SKILL_TYPE.DEBUFF:
-        flg2 = SelectAttackSub(wkci,wkci.category.id);
+        int targetno;
+        if ((targetno = pp.GetAITarget(wkci,md.targetSelector,0))>-1){
+          wkci.targetNo = targetno;
+          flg2 = true;
+        }
         wkci.pattern = (int)COMMAND_PATTERN.MONSTER_M_TARGET;
         break;
 			case  (int)SKILL_TYPE.BUFF:
