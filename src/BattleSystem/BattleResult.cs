@@ -118,9 +118,10 @@ namespace BattleSystem
             // coroutineEnds holds one flag per party slot; empty slots are set true in setScreen.
             // Once all six are true, the first flag is reset so this block runs only once per
             // result.
-            if (coroutineEnds.FindIndex(a => a == false) == -1)
+            if (coroutineEnds.FindIndex(a => a == false) == -1 && !resultChecked)
             {
                 coroutineEnds[0] = false;
+                resultChecked = true;
 
                 // The drops go to the storage box only when the held items plus the new drops
                 // would go past the limit. Otherwise itemChoice is cleared, and OnResultViewEnd
@@ -299,6 +300,7 @@ namespace BattleSystem
 
         public bool skipFlag = false;
         public bool itemChoice = false;
+        private bool resultChecked = false;
 
         private UnityEngine.Coroutine[] barCoroutine = new Coroutine[6];
         private List<bool> coroutineEnds = new List<bool> { false, false, false, false, false, false };
@@ -311,6 +313,7 @@ namespace BattleSystem
         {
             sounds.PlayBgm("bgm/tn05_bgm21");
             skipFlag = false;
+            resultChecked = false;
             itemChoice = true;
             resultCulc();
             setScreen();
@@ -390,9 +393,9 @@ namespace BattleSystem
                 var mobData = mobCon.MonsterData.Find(a => a.id == mm.huntingLog[i].id);
                 //ドロップアイテム参照
                 int itemIndex = mobData.GetItemIndex();
-                // A monster with no drop entry ends the whole loop, so later kills in the log get
-                // no roll.
-                if (itemIndex == -1) { break; }
+                // A monster with no drop entry is skipped; later kills in the log still get a
+                // roll.
+                if (itemIndex == -1) { continue; }
                 // Rolls out of 1000. Example: rating 50 plus passive 10, thief 5 and dropOther 20
                 // gives an 85/1000 chance.
                 if (UnityEngine.Random.Range(0, 1000) < mobData.itemDrops[itemIndex].rating + mm.pl.GetPassive("PA014") + thief + dropOther)
