@@ -55,7 +55,7 @@ namespace BattleSystem {
 
 		public void SetHPList(MonsterPartyDataSet mp,int no,int per)
 		{
-			if (no < mp.member.Count)
+			if (no < mp.member.Count && no < hpdat.Count)
 			{
 				hpdat [no].gp.Clear ();
 				for (int i=0;i<mp.member [no].monsterData.Count;i++)
