@@ -138,6 +138,8 @@ namespace BattleSystem
             // state.
             panels[elm].transform.position = new Vector3( 0, 0, 0 );
             panels[elm].GetComponent<SpriteRenderer>().enabled = false;
+            iTween.Stop(panels[elm], "color");
+            panels[elm].GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
             push = true;
             stage = 0;
         }

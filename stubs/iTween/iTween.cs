@@ -203,6 +203,18 @@ public class iTween
         }
     }
 
+    // Stops the object's tweens of one type ("color", "move", ...).
+    public static void Stop(GameObject target, string type)
+    {
+        foreach (iTween t in running.ToArray())
+        {
+            if (ReferenceEquals(t.target, target) && t.type == type)
+            {
+                t.Dispose();
+            }
+        }
+    }
+
     void Dispose()
     {
         stopped = true;
