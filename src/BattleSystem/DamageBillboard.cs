@@ -46,9 +46,9 @@ namespace BattleSystem
         // Use this for initialization
         void Start()
         {
-            while (this.targetCamera == null) this.targetCamera = Camera.main;
+            this.targetCamera = Camera.main;
 
-            _cameraTransform = this.targetCamera.transform;
+            if (this.targetCamera != null) _cameraTransform = this.targetCamera.transform;
             _transform = transform;
             startTime = Time.time;
 

@@ -42,11 +42,11 @@ namespace BattleSystem
 
 		void Start () {
 
-			// Spins until a main camera exists; with none tagged this never returns.
-			while (targetCamera == null) {
-				targetCamera = Camera.main;
+			// Takes the main camera if one is tagged; otherwise the camera fields stay empty.
+			targetCamera = Camera.main;
+			if (targetCamera != null) {
+				_cameraTransform = targetCamera.transform;
 			}
-			_cameraTransform = targetCamera.transform;
 			_transform= this.transform;
 
 			startTime = Time.time;
