@@ -432,8 +432,11 @@ public class Buff
 		for (int i = 0; i < data.Count; i++)
 		{
 			// ex is a percentage, and the result is truncated: remain 10 with ex 150 gives 15,
-			// remain 3 with ex 50 gives 1.
-			data[i].remain = (int)((float)(data[i].remain * ex) / 100f);
+			// remain 3 with ex 50 gives 1. Permanent entries (remain -1) are left as they are.
+			if (data[i].remain != -1)
+			{
+				data[i].remain = (int)((float)(data[i].remain * ex) / 100f);
+			}
 		}
 	}
 
