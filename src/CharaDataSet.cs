@@ -867,6 +867,7 @@ public class CharaDataSet
         GetPassiveSkillList();
         foreach(SkillDataSet sd in passiveSkillList){
             if(sd.CheckPassiveID(id, gameDatas.Instance.userData.PlayerPartyData.member.FindIndex(a => a == id), 6, sid) > -1){
+                retVal = true;
                 break;
             }
         }
@@ -975,16 +976,16 @@ public class CharaDataSet
     public void AddEquipstatus(EquipIndex ei, ItemDataSet it){
         try{
             ItemDataSet t_it;
+            // The slot is taken from the item's equipment name parsed as EquipIndex. A main weapon
+            // goes to slot 0 and a two-handed item to ei. The name is read first, so an unknown
+            // name changes nothing. Any exception is caught and ignored.
+            EquipIndex eiTmp = it.equipment == "Main Weapon" ? EquipIndex.bgr : it.equipment == "両装" ? ei : (EquipIndex)(int)Enum.Parse(typeof(EquipIndex), it.equipment);
             // The item already in the slot is released: hangar -1 unassigns it and count[1] = 1
             // marks it available again.
-            if((t_it = itdat.Find(x => x.id == equip[(int)ei].id)) != null){
+            if((t_it = uidat.Find(x => x.id == equip[(int)ei].id)) != null){
                 t_it.hangar = -1;
                 t_it.count[1] = 1;
             }
-            // The slot is taken from the item's equipment name parsed as EquipIndex, not from ei.
-            // Any exception is caught and ignored, so a failure partway leaves the earlier steps
-            // applied.
-            EquipIndex eiTmp = (EquipIndex)(int)Enum.Parse(typeof(EquipIndex), it.equipment);
             equip[(int)eiTmp].SetEquip(it);
             // The new item records its wearer through hangar = id, and count[1] = 0 marks it in
             // use.
@@ -1165,7 +1166,7 @@ public class CharaDataSet
     public int CheckStatusLevel(int cnt){
         // Values are banded from 0 (90 or more) down to 8 (-50 or less). 0 exactly is band 5.
         // Positive values from 1 to 24 are band 4.
-        int val = resist[cnt];
+        int val = cnt;
         if(val >= 90)
             return 0;
         else if(val >= 75)
@@ -1219,10 +1220,10 @@ public class CharaDataSet
         }
     }
     public void SetStatusHpMax(int cor){
-        status.hp.SetMax((int)((basic.hp.max + (growth.hp.max * level) + passive.hp.max + aggregate.hp.max) * (1 + (cor / 100))));
+        status.hp.SetMax((int)((basic.hp.max + (growth.hp.max * level) + passive.hp.max + aggregate.hp.max) * (1 + (cor / 100f))));
     }
     public void SetStatusMpMax(int cor){
-        status.mp.SetMax((int)((basic.mp.max + (growth.mp.max * level) + passive.mp.max + aggregate.mp.max) * (1 + (cor / 100))));
+        status.mp.SetMax((int)((basic.mp.max + (growth.mp.max * level) + passive.mp.max + aggregate.mp.max) * (1 + (cor / 100f))));
     }
     public void SetStatusPow(int cor){
         float eff = GetDayNight();
@@ -1591,6 +1592,7 @@ public class CharaDataSet
 
     public int GetPassive(string sid){
         int result = 0;
+        GetPassiveSkillList();
         foreach(SkillDataSet sd in passiveSkillList){
 			SkillEffect se = sd.effect.Find(a => a.id == sid);
             // Skills count when their trigger condition is at most BattleTurn and their level is
