@@ -668,8 +668,9 @@ namespace Conditions
 				result = (gameDatas.Instance.userData.debugLevel == 0);
 				break;
 			case 131:
-				// This case only ever sets false. When the flag-66 condition holds, the result
-				// keeps its starting value of false.
+				// This case starts from true. When the flag-66 condition does not hold, the result
+				// is set to false.
+				result = true;
 				if (iabd_q103106 != 1)
 				{
 					result = false;
