@@ -579,6 +579,7 @@ namespace CoreSystem
         {
             if (bgm.file != fn)
             {
+                bgm.Source.DOKill();
                 m_playDeley = fn;
                 StopPlayDelayBgm();
             }
@@ -596,6 +597,7 @@ namespace CoreSystem
         // fn//
         public void PlayBgm(string fn)
         {
+            bgm.Source.DOKill();
             bgm.Play(fn, 0, true, false, bgmmodes);
         }
 		
@@ -605,6 +607,7 @@ namespace CoreSystem
         // fn//
         public void PlayBgm(string fn, float tm)
         {
+            bgm.Source.DOKill();
             bgm.Play(fn, 0, true, false, bgmmodes, tm);
         }
 		
@@ -619,6 +622,7 @@ namespace CoreSystem
         // fn//
         public void PlayBgm(AudioClip fn)
         {
+            bgm.Source.DOKill();
             bgm.Play(fn, 0, true, false, bgmmodes);
         }
 
@@ -775,6 +779,7 @@ namespace CoreSystem
 
             if (assign == null) assign = audiox[0];
 
+            assign.name = n;
             assign.Play(fn, dl, false, false, md);
         }
 
@@ -822,6 +827,7 @@ namespace CoreSystem
 
             if (assign == null) assign = audios[0];
 
+            assign.name = n;
             assign.Play(fn, dl, false, false, md);
         }
 
@@ -846,6 +852,7 @@ namespace CoreSystem
 
             if (assign == null) assign = audios[0];
 
+            assign.name = n;
             assign.Play(cp, dl, false, false, md);
         }
 
