@@ -93,6 +93,11 @@ namespace CoreSystem
 		/// </summary>
 		Transform m_DrugPlaneBack;
 
+		/// <summary>
+		/// Drag plane: Sibling index for return.
+		/// </summary>
+		int m_SiblingIndexBack;
+
 
 		/// <summary>
 		/// Fixed display position?
@@ -228,7 +233,8 @@ namespace CoreSystem
 
 
 				//Block raycast and drag detection.
-				m_dragTarget.GetComponent<CanvasGroup>().blocksRaycasts = false;
+				CanvasGroup beginGroup = m_dragTarget.GetComponent<CanvasGroup>();
+				if (beginGroup != null) beginGroup.blocksRaycasts = false;
 
 				//Setting the drag plane: the drag plane always puts FR.
 				{
@@ -236,6 +242,7 @@ namespace CoreSystem
 					// The old parent is stored before reparenting so OnEndDrag can put the target
 					// back.
 					m_DrugPlaneBack = m_dragTarget.transform.parent;
+					m_SiblingIndexBack = m_dragTarget.transform.GetSiblingIndex();
 
 					GameObject g = GameObject.Find(DrugPlane);
 					// Moving under the named plane draws the target above its former siblings;
@@ -278,6 +285,7 @@ namespace CoreSystem
 				{
 					m_dragTarget.transform.SetParent(m_DrugPlaneBack);
 				}
+				m_dragTarget.transform.SetSiblingIndex(m_SiblingIndexBack);
 
 				// Listeners run while the target is still at the drop point and before it is moved
 				// back.
@@ -379,11 +387,11 @@ namespace CoreSystem
 
 			//Adjust the position so that it fits on the screen.
 			if (x < 0) x = 0;
-			// Clamp bounds are fixed at 1280 by 720 in world units; a point such as (1400, -20)
-			// becomes (1280, 0).
-			if (x > 1280f) x = 1280f;
+			// Clamp bounds are the screen size in pixels; on a 1280 by 720 screen a point such as
+			// (1400, -20) becomes (1280, 0).
+			if (x > Screen.width) x = Screen.width;
 			if (y < 0) y = 0;
-			if (y > 720f) y = 720f;
+			if (y > Screen.height) y = Screen.height;
 
 
 			m_dragTarget.transform.position = new Vector2(x, y);

@@ -202,6 +202,7 @@ namespace CoreSystem
 
 				// Remembered so the item can go back under its own parent when the drag ends.
 				m_DrugPlaneBack = m_dragTarget.transform.parent;
+				m_SiblingIndexBack = m_dragTarget.transform.GetSiblingIndex();
 
 				// A null DrugPlane also passes this test, and GameObject.Find would then be given
 				// null.
@@ -236,6 +237,7 @@ namespace CoreSystem
 		/// </summary>
 		public static string DrugPlane;
 		protected Transform m_DrugPlaneBack;
+		protected int m_SiblingIndexBack;
 
 
 
@@ -267,6 +269,7 @@ namespace CoreSystem
 					m_dragTarget.transform.SetParent( m_DrugPlaneBack );
 					
 				}
+				m_dragTarget.transform.SetSiblingIndex( m_SiblingIndexBack );
 
 
 				m_OnEndDrag.Invoke( new coreButtonEventData( coreExpanderBase<X>.selectTarget, coreExpanderBase<X>.selectTargetDrop, eventData ) );
@@ -347,12 +350,11 @@ namespace CoreSystem
 				}
 
 
-				// Keeps the item inside a fixed 1280x720 area of world space, in the same units as
-				// pointer positions.
+				// Keeps the item inside the screen, in the same units as pointer positions.
 				if(PosX<0)PosX=0;
-				if(PosX>1280f)PosX= 1280f;
+				if(PosX>Screen.width)PosX= Screen.width;
 				if(PosY<0)PosY=0;
-				if(PosY>720f)PosY= 720f;
+				if(PosY>Screen.height)PosY= Screen.height;
 
 				m_dragTarget.transform.position= new Vector2( PosX, PosY);
 

@@ -242,6 +242,11 @@ namespace UnityEngine
             return children[index];
         }
 
+        public int GetSiblingIndex()
+        {
+            return parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
+        }
+
         public void SetSiblingIndex(int index)
         {
             if (parentTransform == null)
