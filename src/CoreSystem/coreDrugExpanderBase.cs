@@ -290,9 +290,9 @@ namespace CoreSystem
 
 			}
 
-			// This switches on the CanvasGroup of this component's own object, which is the object
-			// switched off at drag start only when the drag target is that same object.
-			GetComponent<CanvasGroup>().blocksRaycasts = true;
+			// This switches on the CanvasGroup of the drag target, the object switched off at drag
+			// start.
+			m_dragTarget.GetComponent<CanvasGroup>().blocksRaycasts = true;
 			if ( EventSystem.current != null )
 			{
 				EventSystem.current.SetSelectedGameObject(null);
