@@ -190,8 +190,8 @@ namespace CoreSystem
             
             Toggle[] tgs = tg.GetComponentsInChildren<Toggle>();
             if (tgs.Length == 0) return;
-            // A negative index is not rejected and would throw on the next line.
-            if (nm >= tgs.Length) return;
+            // A negative index, such as -1 from GetToggle, leaves the group with no selection.
+            if (nm < 0 || nm >= tgs.Length) return;
 
             tgs[nm].isOn = true;
         }
