@@ -117,7 +117,7 @@ public class EffPanel : MonoBehaviour {
         if (fifoSwitch.Count > 0)
         {
             procFlg = true;
-            if (fifoSwitch[0] != fifoFlg)
+            if (fifoSwitch[0] != fifoFlg || fifoSwitchCur == 0)
             {
                 dGData.fifoProcFlg = true;
                 fifoSwitchCur = fifoSwitch[0];
