@@ -90,6 +90,9 @@ public class InformationLogControl : ComponentsControlBase
 		if(coroutine != null)
 		{
 			StopCoroutine(coroutine);
+			isMotion = false;
+			m_LogLines.GetComponent<RectTransform>().DOKill();
+			m_LogLines.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
 		}
 		coroutine = null;
 
@@ -106,6 +109,9 @@ public class InformationLogControl : ComponentsControlBase
 		if(coroutine != null)
 		{
 			StopCoroutine(coroutine);
+			isMotion = false;
+			m_LogLines.GetComponent<RectTransform>().DOKill();
+			m_LogLines.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
 		}
 		coroutine = null;
 
@@ -137,7 +143,7 @@ public class InformationLogControl : ComponentsControlBase
 		if( ( coroutine == null ) && Logs[0].GetComponent<InformationLogHandler>().isTimeOut )
 		{
 			this.coroutine = LogTimeOutMotion();
-			StartCoroutine(LogTimeOutMotion());
+			StartCoroutine(this.coroutine);
 		}
 	}
 
