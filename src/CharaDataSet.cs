@@ -964,11 +964,11 @@ public class CharaDataSet
         if(stamp == 0) stamp = 1;
 
         // Code 1 means a job mismatch. Code 2 means a gender mismatch, where -1 allows any gender.
-        // Code 3 is raised when level is at or above the item's nonzero level value. Code 0 means
+        // Code 3 is raised when level is below the item's nonzero level value. Code 0 means
         // the item may be equipped.
         if((stamp & it.equipLimit.exclusive) == 0) return 1;
         if(gender != it.equipLimit.gender && it.equipLimit.gender != -1) return 2;
-        if(level >= it.equipLimit.level && it.equipLimit.level != 0) return 3;
+        if(level < it.equipLimit.level && it.equipLimit.level != 0) return 3;
         return 0;
     }
 

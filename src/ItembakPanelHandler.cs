@@ -220,7 +220,7 @@ public class ItembakPanelHandler : ComponentsControlBase, IDrawUpdateHandler, IS
 		{
 			return false;
 		}
-		if (ch.level >= it.equipLimit.level && it.equipLimit.level != 0)
+		if (ch.level < it.equipLimit.level && it.equipLimit.level != 0)
 		{
 			return false;
 		}
@@ -310,7 +310,7 @@ public class ItembakPanelHandler : ComponentsControlBase, IDrawUpdateHandler, IS
 			{
 				itemCView component = ev.selectTarget.GetComponent<itemCView>();
 				// Moves the whole held count into storage and clears the held count.
-				component.itemData.count[2] = component.itemData.count[1];
+				component.itemData.count[2] += component.itemData.count[1];
 				component.itemData.count[1] = 0;
 				DrawUpdateHandler.CallDrawUpdate();
 			}
