@@ -88,6 +88,8 @@ public class LoadGuageControl : MonoBehaviour
         //コルーチンが有効なら
         if (ldcor != null)
         {
+            //コルーチンの動作を停止させる
+            StopCoroutine(ldcor);
             //コルーチンを中止してNULL
             ldcor = null;
         }
