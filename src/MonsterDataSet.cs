@@ -493,22 +493,22 @@ public class MonsterDataSet
   //パッシブ等の補正を基礎能力値に加算した後、増減値を乗算する。
   public void SetStatusHpMax(int cor, int breakCounter)
   {
-    // cor / 100 is integer division, so any cor below 100 adds nothing; 50 gives a factor of 1,
-    // 150 gives 2.
-    int dCor = (this.CalcHPMax() + this.passive.hp.max) * (1 + cor / 100);
+    // cor / 100 is float division, so 50 gives a factor of 1.5,
+    // 150 gives 2.5.
+    int dCor = (int)((this.CalcHPMax() + this.passive.hp.max) * (1 + cor / 100f));
     this.status.hp.SetMax(dCor);
   }
   public void SetStatusMpMax(int cor, int breakCounter)
   {
-    int dCor = (this.CalcMPMax() + this.passive.mp.max) * (1 + cor / 100);
+    int dCor = (int)((this.CalcMPMax() + this.passive.mp.max) * (1 + cor / 100f));
     this.status.mp.SetMax(dCor);
   }
   public void SetStatusPow(int cor, int breakCounter)
   {
     var dayNight = this.GetDayNight();
-    // Unlike the HP form, the factor here is (1 + dayNight + cor) / 100, so with dayNight 0 and
-    // cor 0 the stat is multiplied by 0.01, not by 1.
-    float dCor = (this.CalcPow() + this.passive.pow) * (float)((1 + dayNight + cor) / 100.0);
+    // The factor here is 1 + (dayNight + cor) / 100, so with dayNight 0 and
+    // cor 0 the stat is multiplied by 1.
+    float dCor = (this.CalcPow() + this.passive.pow) * (float)(1 + (dayNight + cor) / 100.0);
     // With a break counter the stat is raised by 25% plus the BU026 buff value as a percent; 10
     // gives a factor of 1.35.
     float breakCor = (breakCounter <= 0) ? 1.00f : 1.25f + this.buff.CheckBuff("BU026") / 100f;
@@ -517,35 +517,35 @@ public class MonsterDataSet
   public void SetStatusDef(int cor, int breakCounter)
   {
     var dayNight = this.GetDayNight();
-    float dCor = (this.CalcDef() + this.passive.def) * (float)((1 + dayNight + cor) / 100.0);
+    float dCor = (this.CalcDef() + this.passive.def) * (float)(1 + (dayNight + cor) / 100.0);
     float breakCor = (breakCounter <= 0) ? 1.00f : 1.25f + this.buff.CheckBuff("BU026") / 100f;
     this.status.def = (int)(dCor * breakCor);
   }
   public void SetStatusAgi(int cor, int breakCounter)
   {
     var dayNight = this.GetDayNight();
-    float dCor = (this.CalcAgi() + this.passive.agi) * (float)((1 + dayNight + cor) / 100.0);
+    float dCor = (this.CalcAgi() + this.passive.agi) * (float)(1 + (dayNight + cor) / 100.0);
     float breakCor = (breakCounter <= 0) ? 1.00f : 1.25f + this.buff.CheckBuff("BU026") / 100f;
     this.status.agi = (int)(dCor * breakCor);
   }
   public void SetStatusTec(int cor, int breakCounter)
   {
     var dayNight = this.GetDayNight();
-    float dCor = (this.CalcTec() + this.passive.tec) * (float)((1 + dayNight + cor) / 100.0);
+    float dCor = (this.CalcTec() + this.passive.tec) * (float)(1 + (dayNight + cor) / 100.0);
     float breakCor = (breakCounter <= 0) ? 1.00f : 1.25f + this.buff.CheckBuff("BU026") / 100f;
     this.status.tec = (int)(dCor * breakCor);
   }
   public void SetStatusMnd(int cor, int breakCounter)
   {
     var dayNight = this.GetDayNight();
-    float dCor = (this.CalcMnd() + this.passive.mnd) * (float)((1 + dayNight + cor) / 100.0);
+    float dCor = (this.CalcMnd() + this.passive.mnd) * (float)(1 + (dayNight + cor) / 100.0);
     float breakCor = (breakCounter <= 0) ? 1.00f : 1.25f + this.buff.CheckBuff("BU026") / 100f;
     this.status.mnd = (int)(dCor * breakCor);
   }
   public void SetStatusShe(int cor, int breakCounter)
   {
     var dayNight = this.GetDayNight();
-    float dCor = (this.CalcShe() + this.passive.she) * (float)((1 + dayNight + cor) / 100.0);
+    float dCor = (this.CalcShe() + this.passive.she) * (float)(1 + (dayNight + cor) / 100.0);
     float breakCor = (breakCounter <= 0) ? 1.00f : 1.25f + this.buff.CheckBuff("BU026") / 100f;
     this.status.she = (int)(dCor * breakCor);
   }
