@@ -508,7 +508,7 @@ public class NTAStar : MonoBehaviour {
                 wked--;
             }
             if (wkst >= wked) break;
-            pivot = wked;
+            if (pivot == wkst) pivot = wked; else if (pivot == wked) pivot = wkst;
             wkNode = choiceNode[wkst];
             choiceNode[wkst++] = choiceNode[wked];
             choiceNode[wked--] = wkNode;

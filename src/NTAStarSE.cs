@@ -273,6 +273,7 @@ public class NTAStarSE:MonoBehaviour
 			case 100:											// 終了
 				MapNodeClear();
 				
+				nTASE.data.moveFlg = true;						// 移動指示
 				searchProc = 1;
 
 				searchNextFlg = false;							// タートル処理停止
@@ -766,9 +767,13 @@ public class NTAStarSE:MonoBehaviour
 				break;
 			}
 			
-			// After a swap the pivot index follows wked, because comparisons use the index rather
-			// than a saved pivot node.
-			pivot = wked;
+			// After a swap the pivot index follows the pivot element, because comparisons use the
+			// index rather than a saved pivot node.
+			if(pivot == wkst){
+				pivot = wked;
+			}else if(pivot == wked){
+				pivot = wkst;
+			}
 
 			wkNode       = choiceNode[wkst];
 			choiceNode[wkst++] = choiceNode[wked];

@@ -730,7 +730,11 @@ public class NTAStarSE2 : MonoBehaviour {
 			if (wkst >= wked) {
 				break;
 			}
-			pivot = wked;
+			if (pivot == wkst) {
+				pivot = wked;
+			} else if (pivot == wked) {
+				pivot = wkst;
+			}
 			//swap
 			wkNode = choiceNode [wkst];
 			choiceNode [wkst++] = choiceNode [wked];
