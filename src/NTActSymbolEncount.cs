@@ -113,15 +113,15 @@ public class NTActSymbolEncount {
 		head.actionOffset = se.head.actionOffset;					// アクションオフセット
 		head.actionType = se.head.actionType;						// アクションタイプ
 		data.playerAnimFlg = se.data.playerAnimFlg;					// プレイヤーアニメ
-		data.actionPosition = se.data.actionPosition;				// 配置座標
+		data.actionPosition = new NTPosition(se.data.actionPosition);	// 配置座標
 		data.actionActive = se.data.actionActive;					// 表示状態
-		data.targetPosition = se.data.targetPosition;				// 現在座標
+		data.targetPosition = new NTPosition(se.data.targetPosition);	// 現在座標
 		data.keyFlg = se.data.keyFlg;								// キー制御
 		data.actionDir = se.data.actionDir;							// 方向
 		data.enemyType = se.data.enemyType;							// 敵タイプ
 		data.displayFlg = se.data.displayFlg;						// 表示フラグ
 		data.moveArea = CloneObj.CloneObject(se.data.moveArea);		// 移動エリア
-		data.moveAreaAll = se.data.moveAreaAll;						// 移動エリア全体
+		data.moveAreaAll = new MoveArea(se.data.moveAreaAll);		// 移動エリア全体
 		data.searchRangeSE = se.data.searchRangeSE;					// 探索エリア	
 		data.checkPointCount = se.data.checkPointCount;				// チェックポイント数
 		data.checkPoint = CloneObj.CloneObject(se.data.checkPoint);		// チェックポイント
@@ -409,9 +409,9 @@ public class NTActSymbolEncount {
 			ps.XZSet(i, data.moveAreaAll.end.xz.z);
 			ms[ps.XZ2No()].directBit = ms[ps.XZ2No()].directBit & 14;
 		}
-		// This loop uses < rather than <=, so the cell at end z on the west and east edges is not
-		// masked here. The north pass above still masks its north bit.
-		for (int i = data.moveAreaAll.start.xz.z; i < data.moveAreaAll.end.xz.z; i++) {
+		// This loop uses <=, so the cell at end z on the west and east edges is also masked here.
+		// The north pass above masks its north bit.
+		for (int i = data.moveAreaAll.start.xz.z; i <= data.moveAreaAll.end.xz.z; i++) {
 			// 西
 			ps.XZSet(data.moveAreaAll.start.xz.x, i);
 			ms[ps.XZ2No()].directBit = ms[ps.XZ2No()].directBit & 7;
