@@ -80,7 +80,7 @@ public class NTBattleInfo {
 		battleFlg = dat.battleFlg;
 		battleType = dat.battleType;
 		battleResult = dat.battleResult;
-		battlePartyNo = dat.battlePartyNo;
+		battleRound = dat.battleRound;
 		battlePartyNo = dat.battlePartyNo;
 		battleActIndex = dat.battleActIndex;
 		battleResultCheck = 0;
