@@ -83,6 +83,9 @@ public class NTInputCheck: MonoBehaviour
 
     bool    optFlg;
 
+    int     keyDownBits;
+    int     fixedKeyDownBits;
+
     /// <summary>
     /// inputMode 1000 is the blocked state that inputModeCheck treats as "menu open". It clears
     /// keys each frame and keeps optFlg set until inputMode returns to 0.
@@ -211,6 +214,8 @@ public class NTInputCheck: MonoBehaviour
 	/// physics step, so per-call timing uses Time.time rather than a frame count.
 	/// </summary>
 	void FixedUpdate () {
+        fixedKeyDownBits = keyDownBits;
+        keyDownBits = 0;
         // When the "statusCanvasDungeon" modal check fails, the whole frame is skipped, including
         // the speed and mini-map updates at the bottom.
         if (!CoreModal.checkModal("statusCanvasDungeon"))
@@ -296,6 +301,31 @@ public class NTInputCheck: MonoBehaviour
         // Runs every frame that passes the modal check, even when input is blocked above.
         UIMod.GameSpeed.Instance.Update();
         UIMod.MiniMap.Instance.UpdateView();
+    }
+
+    void Update()
+    {
+        keyDownBits |= KeyDownBits();
+    }
+
+    private int KeyDownBits()
+    {
+        int bits = 0;
+        if (Input.GetKeyDown(KeyCode.LeftShift) || Input.GetKeyDown(KeyCode.RightShift)) {
+            bits |= 1;
+        }
+        for (int i = 0; i < 10; i++) {
+            if (Input.GetKeyDown(KeyCode.Alpha0 + i) || Input.GetKeyDown(KeyCode.Keypad0 + i)) {
+                bits |= 2 << i;
+            }
+        }
+        if (Input.GetKeyDown(KeyCode.F1)) {
+            bits |= 1 << 11;
+        }
+        if (Input.GetKeyDown(KeyCode.F2)) {
+            bits |= 1 << 12;
+        }
+        return bits;
     }
 
     void OnDestroy()
@@ -409,19 +439,19 @@ public class NTInputCheck: MonoBehaviour
             inputSpaceFlg = true;
         }
 
-        dGData.inputKey.inputKeyShift = Input.GetKeyDown(KeyCode.LeftShift) || Input.GetKeyDown(KeyCode.RightShift);
-        dGData.inputKey.inputKey0 = Input.GetKeyDown(KeyCode.Alpha0) || Input.GetKeyDown(KeyCode.Keypad0);
-        dGData.inputKey.inputKey1 = Input.GetKeyDown(KeyCode.Alpha1) || Input.GetKeyDown(KeyCode.Keypad1);
-        dGData.inputKey.inputKey2 = Input.GetKeyDown(KeyCode.Alpha2) || Input.GetKeyDown(KeyCode.Keypad2);
-        dGData.inputKey.inputKey3 = Input.GetKeyDown(KeyCode.Alpha3) || Input.GetKeyDown(KeyCode.Keypad3);
-        dGData.inputKey.inputKey4 = Input.GetKeyDown(KeyCode.Alpha4) || Input.GetKeyDown(KeyCode.Keypad4);
-        dGData.inputKey.inputKey5 = Input.GetKeyDown(KeyCode.Alpha5) || Input.GetKeyDown(KeyCode.Keypad5);
-        dGData.inputKey.inputKey6 = Input.GetKeyDown(KeyCode.Alpha6) || Input.GetKeyDown(KeyCode.Keypad6);
-        dGData.inputKey.inputKey7 = Input.GetKeyDown(KeyCode.Alpha7) || Input.GetKeyDown(KeyCode.Keypad7);
-        dGData.inputKey.inputKey8 = Input.GetKeyDown(KeyCode.Alpha8) || Input.GetKeyDown(KeyCode.Keypad8);
-        dGData.inputKey.inputKey9 = Input.GetKeyDown(KeyCode.Alpha9) || Input.GetKeyDown(KeyCode.Keypad9);
-        dGData.inputKey.inputKeyF1 = Input.GetKeyDown(KeyCode.F1);
-        dGData.inputKey.inputKeyF2 = Input.GetKeyDown(KeyCode.F2);
+        dGData.inputKey.inputKeyShift = (fixedKeyDownBits & 1) != 0;
+        dGData.inputKey.inputKey0 = (fixedKeyDownBits & (2 << 0)) != 0;
+        dGData.inputKey.inputKey1 = (fixedKeyDownBits & (2 << 1)) != 0;
+        dGData.inputKey.inputKey2 = (fixedKeyDownBits & (2 << 2)) != 0;
+        dGData.inputKey.inputKey3 = (fixedKeyDownBits & (2 << 3)) != 0;
+        dGData.inputKey.inputKey4 = (fixedKeyDownBits & (2 << 4)) != 0;
+        dGData.inputKey.inputKey5 = (fixedKeyDownBits & (2 << 5)) != 0;
+        dGData.inputKey.inputKey6 = (fixedKeyDownBits & (2 << 6)) != 0;
+        dGData.inputKey.inputKey7 = (fixedKeyDownBits & (2 << 7)) != 0;
+        dGData.inputKey.inputKey8 = (fixedKeyDownBits & (2 << 8)) != 0;
+        dGData.inputKey.inputKey9 = (fixedKeyDownBits & (2 << 9)) != 0;
+        dGData.inputKey.inputKeyF1 = (fixedKeyDownBits & (1 << 11)) != 0;
+        dGData.inputKey.inputKeyF2 = (fixedKeyDownBits & (1 << 12)) != 0;
 
         dGData.mouseWheel = Input.GetAxis("Mouse ScrollWheel");
 
@@ -807,7 +837,7 @@ public class NTInputCheck: MonoBehaviour
 
 	void TouchCheckProc() {
 		
-		if (dGData.inputMode == 0 && !dGData.moveStopFlg) {
+		if (dGData.inputMode == 0 && !dGData.moveStopFlg && Input.touchCount > 0) {
 			dGData.inputKeyMove = -2;
 			dGData.inputKeyDir = -1;
 			// Touch 0 only. Multi-touch input beyond the first finger is ignored.
