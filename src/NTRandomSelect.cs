@@ -90,6 +90,11 @@ public class NTRandomSelect
 					allVal += dat[i].val;
 				}
 
+				if(allVal <= 0)
+				{
+					break;
+				}
+
 				selVal = UnityEngine.Random.Range(0, allVal);
 	
 				position = PositionCheck(selVal);
@@ -121,15 +126,19 @@ public class NTRandomSelect
 
 			int selVal = UnityEngine.Random.Range(0, allVal);
 			
-			ret = dat[PositionCheck(selVal)].id;
+			int position = PositionCheck(selVal);
+
+			if(position < dat.Count)
+			{
+				ret = dat[position].id;
+			}
 		}
 
 		return ret;
 	}
 
 	/// <summary>
-	/// Draws are weighted only over entries with use at most nowmp, but PositionCheck walks all
-	/// entries, so the chosen index can land on one whose use exceeds nowmp.
+	/// Draws are weighted only over entries with use at most nowmp, and only those can be chosen.
 	/// </summary>
 	public List<int> Gets(int sel, int nowmp)
 	{
@@ -147,6 +156,7 @@ public class NTRandomSelect
 
 				int allVal = 0;
 				int i;
+				chk = false;
 
 				for(i = 0; i < dat.Count; i++)
 				{
@@ -164,9 +174,24 @@ public class NTRandomSelect
 
 				int selVal = UnityEngine.Random.Range(0, allVal);
 				
-				int position = PositionCheck(selVal);
+				int position = dat.Count;
+				int acc = 0;
+
+				for(i = 0; i < dat.Count; i++)
+				{
+					if(dat[i].use <= nowmp)
+					{
+						acc += dat[i].val;
+
+						if(acc > selVal)
+						{
+							position = i;
+							break;
+						}
+					}
+				}
 	
-				// PositionCheck returns dat.Count when no running total passes selVal, which would
+				// position stays dat.Count when no running total passes selVal, which would
 				// index past the end.
 				if(dat.Count <= position)
 				{

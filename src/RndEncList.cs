@@ -64,7 +64,7 @@ public class RndEncList {
 
             // 一つのみ抽出で決定
             if (rs.dat.Count > 0) {
-                ret = rs.Gets(1)[0];
+                ret = rs.Gets();
             }
         }
 
