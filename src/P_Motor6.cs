@@ -542,7 +542,7 @@ public class P_Motor6 : MonoBehaviour
 
                 // Only the button and mouse modes set the target here; mode 3 already set it in
                 // AutoMoveNextDirSet.
-                if ((dGData.inputType == 1 || dGData.inputType == 2) && !dGData.rotateFlg && !dGData.actionKeyFlg)
+                if ((dGData.inputType == 1 || dGData.inputType == 2) && dGData.moveType == 1 && !dGData.rotateFlg && !dGData.actionKeyFlg)
                 {
                     switch (dGData.moveDir)
                     {
@@ -1256,7 +1256,7 @@ public class P_Motor6 : MonoBehaviour
 
                 if (myTransform.position.x + moveDir.x > moveEndXZ.XZ2UnityX())
                 {
-                    if (myTransform.position.x + moveDir.x <= moveEndXZ.XZ2UnityX() + (dGData.blockSizeX - dGData.turnDist[dGData.turnDistCount]))
+                    if (actionType != 7 && myTransform.position.x + moveDir.x <= moveEndXZ.XZ2UnityX() + (dGData.blockSizeX - dGData.turnDist[dGData.turnDistCount]))
                     {
                         dGData.turnCount.Inc();
                         dGData.turnDistCount++;
