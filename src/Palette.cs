@@ -42,28 +42,34 @@ public class Palette
     /// <summary>
     /// コンストラクタ
     /// </summary>
-    public Palette(Palette dat)
+    public Palette(Palette dat) : this()
     {
         // Rehydrates the source palette in place: any slot with an id but no resolved data gets
-        // its definition from the user data. The new instance's own skills list is left
-        // unassigned.
+        // its definition from the user data. The new instance's slots then take over the source's
+        // contents.
+        int i = 0;
         foreach (SkillList sl in dat.skills)
         {
             if ((sl.id > -1) && (sl.skillData == null))
             {
                 sl.Set(sdat.Find((SkillDataSet a) => { return (a.id == sl.id); }));
             }
+            if (sl.id > -1) skills[i].Set(sl); else skills[i].Clear();
+            i++;
         }
     }
 
     public void Set(Palette dat)
     {
+        int i = 0;
         foreach (SkillList sl in dat.skills)
         {
             if ((sl.id > -1) && (sl.skillData == null))
             {
                 sl.Set(sdat.Find((SkillDataSet a) => { return (a.id == sl.id); }));
             }
+            if (sl.id > -1) skills[i].Set(sl); else skills[i].Clear();
+            i++;
         }
     }
 
