@@ -96,11 +96,12 @@ public class PanelEasing : MonoBehaviour
             m_eventSystem.SetActive(false);
         }
 
-        // A running animation is stopped before a new one starts. A stopped coroutine never
-        // decrements PanelEasingCount, so the counter can stay raised.
+        // A running animation is stopped before a new one starts, and its share of
+        // PanelEasingCount is given back here.
         if (m_panelmove != null)
         {
             StopCoroutine(m_panelmove);
+            PanelEasingCount--;
         }
         m_panelmove = null;
 
@@ -136,6 +137,7 @@ public class PanelEasing : MonoBehaviour
         if (m_panelmove != null)
         {
             StopCoroutine(m_panelmove);
+            PanelEasingCount--;
         }
         m_panelmove = null;
         if ((mode == EasingMoveSide.none)||(outTime <= 0))
@@ -292,6 +294,7 @@ public class PanelEasing : MonoBehaviour
         }
         //最終位置
         showPos();
+        m_panelmove = null;
         PanelEasingCount--;
         callback.Invoke(true);
         if ((IsEventActiveShow)&&(PanelEasingCount <= 0))
@@ -323,6 +326,7 @@ public class PanelEasing : MonoBehaviour
         }
         //最終位置
         hidePos();
+        m_panelmove = null;
         PanelEasingCount--;
         callback.Invoke(false);
         if ((IsEventActiveShow) && (PanelEasingCount <= 0))
