@@ -291,6 +291,7 @@ public class PanelEasingBase : MonoBehaviour
 		{
 			ExecStart(execMode);
 			IsExecute = true;
+			PanelEasingCount++;
 		}
 		IsShow = true;
 	}
@@ -312,6 +313,7 @@ public class PanelEasingBase : MonoBehaviour
 		{
 			ExecStart(execMode);
 			IsExecute = true;
+			PanelEasingCount++;
 		}
 		IsShow = false;
 	}
