@@ -41,7 +41,7 @@ public class Reliance
 	public int CheckNextLevel()
 	{
 		// The threshold is 50 times level squared; at level 3 that is 450.
-		return ((int)Mathf.Pow(level, 2) * 50 < exp)? (int)Mathf.Pow(level, 2) * 50 - exp: 0;
+		return ((int)Mathf.Pow(level, 2) * 50 > exp)? (int)Mathf.Pow(level, 2) * 50 - exp: 0;
 	}
 
 	public int LevelUp()
