@@ -39,6 +39,7 @@ public class RndEncRate {
     // 中身を指定で複製
     public RndEncRate(RndEncRate dat) {
         rateMin = dat.rateMin;
+        exitWait = dat.exitWait;
         rateMax = dat.rateMax;
         rateUp = dat.rateUp;
         wait = dat.wait;
@@ -51,6 +52,7 @@ public class RndEncRate {
     // 設定
     public void Set(RndEncRate dat) {
         rateMin = dat.rateMin;
+        exitWait = dat.exitWait;
         rateMax = dat.rateMax;
         rateUp = dat.rateUp;
         wait = dat.wait;
