@@ -43,6 +43,7 @@ public class SEPlay : MonoBehaviour
             aucSE = acSE;
             asSE.clip = aucSE;
             seLoopFlg = loopFlg;
+            asSE.loop = loopFlg;
             if (stopPlay == true)
             {
                 asSE.Stop();
