@@ -216,7 +216,7 @@ public class SaveLoadControl : ComponentsControlBase
             }
 
             // 前ページへ
-            if (UIMod.HotKeys.PrevSavePage())
+            if (CoreModal.checkModal(this) && m_isShow && UIMod.HotKeys.PrevSavePage())
             {
                 // Pages wrap around: going back from page 0 lands on page 10.
                 int t = gameDatas.Instance.systemData.currentUserPage - 1;
@@ -224,7 +224,7 @@ public class SaveLoadControl : ComponentsControlBase
                 OnPageMove(t);
             }
             // 次ページへ
-            if (UIMod.HotKeys.NextSavePage())
+            if (CoreModal.checkModal(this) && m_isShow && UIMod.HotKeys.NextSavePage())
             {
                 // Going forward from page 10 wraps back to page 0.
                 int t = gameDatas.Instance.systemData.currentUserPage + 1;
@@ -703,6 +703,7 @@ public class SaveLoadControl : ComponentsControlBase
             shot.SetPixels(newpix);
             shot.Apply();
         }
+        Destroy(screenShot);
     }
     public void OnTitleGobback()
     {
