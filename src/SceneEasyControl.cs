@@ -68,7 +68,7 @@ public class SceneEasyControl : ComponentsControlBase
     public void Hide(string nm, JUMPTYPE jp)
     {
         frontImage.enabled = true;
-        CoreSystem.coreButtonExpander.UnlockEventSystem();
+        CoreSystem.coreButtonExpander.LockEventSystem();
         jumpscene = nm;
         jumptype = jp;
         frontImage.DOFade(1f, UIMod.Settings.Instance.Duration(0.5f))
