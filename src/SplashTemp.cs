@@ -48,6 +48,7 @@ public class SplashTemp : ComponentsControlBase, IPointerClickHandler
 	protected void ShowEnd()
 	{
 		// Removes the scene entry added in Show.
+		if( !m_isShow ) return;
 		gameDatas.Instance.DelScene();
 		m_isShow = false;
 						RootManagers.RootManager.goRootNode();
@@ -56,6 +57,7 @@ public class SplashTemp : ComponentsControlBase, IPointerClickHandler
 	{
 		// A click kills the sequence first, so ShowEnd is then reached only through the fade
 		// callback.
+		if( !m_isShow ) return;
 		seq.Kill(false);
 						m_Image.DOFade( 1f, 0.5f ).SetDelay( 0.3f ).SetEase( Ease.Linear ).OnComplete( ShowEnd );
 	}
