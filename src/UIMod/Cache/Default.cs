@@ -21,9 +21,11 @@ namespace UIMod.Cache
                 get
                 {
                     // An entry is treated as invalid once a non-null Unity object has been
-                    // destroyed, because Unity's fake null makes ReferenceEquals and IsNull
+                    // destroyed, because Unity's fake null makes its null check and IsNull
                     // disagree.
-                    bool ok = IsNull == ReferenceEquals(Value, null);
+                    bool ok = IsNull == (Value is UnityEngine.Object unityObject
+                        ? unityObject == null
+                        : ReferenceEquals(Value, null));
                     if (!IsNull && ok && typeof(TValue) == typeof(Sprite))
                     {
                         // A sprite whose texture has been unloaded counts as stale, so it is
