@@ -161,6 +161,9 @@ namespace UIMod {
 		}
 
 		private void UpdateTransparency() {
+			if (mapImage == null) {
+				return;
+			}
 			// Image alpha is the inverse of the transparency setting, for example 0.75 gives alpha
 			// 0.25.
 			mapImage.color = new Color(1, 1, 1, 1f - Settings.Instance.MiniMapTransparency);
@@ -168,6 +171,9 @@ namespace UIMod {
 		}
 
 		public void UpdateView() {
+			if (mapImage == null) {
+				return;
+			}
 			UpdateMap();
 			UpdatePosition();
 		}
