@@ -57,6 +57,8 @@ public class defaultRootClass : RootManagerEvent
             {
                 if ((quests = gameDatas.loadDataSetDynamicCached<QuestDataSet>()[gameDatas.Instance.userData.GameData.questIndex]) != null)
                 {
+                    if (gameData.quests == null)
+                        gameData.quests = new QuestDataSet();
                     gameData.quests.Set(quests);
                 }
             }
@@ -78,6 +80,8 @@ public class defaultRootClass : RootManagerEvent
         {
             if ((quests = gameDatas.loadDataSetDynamicCached<QuestDataSet>()[gameDatas.Instance.userData.GameData.questIndex]) != null)
             {
+                if (gameData.quests == null)
+                    gameData.quests = new QuestDataSet();
                 gameData.quests.Set(quests);
             }
         }
