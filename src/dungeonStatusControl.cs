@@ -365,7 +365,8 @@ public class dungeonStatusControl : memberStatusControlBase, IPointerClickHandle
 
 		PlayerPartyDataSet plp = gameDatas.Instance.userData.PlayerPartyData;
         int cn = gameDatas.Instance.userData.PlayerPartyData.member.FindIndex(a => a == selectId);
-		ShowStatus(cn);
+		if (cn != -1)
+			ShowStatus(cn);
 
 		SetSelect(cn);
 		membersview.onViewMode(0);
