@@ -207,6 +207,7 @@ public class inventoryControl : ComponentsControlBase, IDrawUpdateHandler
         SetMode(overrideMode);
         overrideMode = -1;
         OnHide.Invoke(new coreButtonEventData());
+        m_isShow = false;
         gameObject.SetActive(false);
     }
 
@@ -244,7 +245,7 @@ public class inventoryControl : ComponentsControlBase, IDrawUpdateHandler
 
     /// <summary>
     /// Called every frame by memberStatusControl, which keeps running while this panel is off: a
-    /// panel switched off from outside (the screen's Show, or HideEnd) or in the middle of its
+    /// panel switched off from outside (the screen's Show) or in the middle of its
     /// hide motion is no longer shown, so the next Show opens it again.
     /// </summary>
     public void CheckDelayActive()
