@@ -14,9 +14,9 @@ public class lightScript : MonoBehaviour
         // ライトの明るさの初期化。
         gameObject.GetComponent<Light>().intensity = 7f;
 
-        // Sqr is the intensity squared with its sign kept: 7 gives 49. Each frame the light drops
-        // by 49 × 0.0001 / deltaTime, so at 60 fps that is about 0.29, and it reaches 0 and is
-        // destroyed after about 24 frames. A higher frame rate fades it in fewer seconds.
+        // Sqr is the intensity squared with its sign kept: 7 gives 49. Each second the light drops
+        // by 49 × 0.0001 × 60 × 60 = 17.64, so at 60 fps that is about 0.29 per frame, and it reaches 0 and is
+        // destroyed after about 24 frames.
         Sqr = gameObject.GetComponent<Light>().intensity * gameObject.GetComponent<Light>().intensity * ((gameObject.GetComponent<Light>().intensity < 0) ? -1 : 1);
 
     }
@@ -30,7 +30,7 @@ public class lightScript : MonoBehaviour
         {
             // ライトの明るさを徐々に消していく。
             // 最終的に0になって欲しいので、1秒に対し、変化値を割り出します。
-            gameObject.GetComponent<Light>().intensity -= (1 / Time.deltaTime) * Sqr * 0.0001f;
+            gameObject.GetComponent<Light>().intensity -= Time.deltaTime * Sqr * 0.0001f * 60f * 60f;
 
             // ライトの明るさが0より低くなったら。
             if (gameObject.GetComponent<Light>().intensity <= 0)

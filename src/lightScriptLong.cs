@@ -14,8 +14,8 @@ public class lightScriptLong : MonoBehaviour
         // ライトの明るさの初期化。
         gameObject.GetComponent<Light>().intensity = 5f;
 
-        // Sqr is the intensity squared with its sign kept: 5 gives 25. Each frame the light drops
-        // by 25 × 0.00005 / deltaTime, so at 60 fps that is 0.075, and it reaches 0 and is
+        // Sqr is the intensity squared with its sign kept: 5 gives 25. Each second the light drops
+        // by 25 × 0.00005 × 60 × 60 = 4.5, so at 60 fps that is 0.075 per frame, and it reaches 0 and is
         // destroyed after about 67 frames.
         Sqr = gameObject.GetComponent<Light>().intensity * gameObject.GetComponent<Light>().intensity * ((gameObject.GetComponent<Light>().intensity < 0) ? -1 : 1);
 
@@ -30,7 +30,7 @@ public class lightScriptLong : MonoBehaviour
         {
             // ライトの明るさを徐々に消していく。
             // 最終的に0になって欲しいので、1秒に対し、変化値を割り出します。
-            gameObject.GetComponent<Light>().intensity -= (1 / Time.deltaTime) * Sqr * 0.00005f;
+            gameObject.GetComponent<Light>().intensity -= Time.deltaTime * Sqr * 0.00005f * 60f * 60f;
 
             // ライトの明るさが0より低くなったら。
             if (gameObject.GetComponent<Light>().intensity <= 0)
