@@ -424,6 +424,9 @@ public class memberSelectControl2 : ComponentsControlBase {
 		soundManager.audiox[0].Source.Stop();
 		g_Efx.SetActive(false);
 		m_membersview.ResetSwapFace();
+		if( coroutine != null ) {
+			StopCoroutine(coroutine);
+		}
 		coroutine = null;
 	}
 
