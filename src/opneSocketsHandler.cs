@@ -45,8 +45,8 @@ public class opneSocketsHandler : ComponentsControlBase  {
 
         for (int i = 0; i < d.sockets.mStone.Count; i++)
             {
-            // Icons are looked up in the player's own items, matched by stone info.
-            var item = gameDatas.Instance.userData.userItem.Find((ItemDataSet a) => { return a.stoneInfo == d.sockets.mStone[ i ].info; });
+            // Icons are looked up in the item table, matched by stone info.
+            var item = gameDatas.Instance.getExtData<ItemDataSet>().Find((ItemDataSet a) => { return a.stoneInfo == d.sockets.mStone[ i ].info; });
 
             string spt = "icons/" + item.image[0] + ".png";
             ImageStone[i].sprite = binaryLoad.Load<Sprite>(spt);
