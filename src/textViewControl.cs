@@ -102,6 +102,8 @@ public class textViewControl : ComponentsControlBase , IPointerClickHandler// Ev
 		callback = ac;
 		isViewDrawTexts = true;
 		setViewDataExec();
+		if ( cData == null )
+			hideTextData();
 	}
 
 		private void setViewDataExec()
@@ -171,16 +173,17 @@ public class textViewControl : ComponentsControlBase , IPointerClickHandler// Ev
 	
 	public void hideTextData()
 	{
-		// The callback is cleared after it runs, so it runs once for each showTextData.
-		if ( callback != null ) 
-		{
-			callback();
-		}
+		// The callback is cleared before it runs, so it runs once for each showTextData.
+		UnityAction ac = callback;
 		callback = null;
 		isViewDrawTexts = false;
 		gameObject.SetActive( false );
 		// Hands modal control back once the box is closed.
 		CoreModal.restorModal(this);
+		if ( ac != null ) 
+		{
+			ac();
+		}
 	}
 	
 	public void OnPointerClick(PointerEventData eventData)
