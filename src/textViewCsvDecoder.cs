@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
+using System.Globalization;
 using System;
 using UnityEngine;
 
@@ -96,12 +97,12 @@ public class textViewCsvDecoder
 	{
 						// The format is posX x posY x scaleX x scaleY x rot, separated by 'x'; for
 						// example "100x0x1x1x45" puts the picture at x 100 with a 45 degree turn.
-						// float.Parse follows the current culture.
+						// float.Parse uses the invariant culture.
 						string[]	vls = s.Split( new char[] { 'x' } );
-						p.pos = new Vector3( float.Parse( vls[0] ), float.Parse( vls[1] ), 0f );
+						p.pos = new Vector3( float.Parse( vls[0], CultureInfo.InvariantCulture ), float.Parse( vls[1], CultureInfo.InvariantCulture ), 0f );
 						// Scale z is set to 0, so the picture's depth scale is zero.
-						p.scale = new Vector3( float.Parse( vls[2] ), float.Parse( vls[3] ), 0f );
-						p.rot = float.Parse( vls[4] );
+						p.scale = new Vector3( float.Parse( vls[2], CultureInfo.InvariantCulture ), float.Parse( vls[3], CultureInfo.InvariantCulture ), 0f );
+						p.rot = float.Parse( vls[4], CultureInfo.InvariantCulture );
 						p.posover = true;
 	}
 }
