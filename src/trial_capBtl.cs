@@ -76,6 +76,8 @@ public class trial_capBtl : ComponentsControlBase,IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
+        if (!seq.IsActive()) return;
+
         // The sequence is killed so its ShowEnd callback cannot run a second time.
         seq.Kill();
 
