@@ -63,6 +63,17 @@ public class StoryTests
     }
 
     [Fact]
+    public void ASecondClickWhileTheChoiceHidesIsIgnored()
+    {
+        using var host = new Host();
+        string output = host.Run(NewGame(Lock, "wait 0.2", Lock, "wait 1", Lock, "wait 1",
+            "click " + Select + "1", "wait 0.2", "click " + Select + "0", "wait 2", "dump"));
+        Assert.Contains(Window + "Text: Take your time. The guild hall is always open.", output);
+        Assert.DoesNotContain("Then welcome aboard!", output);
+        Assert.DoesNotContain("Exception", output);
+    }
+
+    [Fact]
     public void WindowHidesAndTheBacklogKeepsLinesWithTheirVoice()
     {
         using var host = new Host();
