@@ -48,8 +48,7 @@ public class DungeonTests
     }
 
     /// <summary>
-    /// F1 (read by the input check on the physics step, so pressed twice: a frame may pass
-    /// without one), the quick save question, and the save in slot 0.
+    /// F1 (pressed twice), the quick save question, and the save in slot 0.
     /// </summary>
     static readonly string[] QuickSave = { "key F1", "wait 0.05", "key F1", "wait 2", Yes, "wait 2" };
 
@@ -188,6 +187,14 @@ public class DungeonTests
         string output = host.Run(Dungeon(then.ToArray()));
         Assert.Contains("scene: DungeonMain", After(output, "scene: DungeonMain"));
         Assert.Equal(new[] { ("100/100", "06:15"), ("90/100", "06:10"), ("100/100", "06:15") }, Status(output));
+    }
+
+    [Fact]
+    public void OneF1PressOnTheFloorAsksForTheQuickSave()
+    {
+        using var host = new Host();
+        string output = host.Run(Dungeon("key F1", "wait 2", "dump"));
+        Assert.Contains(Dialog + "Would you like to quicksave?", After(output, "scene: dgn01"));
     }
 
     [Fact]
