@@ -104,6 +104,15 @@ public class SaveLoadTests
     }
 
     [Fact]
+    public void TurningThePageWhileTheSaveDialogIsOpenSavesInTheChosenSlot()
+    {
+        using var host = new Host();
+        host.Run(Then("click " + StoryButtons + "SaveButton", "wait 1", "click " + Slots + "save1", "wait 0.5", "wheel -1", "wait 0.5", Yes, "wait 1"));
+        Assert.True(File.Exists(Path.Combine(SaveDir(host), "userdata1.dat")));
+        Assert.False(File.Exists(Path.Combine(SaveDir(host), "userdata11.dat")));
+    }
+
+    [Fact]
     public void AnOccupiedSlotAsksToOverwriteAndDeleteEmptiesIt()
     {
         using var host = new Host();
