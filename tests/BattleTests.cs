@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Xunit;
 
 /// <summary>
-/// J20-J22, the battle (BattleCalcMain). The encounters: new game, the prologue, the hub's quest
+/// The battle (BattleCalcMain). The encounters: new game, the prologue, the hub's quest
 /// screen, the accepted quest's floor dgn01, where the cells beside the entrance (2,1) hold the
 /// random encounters of the floor (east: list 0, the slimes; west: list 1, the ogres); BTLControl
 /// loads the battle over the floor. The other battles start from the title's Debug button

@@ -5,8 +5,8 @@ using Xunit;
 using static Host;
 
 /// <summary>
-/// In the dungeon of "The Old Mine" (see DungeonTests): J14 a skill used on a member outside
-/// battle from the dungeon's party screen (memberSelectControl2, DungeonSkill), J16 the temp box a
+/// In the dungeon of "The Old Mine" (see DungeonTests): a skill used on a member outside
+/// battle from the dungeon's party screen (memberSelectControl2, DungeonSkill), the temp box a
 /// find goes to when the bag is full (TempSceneControl), emptied and closed.
 /// </summary>
 public class DungeonPartyTests

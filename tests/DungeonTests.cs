@@ -4,7 +4,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// J17-J19, the dungeon of the quest "The Old Mine" (data/json/DGNMap, DGNAct). Floor dgn01 is a
+/// The dungeon of the quest "The Old Mine" (data/json/DGNMap, DGNAct). Floor dgn01 is a
 /// corridor from the entrance (2,1) north to the stairs (2,9): a trap (2,2), a door (2,3), a
 /// recovery point (2,4) with a harvest point west of it, a chest east of (2,5) holding the
 /// Cellar Key and a mining point west of it, the door the key opens (2,6), a text event (2,7)

@@ -3,7 +3,7 @@ using Xunit;
 using static Host;
 
 /// <summary>
-/// J6 the extras from the title: the CG gallery and its viewer, the music player and the scene
+/// The extras from the title: the CG gallery and its viewer, the music player and the scene
 /// replay (ExtraControl, ExtraCgControl, ImageViewerControl, ExtraBgmControl, ExtraSceneControl).
 /// </summary>
 public class ExtrasTests

@@ -5,8 +5,8 @@ using Xunit;
 using static Host;
 
 /// <summary>
-/// J14 the party screen in the hub (memberStatusControl: member bar, status, swap, equip, food),
-/// J15 the skill editor and palette, J16 the bag and the guild storage.
+/// The party screen in the hub (memberStatusControl: member bar, status, swap, equip, food),
+/// the skill editor and palette, the bag and the guild storage.
 /// </summary>
 public class PartyTests
 {

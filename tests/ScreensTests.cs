@@ -2,7 +2,7 @@ using System.IO;
 using Xunit;
 
 /// <summary>
-/// J8 the other screens: help pages (HelpTorigger, HelpControl) in the extras, the quit dialog of
+/// The other screens: help pages (HelpTorigger, HelpControl) in the extras, the quit dialog of
 /// the title (dialogControl), the information log (InformationLogControl) in the shop; the movie
 /// and trial splash node scenes are in ExtrasTests.
 /// </summary>

@@ -5,7 +5,7 @@ using Xunit;
 using static Host;
 
 /// <summary>
-/// J2 new game through the node graph, J3 the story player (AvgDataControl) on the prologue
+/// New game through the node graph, the story player (AvgDataControl) on the prologue
 /// scenario (data/json/scenario/prologue.json).
 /// </summary>
 public class StoryTests

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using Xunit;
 
 /// <summary>
-/// The town from a new game: the hub "top" (side menu, rest), J9 shop, J10 workshop, J11 kitchen,
-/// J12 guild and J13 quests. A new game holds the starting items (among them Leather Cap 80G,
+/// The town from a new game: the hub "top" (side menu, rest), shop, workshop, kitchen,
+/// guild and quests. A new game holds the starting items (among them Leather Cap 80G,
 /// Leather Armor 150G and Silk Dress 700G, 2 Bread, 3 Wheat, a Guild Medal, a Stone Extractor), the guild's ten magic stones and no gold;
 /// the tests first sell the armour for gold and reckon prices from what that brought.
 /// </summary>

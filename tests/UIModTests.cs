@@ -4,7 +4,7 @@ using Xunit;
 using static Host;
 
 /// <summary>
-/// J7 the UI mod: ui-mod.ini beside the data folder (UIMod.Settings, IniFile).
+/// The UI mod: ui-mod.ini beside the data folder (UIMod.Settings, IniFile).
 /// </summary>
 public class UIModTests
 {
