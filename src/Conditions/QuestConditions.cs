@@ -84,11 +84,11 @@ namespace Conditions
 			// always false. The difficulty thresholds in quests 131–160 therefore never hide
 			// anything while it stays 1.
 			int ignoreDifficulty = 1;
-			int num3_q101101 = -1;
+			int number_progress_status = -1;
 			// Flag 77 is the story progress value that most of the cases compare against. Flag 78
 			// holds the route state and flag 79 the episode state. The -1 starting values are
 			// overwritten at once and never used.
-			num3_q101101 = gameDatas.Instance.userData.GameData.avgFlags[77];
+			number_progress_status = gameDatas.Instance.userData.GameData.avgFlags[77];
 			int number_routes_status = -1;
 			number_routes_status = gameDatas.Instance.userData.GameData.avgFlags[78];
 			int number_episodes_status = -1;
@@ -127,37 +127,37 @@ namespace Conditions
 				result = (!gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_s001_04") && number_routes_status != 7);
 				break;
 			case 12:
-				result = (num3_q101101 == 1);
+				result = (number_progress_status == 1);
 				break;
 			case 13:
-				result = (num3_q101101 == 2);
+				result = (number_progress_status == 2);
 				break;
 			case 14:
-				result = (num3_q101101 == 3);
+				result = (number_progress_status == 3);
 				break;
 			case 15:
-				result = (num3_q101101 >= 3 && num3_q101101 <= 5 && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xa01_00"));
+				result = (number_progress_status >= 3 && number_progress_status <= 5 && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xa01_00"));
 				// Where a range includes 12, this check removes it. For example, case 33 accepts
 				// 11–14, and this check turns that into 11, 13 and 14. Where the range leaves out
 				// 12 anyway, as it does here for 3–5, the check has no effect.
-				if (num3_q101101 == 12)
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 16:
-				result = (num3_q101101 == 4);
+				result = (number_progress_status == 4);
 				break;
 			case 17:
-				result = (num3_q101101 >= 3 && num3_q101101 <= 6 && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xb01_00"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 3 && number_progress_status <= 6 && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xb01_00"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 18:
-				result = (num3_q101101 >= 4 && num3_q101101 <= 7 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_ze01") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xe01_00"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 4 && number_progress_status <= 7 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_ze01") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xe01_00"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
@@ -166,144 +166,144 @@ namespace Conditions
 				result = (gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_s104_06") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_s201_06"));
 				break;
 			case 20:
-				result = (num3_q101101 >= 6 && num3_q101101 <= 10 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xb01_02") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xb02_00"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 6 && number_progress_status <= 10 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xb01_02") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xb02_00"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 21:
-				result = (num3_q101101 >= 6 && num3_q101101 <= 8 && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xc01_00"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 6 && number_progress_status <= 8 && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xc01_00"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 22:
-				result = (num3_q101101 == 6);
+				result = (number_progress_status == 6);
 				break;
 			case 23:
-				result = (num3_q101101 >= 7 && num3_q101101 <= 10 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xa01_01") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xa02_00"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 7 && number_progress_status <= 10 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xa01_01") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xa02_00"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 24:
-				result = (num3_q101101 >= 6 && num3_q101101 <= 10 && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xd01_00"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 6 && number_progress_status <= 10 && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xd01_00"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 25:
-				result = (num3_q101101 == 7);
+				result = (number_progress_status == 7);
 				break;
 			case 26:
-				result = (num3_q101101 >= 7 && num3_q101101 <= 10 && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xh01_00"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 7 && number_progress_status <= 10 && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xh01_00"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 27:
-				result = (num3_q101101 == 8);
+				result = (number_progress_status == 8);
 				break;
 			case 28:
-				result = (num3_q101101 >= 9 && num3_q101101 <= 10 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xe01_03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xe02_00"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 9 && number_progress_status <= 10 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xe01_03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xe02_00"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 29:
-				result = (num3_q101101 >= 9 && num3_q101101 <= 11 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xj01") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xj02_00"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 9 && number_progress_status <= 11 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xj01") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xj02_00"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 30:
-				result = ((num3_q101101 == 9 || num3_q101101 == 10) && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_s301_07"));
+				result = ((number_progress_status == 9 || number_progress_status == 10) && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_s301_07"));
 				break;
 			case 31:
-				result = ((num3_q101101 == 9 || num3_q101101 == 10) && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_s302_05"));
+				result = ((number_progress_status == 9 || number_progress_status == 10) && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_s302_05"));
 				break;
 			case 32:
-				result = (num3_q101101 >= 9 && num3_q101101 <= 11 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zb01") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_s302_05") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xb03_00"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 9 && number_progress_status <= 11 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zb01") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_s302_05") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xb03_00"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 33:
-				result = (num3_q101101 >= 11 && num3_q101101 <= 14 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zd01") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xd03_00"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 11 && number_progress_status <= 14 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zd01") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xd03_00"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 34:
-				result = (num3_q101101 >= 13 && num3_q101101 <= 15 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xj02_03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xj03_00"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 13 && number_progress_status <= 15 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xj02_03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xj03_00"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 35:
-				result = (num3_q101101 >= 11 && num3_q101101 <= 15 && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xk01_03"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 11 && number_progress_status <= 15 && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xk01_03"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 36:
-				result = (num3_q101101 == 11);
+				result = (number_progress_status == 11);
 				break;
 			case 37:
-				result = (num3_q101101 >= 11 && num3_q101101 <= 14 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xa03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xa04_00"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 11 && number_progress_status <= 14 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xa03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xa04_00"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 38:
-				result = (num3_q101101 >= 11 && num3_q101101 <= 14 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zc01") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xc03_00"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 11 && number_progress_status <= 14 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zc01") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xc03_00"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 39:
-				result = (num3_q101101 >= 11 && num3_q101101 <= 14 && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xi01_04"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 11 && number_progress_status <= 14 && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xi01_04"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 40:
-				result = (num3_q101101 == 12);
+				result = (number_progress_status == 12);
 				break;
 			case 41:
-				result = (num3_q101101 == 13);
+				result = (number_progress_status == 13);
 				break;
 			case 42:
-				result = (num3_q101101 >= 11 && num3_q101101 <= 14 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zh01") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xh03_00"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 11 && number_progress_status <= 14 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zh01") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xh03_00"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 43:
-				result = (num3_q101101 == 14);
+				result = (number_progress_status == 14);
 				break;
 			case 44:
-				result = (num3_q101101 == 15);
+				result = (number_progress_status == 15);
 				break;
 			case 45:
 				// Only at progress 16. Any one of the three scenes qualifies, or else both
 				// "H_zj02" and "S_xk02" must have been seen together.
-				result = (num3_q101101 == 16 && (gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_za03") || gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zd02") || gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_ze02") || (gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zj02") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xk02"))));
+				result = (number_progress_status == 16 && (gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_za03") || gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zd02") || gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_ze02") || (gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zj02") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xk02"))));
 				break;
 			case 46:
 			{
@@ -311,13 +311,13 @@ namespace Conditions
 				// At progress 16 this quest needs one of the listed scene combinations. At
 				// progress 25 it is always available, with no scene requirement. At any other
 				// progress it is unavailable.
-				switch (num3_q101101)
+				switch (number_progress_status)
 				{
 				case 16:
 					available = (gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zb03") || gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zc02") || (gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zh02") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xi01_00")));
 					break;
 				default:
-					if (num3_q101101 != 25)
+					if (number_progress_status != 25)
 					{
 						available = false;
 					}
@@ -331,96 +331,96 @@ namespace Conditions
 				break;
 			}
 			case 47:
-				result = (num3_q101101 == 17);
+				result = (number_progress_status == 17);
 				break;
 			case 48:
-				result = (num3_q101101 == 18);
+				result = (number_progress_status == 18);
 				break;
 			case 49:
-				result = (num3_q101101 == 19);
+				result = (number_progress_status == 19);
 				break;
 			case 50:
-				result = (num3_q101101 >= 19 && num3_q101101 <= 20 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xg01") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zj02") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xg02_00"));
+				result = (number_progress_status >= 19 && number_progress_status <= 20 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xg01") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zj02") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xg02_00"));
 				break;
 			case 51:
-				result = (num3_q101101 >= 18 && num3_q101101 <= 20 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xk02") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xk03_00"));
+				result = (number_progress_status >= 18 && number_progress_status <= 20 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xk02") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xk03_00"));
 				break;
 			case 52:
-				result = (num3_q101101 == 20);
+				result = (number_progress_status == 20);
 				break;
 			case 53:
-				result = (num3_q101101 >= 21 && num3_q101101 <= 22 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_ze02") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xe04_03"));
+				result = (number_progress_status >= 21 && number_progress_status <= 22 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_ze02") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xe04_03"));
 				break;
 			case 54:
-				result = (num3_q101101 == 21);
+				result = (number_progress_status == 21);
 				break;
 			case 55:
-				result = (num3_q101101 >= 23 && num3_q101101 <= 24 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zd03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xd06_00"));
+				result = (number_progress_status >= 23 && number_progress_status <= 24 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zd03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xd06_00"));
 				break;
 			case 56:
-				result = (num3_q101101 == 22);
+				result = (number_progress_status == 22);
 				break;
 			case 57:
-				result = (num3_q101101 == 23 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zw04") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xg03_00"));
+				result = (number_progress_status == 23 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zw04") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xg03_00"));
 				break;
 			case 58:
-				result = (num3_q101101 == 23);
+				result = (number_progress_status == 23);
 				break;
 			case 59:
-				result = (num3_q101101 == 24);
+				result = (number_progress_status == 24);
 				break;
 			case 60:
-				result = (num3_q101101 == 26);
+				result = (number_progress_status == 26);
 				break;
 			case 61:
-				result = (num3_q101101 == 27);
+				result = (number_progress_status == 27);
 				break;
 			case 62:
-				result = (num3_q101101 >= 27 && num3_q101101 <= 28 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xi02_03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xf01_00"));
+				result = (number_progress_status >= 27 && number_progress_status <= 28 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xi02_03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xf01_00"));
 				break;
 			case 63:
-				result = (num3_q101101 >= 27 && num3_q101101 <= 28 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xi01_04") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zh01") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xi02_00"));
+				result = (number_progress_status >= 27 && number_progress_status <= 28 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xi01_04") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zh01") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xi02_00"));
 				break;
 			case 64:
-				result = (num3_q101101 == 28);
+				result = (number_progress_status == 28);
 				break;
 			case 65:
-				result = (num3_q101101 == 29);
+				result = (number_progress_status == 29);
 				break;
 			case 66:
-				result = (num3_q101101 >= 30 && num3_q101101 <= 31 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zc02") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xc05_00"));
+				result = (number_progress_status >= 30 && number_progress_status <= 31 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zc02") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xc05_00"));
 				break;
 			case 67:
-				result = (num3_q101101 >= 30 && num3_q101101 <= 31 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zf01") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xf02_00"));
+				result = (number_progress_status >= 30 && number_progress_status <= 31 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zf01") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xf02_00"));
 				break;
 			case 68:
-				result = (num3_q101101 == 30);
+				result = (number_progress_status == 30);
 				break;
 			case 69:
-				result = (num3_q101101 == 31);
+				result = (number_progress_status == 31);
 				break;
 			case 70:
-				result = (num3_q101101 == 32);
+				result = (number_progress_status == 32);
 				break;
 			case 71:
-				result = (num3_q101101 == 33);
+				result = (number_progress_status == 33);
 				break;
 			case 72:
-				result = (num3_q101101 >= 9 && num3_q101101 <= 11 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_za01") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xa03"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 9 && number_progress_status <= 11 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_za01") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xa03"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 73:
-				result = (num3_q101101 >= 14 && num3_q101101 <= 15 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_za02") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xa05"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 14 && number_progress_status <= 15 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_za02") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xa05"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 74:
-				result = (num3_q101101 >= 23 && num3_q101101 <= 24 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_za03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xa06"));
+				result = (number_progress_status >= 23 && number_progress_status <= 24 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_za03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xa06"));
 				break;
 			case 75:
 				// These episode quests need episode state 4 (or 5 in the matching cases) together
@@ -429,146 +429,146 @@ namespace Conditions
 				result = (number_episodes_status == 4 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_s605_ed") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_za04"));
 				break;
 			case 76:
-				result = (num3_q101101 >= 14 && num3_q101101 <= 15 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zb02") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xa05") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zb03"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 14 && number_progress_status <= 15 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zb02") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xa05") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zb03"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 77:
-				result = (num3_q101101 >= 32 && num3_q101101 <= 33 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zb03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xb05"));
+				result = (number_progress_status >= 32 && number_progress_status <= 33 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zb03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xb05"));
 				break;
 			case 78:
 				result = (number_episodes_status == 5 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_s655_ed") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zb04"));
 				break;
 			case 79:
-				result = (num3_q101101 >= 6 && num3_q101101 <= 10 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xc01_05") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xc02"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 6 && number_progress_status <= 10 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xc01_05") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xc02"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 80:
-				result = (num3_q101101 >= 14 && num3_q101101 <= 15 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xc03_04") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xc04"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 14 && number_progress_status <= 15 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xc03_04") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xc04"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 81:
-				result = (num3_q101101 >= 32 && num3_q101101 <= 33 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zc03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xc06"));
+				result = (number_progress_status >= 32 && number_progress_status <= 33 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zc03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xc06"));
 				break;
 			case 82:
 				result = (number_episodes_status == 5 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_s655_ed") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zc04"));
 				break;
 			case 83:
-				result = (num3_q101101 >= 9 && num3_q101101 <= 11 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xd01_03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xd02"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 9 && number_progress_status <= 11 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xd01_03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xd02"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 84:
-				result = (num3_q101101 >= 14 && num3_q101101 <= 15 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xd03_03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xd04"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 14 && number_progress_status <= 15 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xd03_03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xd04"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 85:
-				result = (num3_q101101 >= 19 && num3_q101101 <= 22 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zd02") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xd05"));
+				result = (number_progress_status >= 19 && number_progress_status <= 22 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zd02") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xd05"));
 				break;
 			case 86:
 				result = (number_episodes_status == 4 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_s605_ed") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zd04"));
 				break;
 			case 87:
-				result = (num3_q101101 >= 12 && num3_q101101 <= 13 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xe02_01e") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xe03"));
+				result = (number_progress_status >= 12 && number_progress_status <= 13 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xe02_01e") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xe03"));
 				break;
 			case 88:
-				result = (num3_q101101 >= 23 && num3_q101101 <= 24 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xe04_03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xe05"));
+				result = (number_progress_status >= 23 && number_progress_status <= 24 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xe04_03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xe05"));
 				break;
 			case 89:
 				result = (number_episodes_status == 4 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_s605_ed") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_ze03"));
 				break;
 			case 90:
-				result = (num3_q101101 >= 32 && num3_q101101 <= 33 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zf02") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zi02") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zh02") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xf03"));
+				result = (number_progress_status >= 32 && number_progress_status <= 33 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zf02") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zi02") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zh02") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xf03"));
 				break;
 			case 91:
 				result = (number_episodes_status == 5 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_s655_ed") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zf03"));
 				break;
 			case 92:
-				result = (num3_q101101 >= 18 && num3_q101101 <= 19 && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xg01"));
+				result = (number_progress_status >= 18 && number_progress_status <= 19 && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xg01"));
 				break;
 			case 93:
 				result = (number_episodes_status == 4 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_s605_ed") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zg02"));
 				break;
 			case 94:
-				result = (num3_q101101 >= 8 && num3_q101101 <= 11 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xh01_04") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xh02"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 8 && number_progress_status <= 11 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xh01_04") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xh02"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 95:
-				result = (num3_q101101 >= 13 && num3_q101101 <= 15 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xh03_04") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zh01") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xh04"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 13 && number_progress_status <= 15 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xh03_04") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zh01") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xh04"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 96:
-				result = (num3_q101101 >= 28 && num3_q101101 <= 29 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xi02_03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xi03"));
+				result = (number_progress_status >= 28 && number_progress_status <= 29 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xi02_03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xi03"));
 				break;
 			case 97:
-				result = (num3_q101101 >= 30 && num3_q101101 <= 31 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zi01") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xi04"));
+				result = (number_progress_status >= 30 && number_progress_status <= 31 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zi01") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xi04"));
 				break;
 			case 98:
-				result = (num3_q101101 >= 8 && num3_q101101 <= 10 && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xj01"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 8 && number_progress_status <= 10 && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xj01"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 99:
-				result = (num3_q101101 == 15 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zd02") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zj02") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zw02"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status == 15 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zd02") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zj02") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zw02"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 100:
-				result = (num3_q101101 >= 14 && num3_q101101 <= 15 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xj03_03") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zj01") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xj04"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 14 && number_progress_status <= 15 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xj03_03") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zj01") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xj04"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 101:
-				result = (num3_q101101 >= 14 && num3_q101101 <= 15 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xk01_03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xk02"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status >= 14 && number_progress_status <= 15 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xk01_03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xk02"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 102:
-				result = (num3_q101101 >= 18 && num3_q101101 <= 20 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xk03_03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xk04"));
+				result = (number_progress_status >= 18 && number_progress_status <= 20 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xk03_03") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("S_xk04"));
 				break;
 			case 103:
-				result = (num3_q101101 == 15 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_za02") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zc02") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zw03"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status == 15 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_za02") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zc02") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zw03"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 104:
-				result = (num3_q101101 == 15 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zb02") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_ze02") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zw01"));
-				if (num3_q101101 == 12)
+				result = (number_progress_status == 15 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zb02") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_ze02") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zw01"));
+				if (number_progress_status == 12)
 				{
 					result = false;
 				}
 				break;
 			case 105:
-				result = (num3_q101101 >= 21 && num3_q101101 <= 22 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zg01") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zk02") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zw04"));
+				result = (number_progress_status >= 21 && number_progress_status <= 22 && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zg01") && gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zk02") && !gameDatas.Instance.avgDataUser.GetSceneLogCheck("H_zw04"));
 				break;
 			case 106:
 				// Needs flags 16 and 17 both at 1 or above, episode state 6, and the scene
@@ -958,7 +958,7 @@ namespace Conditions
 			// Once the game-mode flag is set and story progress reaches 4, every quest is hidden
 			// except 128–130. Quest 128 does not escape this: its own case already returns false
 			// in this mode.
-			if (number_gamemode_status == 1 && num3_q101101 >= 4 && id != 128 && id != 129 && id != 130)
+			if (number_gamemode_status == 1 && number_progress_status >= 4 && id != 128 && id != 129 && id != 130)
 			{
 				result = false;
 			}
