@@ -58,17 +58,13 @@ public class Buff
 		List<int> list = new List<int>();
 		list.Add(0);
 		list.Add(0);
-		List<int> list2 = list;
 		foreach (BuffData datum in data)
 		{
-			List<int> list3 = datum.CheckDotDamageDungeon(hp, mp, resist);
-			int index;
-			list2[index = 0] += list3[0];
-			int index2 = (index = 1);
-			index = list2[index];
-			list2[index2] = index + list3[1];
+			List<int> damage = datum.CheckDotDamageDungeon(hp, mp, resist);
+			list[0] += damage[0];
+			list[1] += damage[1];
 		}
-		return list2;
+		return list;
 	}
 
 	/// <summary>
@@ -81,18 +77,14 @@ public class Buff
 		list.Add(0);
 		list.Add(0);
 		list.Add(0);
-		List<int> list2 = list;
 		foreach (BuffData datum in data)
 		{
-			List<int> list3 = datum.CheckDotDamage(hp, mp, resist);
-			int index;
-			list2[index = 0] += list3[0];
-			int index2 = (index = 1);
-			index = list2[index];
-			list2[index2] = index + list3[1];
-			list2[2] = list3[2];
+			List<int> damage = datum.CheckDotDamage(hp, mp, resist);
+			list[0] += damage[0];
+			list[1] += damage[1];
+			list[2] = damage[2];
 		}
-		return list2;
+		return list;
 	}
 
 	/// <summary>

@@ -57,12 +57,11 @@ public class BuffData
 		List<int> list = new List<int>();
 		list.Add(0);
 		list.Add(0);
-		List<int> list2 = list;
-		if (id == "DE007" && hp.now > 1 && (list2[0] = power * 2 + (int)((float)hp.now * 0.02f)) > hp.now - 1)
+		if (id == "DE007" && hp.now > 1 && (list[0] = power * 2 + (int)(hp.now * 0.02f)) > hp.now - 1)
 		{
-			list2[0] = hp.now - 1;
+			list[0] = hp.now - 1;
 		}
-		return list2;
+		return list;
 	}
 
 	/// <summary>
@@ -74,17 +73,16 @@ public class BuffData
 		list.Add(0);
 		list.Add(0);
 		list.Add(0);
-		List<int> list2 = list;
 		switch (id)
 		{
 		case "DE006":
-			list2[0] = power * 2 + (int)((float)hp.max * 0.02f);
+			list[0] = power * 2 + (int)(hp.max * 0.02f);
 			break;
 		case "DE017":
-			list2[0] = power + (int)((float)hp.max * 0.02f);
+			list[0] = power + (int)(hp.max * 0.02f);
 			break;
 		case "DE007":
-			list2[0] = power * 2 + (int)((float)hp.now * 0.02f);
+			list[0] = power * 2 + (int)(hp.now * 0.02f);
 			break;
 		default:
 			switch (id)
@@ -100,7 +98,7 @@ public class BuffData
 					// The id number minus 32 picks the resistance slot, so DE034 reads resist[2].
 					// Power 100 with resist 30 gives 70. With fewer than 6 resistance values, no
 					// damage is dealt.
-					list2[0] = power * (100 - resist[int.Parse(id.Substring(2)) - 32]) / 100;
+					list[0] = power * (100 - resist[int.Parse(id.Substring(2)) - 32]) / 100;
 				}
 				break;
 			default:
@@ -108,16 +106,16 @@ public class BuffData
 				{
 				case "BU052":
 				case "BU008":
-					list2[1] = -power;
+					list[1] = -power;
 					break;
 				default:
 					if (id == "BU007")
 					{
-						list2[0] = -power;
+						list[0] = -power;
 					}
 					else if (id == "BU053")
 					{
-						list2[0] = -power;
+						list[0] = -power;
 					}
 					break;
 				}
@@ -126,14 +124,14 @@ public class BuffData
 				// On its last turn, DE022 deals damage equal to all current HP and sets flag 2.
 				if (remain == 1)
 				{
-					list2[0] = hp.now;
-					list2[2] = 2;
+					list[0] = hp.now;
+					list[2] = 2;
 				}
 				break;
 			}
 			break;
 		}
-		return list2;
+		return list;
 	}
 
 	/// <summary>
