@@ -521,8 +521,7 @@ public class Buff
 		string text = "異常支援リスト　";
 		for (int i = 0; i < data.Count; i++)
 		{
-			string text2 = text;
-			text = text2 + data[i].id + "=" + data[i].power + "/";
+			text = text + data[i].id + "=" + data[i].power + "/";
 		}
 		return text;
 	}

@@ -314,10 +314,9 @@ public class ParamControl : MonoBehaviour
     {
         while(endTime > Time.time)
         {
-            int i2 = rgb;
             // Codes 0 to 5 are red, green, yellow, blue, magenta and cyan. Any other value stays
             // grey but still waits out the cycle.
-            switch (i2)
+            switch (rgb)
             {
                 case 0:
                     r.material.SetColor("_Color", new Color(1f, 0f, 0f));
