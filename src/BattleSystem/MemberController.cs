@@ -372,12 +372,11 @@ namespace BattleSystem
 			for (int i = 0; i < buffs.data.Count; i++)
 			{
 				int num = buffs.data[i].CheckID();
-				int num2 = num;
-				if (num2 != 0)
+				if (num != 0)
 				{
-					if (num2 != 1)
+					if (num != 1)
 					{
-						switch (num2)
+						switch (num)
 						{
 						case 3:
 						{
@@ -682,9 +681,9 @@ namespace BattleSystem
 		}
 		public void damageCulc(int hit, int hp, int ad, int mp, int spe, Buff buffs, bool sw = false)
 		{
-			int num = 0;
-			int num2 = 0;
-			int num3 = 0;
+			int damage = 0;
+			int hpNow = 0;
+			int mpNow = 0;
 			// When sw is true, trust experience, the skill-60 hold at 1 HP and the AT024 recast
 			// penalty are all skipped.
 			if (!sw)
@@ -721,16 +720,14 @@ namespace BattleSystem
 			// kill.
 			if (this.chara.status.hp.now > 0 || (this.chara.status.hp.now < 1 && this.chara.sp.now > 0 && hp + ad < 0))
 			{
-				num = hp + ad;
+				damage = hp + ad;
 			}
 			if (spe == 3)
 			{
-				num = this.chara.status.hp.now;
+				damage = this.chara.status.hp.now;
 			}
-			int now = this.chara.status.hp.now;
-			num2 = this.mm.CalcHP(this.chara.status.hp.now, this.chara.status.hp.max, num);
-			int now2 = this.chara.status.mp.now;
-			num3 = this.mm.CalcHP(this.chara.status.mp.now, this.chara.status.mp.max, mp);
+			hpNow = this.mm.CalcHP(this.chara.status.hp.now, this.chara.status.hp.max, damage);
+			mpNow = this.mm.CalcHP(this.chara.status.mp.now, this.chara.status.mp.max, mp);
 			// DE001 is removed by any nonzero HP change, unless it was applied in this same hit.
 			if (this.chara.debuff.FindBuff("DE001") && hp + ad != 0 && !this.DE001)
 			{
@@ -741,10 +738,10 @@ namespace BattleSystem
 			// sequence do not change them.
 			if (!this.deadLimit)
 			{
-				this.members.GetComponent<unitBlockControl>().hpImage.SetAnimeted(num2, 1f);
-				this.members.GetComponent<unitBlockControl>().mpImage.SetAnimeted(num3, 1f);
-				this.chara.status.hp.now = num2;
-				this.chara.status.mp.now = num3;
+				this.members.GetComponent<unitBlockControl>().hpImage.SetAnimeted(hpNow, 1f);
+				this.members.GetComponent<unitBlockControl>().mpImage.SetAnimeted(mpNow, 1f);
+				this.chara.status.hp.now = hpNow;
+				this.chara.status.mp.now = mpNow;
 				if (hp + ad > 0)
 				{
 					this.pCon.DeadHitPassives[this.P] = 1;
@@ -777,9 +774,9 @@ namespace BattleSystem
 				this.sounds.PlaySound(string.Empty, "se/SE0371_gravity.magic03", 0f);
 				this.mm.pl.releaseUnit(this.chara.id, this.chara.metamorphosis, this.P, this.members);
 			}
-			// num > 0 means death is only triggered by damage, never by a heal. deadLimit makes
+			// damage > 0 means death is only triggered by damage, never by a heal. deadLimit makes
 			// sure onDead runs at most once.
-			if (this.chara.status.hp.now == 0 && !this.deadLimit && num > 0)
+			if (this.chara.status.hp.now == 0 && !this.deadLimit && damage > 0)
 			{
 				this.pCon.deadlyFlag = true;
 				this.deadLimit = true;
