@@ -425,31 +425,31 @@ public class PanelEasingBase : MonoBehaviour
 			return false;
 		}
 		timeCount += Time.deltaTime;
-		float num = 0f;
+		float duration = 0f;
 		EasingMoveType easing = EasingMoveType.EaseIn;
 		EasingType easingtype = EasingType.Linear;
 		switch (md)
 		{
 		case EasingMExecMode.Show:
-			num = inTime;
+			duration = inTime;
 			easing = inTypeMv;
 			easingtype = inTypeEs;
 			break;
 		case EasingMExecMode.Hide:
-			num = outTime;
+			duration = outTime;
 			easing = outTypeMv;
 			easingtype = outTypeEs;
 			break;
 		}
 		// The ratio is clamped to 1 because the last frame can overshoot the duration. This makes
 		// the final frame land exactly on the end pose.
-		float num2 = timeCount / num;
-		if (num2 > 1f)
+		float progress = timeCount / duration;
+		if (progress > 1f)
 		{
-			num2 = 1f;
+			progress = 1f;
 		}
-		float rate = getMoveEasing(num2, easing, easingtype);
-		movePos(md, num2, rate);
+		float rate = getMoveEasing(progress, easing, easingtype);
+		movePos(md, progress, rate);
 		return true;
 	}
 
@@ -496,21 +496,21 @@ public class PanelEasingBase : MonoBehaviour
 
 	protected virtual void movePos(EasingMExecMode md, float par, float rate)
 	{
-		float num = 0f;
-		float num2 = 0f;
-		float num3 = 0f;
+		float offsetX = 0f;
+		float offsetY = 0f;
+		float scale = 0f;
 		float z = 0f;
 		switch (md)
 		{
 		case EasingMExecMode.Show:
 			// The offset eases from the panel's full size down to 0 when showing, and from 0 up to
 			// the size when hiding. With size.x 400 and rate 0.25 on Show, the offset is 300.
-			num = Mathf.Lerp(m_target.size.x, 0f, rate);
-			num2 = Mathf.Lerp(m_target.size.y, 0f, rate);
+			offsetX = Mathf.Lerp(m_target.size.x, 0f, rate);
+			offsetY = Mathf.Lerp(m_target.size.y, 0f, rate);
 			break;
 		case EasingMExecMode.Hide:
-			num = Mathf.Lerp(0f, m_target.size.x, rate);
-			num2 = Mathf.Lerp(0f, m_target.size.y, rate);
+			offsetX = Mathf.Lerp(0f, m_target.size.x, rate);
+			offsetY = Mathf.Lerp(0f, m_target.size.y, rate);
 			break;
 		}
 		switch (md)
@@ -527,44 +527,44 @@ public class PanelEasingBase : MonoBehaviour
 		switch (mode)
 		{
 		case EasingMoveSide.Up:
-			m_target.transform.anchoredPosition = new Vector3(m_target.position.x, m_target.position.y + num2);
+			m_target.transform.anchoredPosition = new Vector3(m_target.position.x, m_target.position.y + offsetY);
 			break;
 		case EasingMoveSide.Right:
-			m_target.transform.anchoredPosition = new Vector3(m_target.position.x + num, m_target.position.y);
+			m_target.transform.anchoredPosition = new Vector3(m_target.position.x + offsetX, m_target.position.y);
 			break;
 		case EasingMoveSide.Down:
-			m_target.transform.anchoredPosition = new Vector3(m_target.position.x, m_target.position.y - num2);
+			m_target.transform.anchoredPosition = new Vector3(m_target.position.x, m_target.position.y - offsetY);
 			break;
 		case EasingMoveSide.Left:
-			m_target.transform.anchoredPosition = new Vector3(m_target.position.x - num, m_target.position.y);
+			m_target.transform.anchoredPosition = new Vector3(m_target.position.x - offsetX, m_target.position.y);
 			break;
 		case EasingMoveSide.ZoomIn:
 			switch (md)
 			{
 			case EasingMExecMode.Show:
 				Mathf.Lerp(0f, 1f, par);
-				num3 = Mathf.Lerp(0.5f, 1f, rate);
+				scale = Mathf.Lerp(0.5f, 1f, rate);
 				break;
 			case EasingMExecMode.Hide:
 				Mathf.Lerp(1f, 0f, par);
-				num3 = Mathf.Lerp(1f, 0.5f, rate);
+				scale = Mathf.Lerp(1f, 0.5f, rate);
 				break;
 			}
 			m_target.transform.anchoredPosition = new Vector3(m_target.position.x, m_target.position.y);
-			m_target.transform.localScale = new Vector3(num3, num3, 1f);
+			m_target.transform.localScale = new Vector3(scale, scale, 1f);
 			break;
 		case EasingMoveSide.ZoomIn2:
 			switch (md)
 			{
 			case EasingMExecMode.Show:
-				num3 = Mathf.Lerp(0f, 1f, rate);
+				scale = Mathf.Lerp(0f, 1f, rate);
 				break;
 			case EasingMExecMode.Hide:
-				num3 = Mathf.Lerp(1f, 0f, rate);
+				scale = Mathf.Lerp(1f, 0f, rate);
 				break;
 			}
 			m_target.transform.anchoredPosition = new Vector3(m_target.position.x, m_target.position.y);
-			m_target.transform.localScale = new Vector3(1f, num3, 1f);
+			m_target.transform.localScale = new Vector3(1f, scale, 1f);
 			break;
 		case EasingMoveSide.XRotation180:
 			m_target.tartget.transform.localEulerAngles = new Vector3(m_target.rotation.x + z, m_target.rotation.y, m_target.rotation.z);
