@@ -121,20 +121,20 @@ public class NTActDoor
     {
         int result = 0;
         // Negative angles gain 360, so -90 reads as 270; 360 or more falls to the last quarter.
-        float num = ((rty >= 0f) ? rty : (rty + 360f));
+        float angle = ((rty >= 0f) ? rty : (rty + 360f));
         // Quarter [0,90) tests bit 8, [90,180) bit 1, [180,270) bit 2, the rest bit 4. dir1 adds 1
         // and dir2 adds 16, so both together give 17.
-        if (num < 90f)
+        if (angle < 90f)
         {
             result |= OpenTypeSet(dir1, 8, true);
             result |= OpenTypeSet(dir2, 8, false);
         }
-        else if (num < 180f)
+        else if (angle < 180f)
         {
             result |= OpenTypeSet(dir1, 1, true);
             result |= OpenTypeSet(dir2, 1, false);
         }
-        else if (num < 270f)
+        else if (angle < 270f)
         {
             result |= OpenTypeSet(dir1, 2, true);
             result |= OpenTypeSet(dir2, 2, false);
@@ -152,16 +152,16 @@ public class NTActDoor
     /// </summary>
     public int ActDir(float rty)
     {
-        float num = ((rty >= 0f) ? rty : (rty + 360f));
-        if (num < 90f)
+        float angle = ((rty >= 0f) ? rty : (rty + 360f));
+        if (angle < 90f)
         {
             return 1;
         }
-        if (num < 180f)
+        if (angle < 180f)
         {
             return 2;
         }
-        if (num < 270f)
+        if (angle < 270f)
         {
             return 4;
         }
@@ -170,34 +170,34 @@ public class NTActDoor
 
     public int ActDirCheck(NTPositionXZ obj, NTPositionXZ ply, float rty)
     {
-        float num = ((rty >= 0f) ? rty : (rty + 360f));
+        float angle = ((rty >= 0f) ? rty : (rty + 360f));
         // The player's own cell gives the same bit as ActDir; any other cell gives 14, 18, 11 or
         // 12 by quarter.
         if (obj.x == ply.x && obj.z == ply.z)
         {
-            if (num < 90f)
+            if (angle < 90f)
             {
                 return 1;
             }
-            if (num < 180f)
+            if (angle < 180f)
             {
                 return 2;
             }
-            if (num < 270f)
+            if (angle < 270f)
             {
                 return 4;
             }
             return 8;
         }
-        if (num < 90f)
+        if (angle < 90f)
         {
             return 14;
         }
-        if (num < 180f)
+        if (angle < 180f)
         {
             return 18;
         }
-        if (num < 270f)
+        if (angle < 270f)
         {
             return 11;
         }
@@ -210,18 +210,18 @@ public class NTActDoor
     /// </summary>
     public int ActOutsideMapNo(NTPositionXZ obj, float rty, int ran)
     {
-        float num = ((rty >= 0f) ? rty : (rty + 360f));
-        if (num < 90f)
+        float angle = ((rty >= 0f) ? rty : (rty + 360f));
+        if (angle < 90f)
         {
             obj.AddZ(ran);
             return obj.XZ2No();
         }
-        if (num < 180f)
+        if (angle < 180f)
         {
             obj.AddX(ran);
             return obj.XZ2No();
         }
-        if (num < 270f)
+        if (angle < 270f)
         {
             obj.SubZ(ran);
             return obj.XZ2No();
