@@ -1297,24 +1297,24 @@ public class CharaDataSet
         // 10, eff 0 gives 220. During a break with BU026 0 and stone 0.1, 220 × 1.35 = 297.
         List<float> basestat = GetBaseStatus(GetRiseFall());
         float eff = GetDayNight();
-        status.pow = (int)((float)(basestat[2] * (1f + eff / 100f)));
-        status.def = (int)((float)(basestat[3] * (1f + eff / 100f)));
-        status.agi = (int)((float)(basestat[4] * (1f + eff / 100f)));
-        status.tec = (int)((float)(basestat[5] * (1f + eff / 100f)));
-        status.mnd = (int)((float)(basestat[6] * (1f + eff / 100f)));
-        status.she = (int)((float)(basestat[7] * (1f + eff / 100f)));
+        status.pow = (int)(basestat[2] * (1f + eff / 100f));
+        status.def = (int)(basestat[3] * (1f + eff / 100f));
+        status.agi = (int)(basestat[4] * (1f + eff / 100f));
+        status.tec = (int)(basestat[5] * (1f + eff / 100f));
+        status.mnd = (int)(basestat[6] * (1f + eff / 100f));
+        status.she = (int)(basestat[7] * (1f + eff / 100f));
         if(gameDatas.Instance.userData.PlayerPartyData.limitBreak.breakCounter > 0){
-            float per = (float)(buff.CheckBuff("BU026") / 100f);
-            float temp = GetMstoneEffect(52);
+            float per = buff.CheckBuff("BU026") / 100f;
+            float temp = GetMstoneEffect(Mstone.Types.LimitPoint);
             // The stone bonus adds to the limit-break multiplier and is held to at most 0.25 even
             // if GetMstoneEffect changes.
             temp = temp > 0.25f ? 0.25f : temp;
-            status.pow = (int)((float)(status.pow*(1.25f+per+temp)));
-            status.def = (int)((float)(status.def*(1.25f+per+temp)));
-            status.agi = (int)((float)(status.agi*(1.25f+per+temp)));
-            status.tec = (int)((float)(status.tec*(1.25f+per+temp)));
-            status.mnd = (int)((float)(status.mnd*(1.25f+per+temp)));
-            status.she = (int)((float)(status.she*(1.25f+per+temp)));
+            status.pow = (int)(status.pow*(1.25f+per+temp));
+            status.def = (int)(status.def*(1.25f+per+temp));
+            status.agi = (int)(status.agi*(1.25f+per+temp));
+            status.tec = (int)(status.tec*(1.25f+per+temp));
+            status.mnd = (int)(status.mnd*(1.25f+per+temp));
+            status.she = (int)(status.she*(1.25f+per+temp));
         }
         status.hp.SetMax((int)basestat[0]);
         status.mp.SetMax((int)basestat[1]);
