@@ -129,14 +129,10 @@ public class MVMarkOnOff : MonoBehaviour
         // order is hidden. With turnDistLength 3, marks go out on the 3rd, 6th and 9th step.
         if (dGData.moveCount > turnCountBack && moveMarkList.Count > offNumber)
         {
-            int num = costCount + 1;
-            costCount = num;
-            if (num >= dGData.turnDistLength)
+            costCount++;
+            if (costCount >= dGData.turnDistLength)
             {
-                List<GameObject> obj = moveMarkList;
-                num = offNumber;
-                offNumber = num + 1;
-                obj[num].SetActive(false);
+                moveMarkList[offNumber++].SetActive(false);
                 costCount = 0;
             }
             turnCountBack = dGData.moveCount;

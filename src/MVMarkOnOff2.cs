@@ -124,9 +124,8 @@ public class MVMarkOnOff2 : MonoBehaviour
                 Object.Destroy(markData[0]);
                 markData.RemoveAt(0);
             }
-            int num = costCount + 1;
-            costCount = num;
-            if (num >= dGData.turnDistLength)
+            costCount++;
+            if (costCount >= dGData.turnDistLength)
             {
                 costCount = 0;
             }
