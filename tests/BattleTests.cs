@@ -141,9 +141,7 @@ public class BattleTests
     static string Run(List<string> script, params string[] commands)
     {
         using var host = new Host();
-        script.AddRange(commands);
-        script.Add("quit");
-        return host.Run(script.ToArray());
+        return host.Run(Host.Script(script, commands));
     }
 
     [Fact]

@@ -34,11 +34,7 @@ public class DungeonTests
     /// </summary>
     static string[] Dungeon(params string[] then)
     {
-        var s = new List<string>(Host.ToHub);
-        s.AddRange(Host.ToDungeon);
-        s.AddRange(then);
-        s.Add("quit");
-        return s.ToArray();
+        return Host.Hub([.. Host.ToDungeon, .. then]);
     }
 
     /// <summary>One step (or a turn, where the way is shut) and the pause after it.</summary>

@@ -15,10 +15,7 @@ public class ExtrasTests
     /// <summary>From the boot to the title, then the Extra button.</summary>
     public static string[] Extras(params string[] then)
     {
-        var s = new List<string> { "wait 5", "click TitleCanvas/Title_Panel/UiPanel/Extra", "wait 2" };
-        s.AddRange(then);
-        s.Add("quit");
-        return s.ToArray();
+        return Script(["wait 5", "click TitleCanvas/Title_Panel/UiPanel/Extra", "wait 2"], then);
     }
 
     [Fact]

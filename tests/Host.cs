@@ -28,7 +28,13 @@ public sealed class Host : IDisposable
     /// <summary>New game, the prologue read through, the hub, then the commands and "quit".</summary>
     public static string[] Hub(params string[] then)
     {
-        var s = new List<string>(ToHub);
+        return Script(ToHub, then);
+    }
+
+    /// <summary>The start's commands, then the others and "quit".</summary>
+    public static string[] Script(IEnumerable<string> start, params string[] then)
+    {
+        var s = new List<string>(start);
         s.AddRange(then);
         s.Add("quit");
         return s.ToArray();

@@ -27,10 +27,7 @@ public class SaveLoadTests
 
     static string[] Then(params string[] more)
     {
-        var all = new System.Collections.Generic.List<string>(ToCut2);
-        all.AddRange(more);
-        all.Add("quit");
-        return all.ToArray();
+        return Host.Script(ToCut2, more);
     }
 
     [Fact]

@@ -19,10 +19,7 @@ public class StoryTests
     /// <summary>From the boot to the title, New Game, and the first line of the prologue.</summary>
     static string[] NewGame(params string[] then)
     {
-        var s = new List<string> { "wait 6", "click TitleCanvas/Title_Panel/UiPanel/NewGame", "wait 6" };
-        s.AddRange(then);
-        s.Add("quit");
-        return s.ToArray();
+        return Script(["wait 6", "click TitleCanvas/Title_Panel/UiPanel/NewGame", "wait 6"], then);
     }
 
     [Fact]

@@ -9,13 +9,7 @@ public class ToolsTests
     static string Run(params string[] commands)
     {
         using var host = new Host();
-        var script = new System.Collections.Generic.List<string>
-        {
-            "wait 5", "click TitleCanvas/Title_Panel/UiPanel/Debug", "wait 3",
-        };
-        script.AddRange(commands);
-        script.Add("quit");
-        return host.Run(script.ToArray());
+        return host.Run(Host.Script(["wait 5", "click TitleCanvas/Title_Panel/UiPanel/Debug", "wait 3"], commands));
     }
 
     [Fact]

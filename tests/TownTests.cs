@@ -18,15 +18,12 @@ public class TownTests
     /// <summary>New game, the prologue in auto mode (joining the guild at the choice), then the hub.</summary>
     static string[] Hub(params string[] then)
     {
-        var s = new List<string>
-        {
+        return Host.Script(
+        [
             "wait 6", "click TitleCanvas/Title_Panel/UiPanel/NewGame", "wait 6",
             "click avgPlayer/UiControl/CanvasUIHandler/ControlButton/AutoToggle", "wait 12",
             "click avgPlayer/UiControl/SelectHandler/selectButton0", "wait 14",
-        };
-        s.AddRange(then);
-        s.Add("quit");
-        return s.ToArray();
+        ], then);
     }
 
     /// <summary>In the kitchen: select the first recipe (Bread), Cook, yes.</summary>
@@ -386,10 +383,7 @@ public class TownTests
         edit(user);
         data.SetPack(user);
         data.saveData(file);
-        var s = new List<string> { "wait 6", "click TitleCanvas/Title_Panel/UiPanel/Continue", "wait 1", Slot, "wait 0.5", Yes, "wait 4" };
-        s.AddRange(then);
-        s.Add("quit");
-        return s.ToArray();
+        return Host.Script(["wait 6", "click TitleCanvas/Title_Panel/UiPanel/Continue", "wait 1", Slot, "wait 0.5", Yes, "wait 4"], then);
     }
 
     [Fact]
