@@ -140,7 +140,7 @@ namespace BattleSystem {
 					if(mm.attackCount2 < mobCon.damageList2.member.Count && groupNo < mobCon.damageList2.member[mm.attackCount2].damageGroup.Count){
 						// A hitSwitch of -1 means the slot is not hit by this attack; any other
 						// value is a bit set of hit kinds.
-						if (mobCon.damageList2.member [mm.attackCount2].damageGroup [groupNo].hitSwitch [j] > -1) {
+						if (mobCon.damageList2.member [mm.attackCount2].damageGroup [groupNo].hitSwitch [j] == -1) {
 							onDMstart [j] = false;
 						} else {
 							onDMstart [j] = true;
