@@ -1583,10 +1583,10 @@ namespace BattleSystem
 		private void CheckBU014SkillHit()
 		{
 			bc.ashBU014Flg = false;
-			if(bc.cmdInputNow != null && bc.cmdInputNow.attackNo > -1 && bc.cmdInputNow.GetAttack() == 0){
-				CharaDataSet cds = bc.charaData.Find(a => a.id == bc.playerPartyData.member[bc.cmdInputNow.attackNo]);
-				if(cds != null){
-					if(cds.FindBuff(14) && bc.attSkill.type < 2 && bc.attSkill.classification < 2){ // 拡大されない
+			if(bc.cmdInputNow != null && bc.cmdInputNow.attackNo > -1){
+				if(bc.cmdInputNow.GetAttack() == 0){
+					CharaDataSet cds = bc.charaData.Find(a => a.id == bc.playerPartyData.member[bc.cmdInputNow.attackNo]);
+					if(cds != null && cds.FindBuff(14) && bc.attSkill.type < 2 && bc.attSkill.classification < 2){ // 拡大されない
 						int idx = bc.DupCmdInput();
 						bc.initiative.Insert(ciThis + 1, new InitiativeListData(bc.initiative.dat[ciThis]), idx);
 						bc.ashBU014Flg = true;
