@@ -47,6 +47,7 @@ public class MonsterDataSet
   public Buff fall;
   public Buff buff;
   public Buff debuff;
+  private int lastBreakCounter;
 
   public double HP
   {
@@ -58,8 +59,9 @@ public class MonsterDataSet
   }
   public double HPmax
   {
-    // Each stat getter recomputes passives and rise/fall, then overwrites status with breakCounter
-    // 0, so reading a stat discards any break bonus FinalStatus applied.
+    // Each stat getter recomputes passives and rise/fall into status; the stats past HP and MP go
+    // through FinalStatus with the break counter it was last given, keeping the break bonus and the
+    // floor of 50.
     get { this.GetPassiveStatus(); var cor = this.GetRiseFall(); this.SetStatusHpMax(cor[0], 0); return this.status.hp.max; }
   }
   public double MPmax
@@ -68,27 +70,27 @@ public class MonsterDataSet
   }
   public double POW
   {
-    get { this.GetPassiveStatus(); var cor = this.GetRiseFall(); this.SetStatusPow(cor[2], 0); return this.status.pow; }
+    get { this.GetPassiveStatus(); this.FinalStatus(this.lastBreakCounter); return this.status.pow; }
   }
   public double DEF
   {
-    get { this.GetPassiveStatus(); var cor = this.GetRiseFall(); this.SetStatusDef(cor[3], 0); return this.status.def; }
+    get { this.GetPassiveStatus(); this.FinalStatus(this.lastBreakCounter); return this.status.def; }
   }
   public double AGI
   {
-    get { this.GetPassiveStatus(); var cor = this.GetRiseFall(); this.SetStatusAgi(cor[4], 0); return this.status.agi; }
+    get { this.GetPassiveStatus(); this.FinalStatus(this.lastBreakCounter); return this.status.agi; }
   }
   public double TEC
   {
-    get { this.GetPassiveStatus(); var cor = this.GetRiseFall(); this.SetStatusTec(cor[5], 0); return this.status.tec; }
+    get { this.GetPassiveStatus(); this.FinalStatus(this.lastBreakCounter); return this.status.tec; }
   }
   public double MND
   {
-    get { this.GetPassiveStatus(); var cor = this.GetRiseFall(); this.SetStatusMnd(cor[6], 0); return status.mnd; }
+    get { this.GetPassiveStatus(); this.FinalStatus(this.lastBreakCounter); return status.mnd; }
   }
   public double SHE
   {
-    get { this.GetPassiveStatus(); var cor = this.GetRiseFall(); this.SetStatusShe(cor[7], 0); return status.she; }
+    get { this.GetPassiveStatus(); this.FinalStatus(this.lastBreakCounter); return status.she; }
   }
   public double HPPer
   {
@@ -581,6 +583,7 @@ public class MonsterDataSet
   /// </summary>
   public void FinalStatus(int breakCounter)
   {
+    this.lastBreakCounter = breakCounter;
     var ret = this.GetBaseStatus(this.GetRiseFall());
 
     // 昼夜ステータス
