@@ -403,19 +403,20 @@ public class NTMapData
     // rndEncListNoは６４よりも大きい奴を作れないので客封ビットは使えず、既封だとしたらreserve1でも使うか
     public void SetOffRndEnc()
     {
-        // Parks the list number in reserve1 so that SetOnRndEnc can restore it. This overwrites
-        // whatever reserve1 held, such as the torch count for TourchLight cells.
+        // Parks the list number in reserve1 so that SetOnRndEnc can restore it, and marks the cell
+        // -2 (off, parked) apart from -1 (never had encounters). This overwrites whatever reserve1
+        // held, such as the torch count for TourchLight cells.
         if (rndEncListNo > -1)
         {
             reserve1 = rndEncListNo;
-            rndEncListNo = -1;
+            rndEncListNo = -2;
         }
     }
     public void SetOnRndEnc()
     {
-        // Only restores while encounters are off. If reserve1 was changed in between, that value
-        // becomes the list number.
-        if (rndEncListNo == -1)
+        // Only restores a list number that SetOffRndEnc parked. If reserve1 was changed in
+        // between, that value becomes the list number.
+        if (rndEncListNo == -2)
         {
             rndEncListNo = reserve1;
         }

@@ -360,4 +360,24 @@ public class DungeonTests
         Assert.Contains(save.userItem, i => i.name == "Magic Ore");
         Assert.True(save.dungeonSaveLoad.dc.actSearch[0].l.All(a => a.data.endFlg));
     }
+
+    [Fact]
+    public void HarvestedPointHasNoEncountersAfterTheFloorIsLoadedAgain()
+    {
+        // (1,4) never had encounters; once harvested, the quick load turns its encounters back
+        // on, which must leave it without any (the floor's list 0 meets a battle on every step).
+        using var host = new Host();
+        var then = new List<string>();
+        then.AddRange(Step(North, 3));
+        then.AddRange(Step(West));
+        then.AddRange(new[] { "hold Space 1", "wait 4", "dump" });
+        then.AddRange(QuickSave);
+        then.AddRange(new[] { "key F2", "wait 0.05", "key F2", "wait 2", Yes, "wait 10" });
+        then.AddRange(Step(East));
+        then.AddRange(Step(West));
+        then.AddRange(new[] { "wait 3", "dump" });
+        string output = After(host.Run(Dungeon(then.ToArray())), Log + "Obtained 1 Vegetables");
+        Assert.Equal("06:30", Status(output).Last().time);
+        Assert.DoesNotContain("scene: BattleCalcMain", output);
+    }
 }
