@@ -115,9 +115,10 @@ public class NTAStarSE2 : MonoBehaviour {
 		}
 		mapDataSym = actSE.mapDataSym;
 		searchTurn = actSE.searchTurn;
-		// On a fresh start a random step is chosen first; on load the saved next position is kept
-		// and only the search window and move slot are rebuilt.
+		// On a fresh start a random step from the symbol's next cell is chosen first; on load the
+		// saved next position is kept and only the search window and move slot are rebuilt.
 		if (!loadFlg){
+			nowPosition2.NTPSet (actSE.nextPosition);
 			RandomMove(1);
 			nowPosition = actSE.nowPosition;
 			SetSearch ();

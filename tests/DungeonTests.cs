@@ -380,4 +380,20 @@ public class DungeonTests
         Assert.Equal("06:30", Status(output).Last().time);
         Assert.DoesNotContain("scene: BattleCalcMain", output);
     }
+
+    [Fact]
+    public void WanderingSymbolTakesItsFirstStepFromItsOwnCell()
+    {
+        // The slime made a wanderer whose area, where the party's steps also set it going, is
+        // (1,2)-(2,3). Its first random step, the one way out of (1,2), east, is taken on the
+        // party's second step in the area.
+        using var host = new Host();
+        string act = Path.Combine(host.Data, "json", "DGNAct", "act01.json");
+        string area = "{\"start\":\"1,2\",\"end\":\"2,3\"}";
+        File.WriteAllText(act, File.ReadAllText(act).Replace("\"enemyType\":900", "\"enemyType\":2")
+            .Replace("\"moveArea\":[{\"start\":\"1,2\",\"end\":\"1,2\"}]", "\"moveArea\":[" + area + "],\"checkAreaStart\":" + area));
+        host.Run(Dungeon([.. Step(North, 2), .. QuickSave]));
+        NTPositionXZ at = Saved(host, 0).dungeonSaveLoad.dc.actSymbolEncount[0].l[0].data.targetPosition.xz;
+        Assert.Equal((2, 2), (at.x, at.z));
+    }
 }
