@@ -252,8 +252,8 @@ public class shopControl : SceneControlBase, IDrawUpdateHandler, IScrollHandler
 	/// <summary>
 	/// The stack leaves userItem only when it reaches zero and its category is below 23. Category
 	/// 23 entries stay in the list with a count of 0. Categories 0–6 and 9–21 go to usedItem, which
-	/// is capped at 90 entries by dropping index 0 before each add. The object added there is the
-	/// same one that was sold.
+	/// is capped at 90 entries by dropping index 0 before each add. What is added there is a copy
+	/// holding the count sold, so the bag's entry is never shared with it.
 	/// </summary>
 	public void OnSallEventExec( ItemDataSet it, int sl )
 	{
@@ -267,7 +267,9 @@ public class shopControl : SceneControlBase, IDrawUpdateHandler, IScrollHandler
 			if( gameDatas.Instance.userData.usedItem.Count >= 90 ) {
 				gameDatas.Instance.userData.usedItem.RemoveAt( 0 );
 			}
-			gameDatas.Instance.userData.usedItem.Add(it);
+			ItemDataSet sold = new ItemDataSet( it );
+			sold.count[1] = sl;
+			gameDatas.Instance.userData.usedItem.Add(sold);
 		}
 	}
 
