@@ -681,9 +681,9 @@ public class shopControl : SceneControlBase, IDrawUpdateHandler, IScrollHandler
 	public void Buy(ItemDataSet item, int quantity = 1)
 	{
 		ItemDataSet newItem = buyMode ? item : item.CreateItem2(false);
-		itemLimitCheck(1, newItem);
+		itemLimitCheck(quantity, newItem);
 
-		int price = newItem.priceUnique * quantity;
+		int price = newItem.priceUnique * newItem.count[1];
 		var userData = gameDatas.Instance.userData;
 		if (userData.GameData.gold < price)
 		{

@@ -409,6 +409,32 @@ public class TownTests
     }
 
     [Fact]
+    public void ShopChargesForWhatTheBagTakesAndBuysBackOnlyWhatWasSold()
+    {
+        using var host = new Host();
+        // In the save the bag holds 999 Wheat (full) and 3 Silk Dresses in one entry, and 1000 gold.
+        // A double click on Wheat adds none and costs nothing; one dress sold and bought back leaves 3,
+        // so the armour tab then sells 5 (cap, armour, 3 dresses).
+        var s = new List<string> { "click TopCanvas/" + Menu + "shop_Button", "wait 3",
+            "click " + Shop + "shop_BPanel/ShopCate/shop_Button18", "wait 1" };
+        s.AddRange(DoubleClick(Shop + "ItemShopPanel/from0"));
+        s.AddRange(new[] { "dump", "click " + Bag + "Tab/tab2", "wait 1", "drag " + Bag + "ItemBox/item0 ShopCanvas/shop_Panel", "wait 1",
+            "click ShopCanvas/itemCount/PanelBack/PanelMain/ButtonOk", "wait 1",
+            "click " + Shop + "shop_BPanel/ShopType/shop_Button01", "wait 1", "click " + Shop + "shop_BPanel/ShopCate/shop_Button10", "wait 1" });
+        s.AddRange(DoubleClick(Shop + "ItemShopPanel/from0"));
+        s.AddRange(new[] { "click " + Bag + "SellTab", "wait 1", Yes, "wait 1", "dump" });
+        string output = host.Run(EditedSave(host, user =>
+        {
+            user.userItem.Find(a => a.name == "Wheat").count[1] = 999;
+            user.userItem.Find(a => a.name == "Silk Dress").count[1] = 3;
+            user.GameData.gold = 1000;
+        }, s.ToArray()));
+        string shop = After(output, "scene: shop");
+        Assert.DoesNotContain("Gold 990", shop);
+        Assert.Contains("Text: 5 sold.", shop);
+    }
+
+    [Fact]
     public void GuildRankUpSpendsAGuildPointAndTheGold()
     {
         using var host = new Host();
