@@ -476,18 +476,7 @@ namespace CoreSystem
 		//-----
 		public void StopAllwoBgm()
 		{
-            voice.Stop();
-            atoms.Stop();
-
-            foreach (audioDatas ss in audios)
-			{
-				ss.Stop();
-			}
-
-            foreach (audioDatas ss in audiox)
-            {
-                ss.Stop();
-            }
+            StopSoundAll();
 		}
 
 		//-----
