@@ -81,11 +81,9 @@ public class DungeonPartyTests
     [Fact]
     public void AFindThatTheFullBagCannotTakeWaitsInTheTempBoxUntilDiscarded()
     {
-        string[] quickSave = { "key F1", "wait 0.05", "key F1", "wait 2", Yes, "wait 2" };
-        string[] quickLoad = { "key F2", "wait 0.05", "key F2", "wait 2", Yes, "wait 10" };
         using var host = new Host();
         // Quick-saved on the recovery point (2,4), short of the chest.
-        host.Run(Script(Host.ToHub, Host.ToDungeon, new[] { North, "wait 1.5", North, "wait 1.5", North, "wait 1.5" }, quickSave));
+        host.Run(Script(Host.ToHub, Host.ToDungeon, new[] { North, "wait 1.5", North, "wait 1.5", North, "wait 1.5" }, Host.QuickSave));
         // In the save the bag is filled to its 60 (the guild box counts items below category 24)
         // and the chest's find is armour instead of the key (which, as a key, would always fit).
         string file = Directory.GetFiles(Path.Combine(host.Home, ".local", "share"), "userdata0.dat", SearchOption.AllDirectories).Single();
@@ -105,7 +103,7 @@ public class DungeonPartyTests
         data.SetPack(user);
         data.saveData(file);
 
-        string output = host.Run(Script(Host.ToHub, Host.ToDungeon, quickLoad,
+        string output = host.Run(Script(Host.ToHub, Host.ToDungeon, Host.QuickLoad,
             new[] { North, "wait 1.5", East, "wait 6", "dump",
                 "click " + Temp + "ItemTempPanel/DeleteAll", "wait 1", "dump", West, "wait 1.5", "dump" }));
         // The quick load brings the floor back: from there, two steps (five minutes each) to the chest.
@@ -125,10 +123,8 @@ public class DungeonPartyTests
     [Fact]
     public void ARevivalCherryFromTheDungeonsPartyScreenRevivesAFallenMember()
     {
-        string[] quickSave = { "key F1", "wait 0.05", "key F1", "wait 2", Yes, "wait 2" };
-        string[] quickLoad = { "key F2", "wait 0.05", "key F2", "wait 2", Yes, "wait 10" };
         using var host = new Host();
-        host.Run(Script(Host.ToHub, Host.ToDungeon, quickSave));
+        host.Run(Script(Host.ToHub, Host.ToDungeon, Host.QuickSave));
         // In the quick save Berta has fallen and the bag holds a cherry made from the item table.
         string file = Directory.GetFiles(Path.Combine(host.Home, ".local", "share"), "userdata0.dat", SearchOption.AllDirectories).Single();
         var data = new gameDatasData();
@@ -144,7 +140,7 @@ public class DungeonPartyTests
         data.saveData(file);
 
         // Alan's party screen (key 1): the cherry dropped on Berta (slot 1).
-        string output = host.Run(Script(Host.ToHub, Host.ToDungeon, quickLoad,
+        string output = host.Run(Script(Host.ToHub, Host.ToDungeon, Host.QuickLoad,
             new[] { "key Alpha1", "wait 0.05", "key Alpha1", "wait 2", "dump",
                 "drag " + Main + "inventoryPanelPrefab/ItemPanel/itemPanel/inv0 " + Main + "memberSelectPanel/selectUnits/unit1", "wait 2", "dump" }));
         const string Berta = Main + "memberPanelPrefab/front1/Panel/Status/hpImage: HP ";

@@ -43,11 +43,6 @@ public class DungeonTests
         return Enumerable.Repeat(new[] { key, "wait 1.5" }, n).SelectMany(x => x).ToArray();
     }
 
-    /// <summary>
-    /// F1 (pressed twice), the quick save question, and the save in slot 0.
-    /// </summary>
-    static readonly string[] QuickSave = { "key F1", "wait 0.05", "key F1", "wait 2", Yes, "wait 2" };
-
     /// <summary>A host whose HOME has .local/share, where the saves go.</summary>
 
     /// <summary>The user data of save slot n, read as the game reads it.</summary>
@@ -71,7 +66,7 @@ public class DungeonTests
     {
         using var host = new Host();
         string[] walk = new[] { "dump" }.Concat(Step(South)).Concat(new[] { "dump" }).Concat(Step(North, 2))
-            .Concat(new[] { "dump" }).Concat(QuickSave).ToArray();
+            .Concat(new[] { "dump" }).Concat(Host.QuickSave).ToArray();
         string output = host.Run(Dungeon(walk));
         string dungeon = After(output, "scene: DungeonMain");
         Assert.Contains("scene: dgn01", dungeon);
@@ -175,9 +170,11 @@ public class DungeonTests
         using var host = new Host();
         var then = new List<string>();
         then.AddRange(Step(North, 2));              // the trap; the door opens
-        then.AddRange(QuickSave);
+        then.AddRange(Host.QuickSave);
         then.AddRange(Step(North));                 // the recovery point
-        then.AddRange(new[] { "dump", "key F2", "wait 0.05", "key F2", "wait 2", Yes, "wait 10", "dump" });
+        then.Add("dump");
+        then.AddRange(Host.QuickLoad);
+        then.Add("dump");
         then.AddRange(Step(North));                 // through the open door
         then.Add("dump");
         string output = host.Run(Dungeon(then.ToArray()));
@@ -248,7 +245,7 @@ public class DungeonTests
         then.AddRange(new[] { "hold Space 1", "wait 4", "dump" });
         then.AddRange(Step(East));
         then.AddRange(Step(North));                 // past the torch
-        then.AddRange(QuickSave);
+        then.AddRange(Host.QuickSave);
         string output = host.Run(Dungeon(FirstFloor(then.ToArray())));
         Assert.Contains(Log + "Obtained floor map", After(output, "scene: dgn02"));
 
@@ -297,7 +294,7 @@ public class DungeonTests
         then.AddRange(Step(North));
         then.Add("dump");
         then.AddRange(new[] { "hold Space 1", "wait 4", "dump" });  // the survey point under the boulder
-        then.AddRange(QuickSave);
+        then.AddRange(Host.QuickSave);
         string output = After(host.Run(Dungeon(FirstFloor(then.ToArray()))), "scene: dgn02");
         Assert.Equal(new[] { "07:00", "07:00", "07:05", "07:05", "07:10", "07:10" }, Status(output).Select(x => x.time));
         Assert.Contains(Log + "Obtained 1 Iron Ore", output);
@@ -352,7 +349,7 @@ public class DungeonTests
         then.AddRange(Step(North));
         then.AddRange(Step(West));                  // the mining point
         then.AddRange(new[] { "hold Space 1", "wait 4", "dump" });
-        then.AddRange(QuickSave);
+        then.AddRange(Host.QuickSave);
         string output = host.Run(Dungeon(then.ToArray()));
         Assert.Contains(Log + "Obtained 1 Magic Ore", After(output, Log + "Obtained 1 Vegetables"));
         userDataSet save = Saved(host, 0);
@@ -371,8 +368,8 @@ public class DungeonTests
         then.AddRange(Step(North, 3));
         then.AddRange(Step(West));
         then.AddRange(new[] { "hold Space 1", "wait 4", "dump" });
-        then.AddRange(QuickSave);
-        then.AddRange(new[] { "key F2", "wait 0.05", "key F2", "wait 2", Yes, "wait 10" });
+        then.AddRange(Host.QuickSave);
+        then.AddRange(Host.QuickLoad);
         then.AddRange(Step(East));
         then.AddRange(Step(West));
         then.AddRange(new[] { "wait 3", "dump" });
@@ -392,7 +389,7 @@ public class DungeonTests
         string area = "{\"start\":\"1,2\",\"end\":\"2,3\"}";
         File.WriteAllText(act, File.ReadAllText(act).Replace("\"enemyType\":900", "\"enemyType\":2")
             .Replace("\"moveArea\":[{\"start\":\"1,2\",\"end\":\"1,2\"}]", "\"moveArea\":[" + area + "],\"checkAreaStart\":" + area));
-        host.Run(Dungeon([.. Step(North, 2), .. QuickSave]));
+        host.Run(Dungeon([.. Step(North, 2), .. Host.QuickSave]));
         NTPositionXZ at = Saved(host, 0).dungeonSaveLoad.dc.actSymbolEncount[0].l[0].data.targetPosition.xz;
         Assert.Equal((2, 2), (at.x, at.z));
     }

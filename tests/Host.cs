@@ -25,6 +25,12 @@ public sealed class Host : IDisposable
     public static readonly string[] ToDungeon = { "click TopCanvas/SideMenuPanel/ButtonPanel/Town/quest_Button", "wait 3",
         "click QuestCanvas/Panel/GButton/applyButton", "wait 1", Yes, "wait 8" };
 
+    /// <summary>On a floor: F1 (pressed twice), the quick save question, and the save in slot 0.</summary>
+    public static readonly string[] QuickSave = { "key F1", "wait 0.05", "key F1", "wait 2", Yes, "wait 2" };
+
+    /// <summary>On a floor: F2 (pressed twice), the quick load question, and the load of slot 0.</summary>
+    public static readonly string[] QuickLoad = { "key F2", "wait 0.05", "key F2", "wait 2", Yes, "wait 10" };
+
     /// <summary>New game, the prologue read through, the hub, then the commands and "quit".</summary>
     public static string[] Hub(params string[] then)
     {
